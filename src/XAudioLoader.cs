@@ -23,7 +23,7 @@ public class XAudioLoader : MonoBehaviour
     }
 
 
-    public static void LoadRes(string name, Action<AudioClip> callback, Action fail)
+    public static void LoadRes(string name, Action<AudioClip> callback, Action fail = null)
     {
         Load(name, k_res, callback, fail);
     }

@@ -76,7 +76,7 @@ public class XLater : MonoBehaviour
         instance_ = null;
     }
 
-    public static int Do(Action cb, float seconds, bool is_realtime = false)
+    public static int Do(Action cb, float seconds = 0, bool is_realtime = false)
     {
         return instance.ToDo(null, cb, null, seconds, "", is_realtime);
     }

@@ -48,7 +48,7 @@ public class XLineRenderer : MonoBehaviour
     {
         var ms = watch.ms;
         var parent = transform.parent;
-        var pos_next = XTools.localPostionByContainer(obj, parent);
+        var pos_next = XTools.GetLocalPositionInContainer(obj, parent);
         bool bNoclip = true;
         if (lr.positionCount > 0)
         {

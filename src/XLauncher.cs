@@ -1,0 +1,39 @@
+using UnityEngine;
+
+/// <summary>
+/// The boot scene's one component: loads the tables and the save, applies the settings, registers
+/// the SDK and goes through the loading screen into the chapter's fight.
+/// </summary>
+public class XLauncher : MonoBehaviour
+{
+	public int frameRate = 60;
+	public bool isShowFps = false;
+	public bool isGM = false;
+	public bool isEnableSdk = false;
+
+	void Start() {
+		Application.targetFrameRate = frameRate;
+
+		XStaticMgr.instance.Init();
+		XSave.instance.Init();
+		XPlayer.InitUuid();
+		XPlayer.CheckPpVersion();
+		XSave.instance.LoadAndCreate(XPlayerController.actionLoad, () => XPlayerController.actionCreate(), XDataMgr.instance.Clear);
+
+		XMainGame.instance.Begin(isShowFps, isGM, isEnableSdk);
+		if (XMainGame.instance.is_enable_sdk) {
+			XSdkHelper.Reg(null);
+		} else {
+			XSdk.instance.Reg<XSdkPlatformDemo>();
+			XSdk.instance.Init(null);
+		}
+
+		XLoadingUi loading = XLoadingUi.Open();
+		XMainGame.instance.ToMain(() => {
+			loading.Close(() => {
+				loading.RealClose();
+				XMainGame.instance.OnEnter();
+			});
+		});
+	}
+}

@@ -1,0 +1,106 @@
+// Stand-in for UnityEngine.UI's graphics (no Unity here): Graphic, Image, RawImage, Text, Mask and the mesh effects hold their values; nothing is drawn.
+using System.Collections.Generic;
+using System.Text.RegularExpressions;
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI
+{
+    [DisallowMultipleComponent, RequireComponent(typeof(RectTransform))]
+    public abstract class Graphic : UIBehaviour
+    {
+        Color m_Color = Color.white;
+        public virtual Color color { get { return m_Color; } set { m_Color = value; } }
+        public virtual bool raycastTarget { get; set; } = true;
+        public RectTransform rectTransform { get { return transform as RectTransform; } }
+        public Canvas canvas { get { return GetComponentInParent<Canvas>(); } }
+
+        // Unity calls this to build the mesh it draws; nothing is drawn here.
+        protected virtual void OnPopulateMesh(VertexHelper vh) { }
+    }
+
+    // The mesh a graphic would draw: vertices (position, colour, uv) and triangle indices.
+    public class VertexHelper
+    {
+        readonly List<Vector3> positions = new List<Vector3>();
+        readonly List<Color32> colors = new List<Color32>();
+        readonly List<Vector2> uvs = new List<Vector2>();
+        readonly List<int> indices = new List<int>();
+
+        public void Clear() { positions.Clear(); colors.Clear(); uvs.Clear(); indices.Clear(); }
+        public void AddVert(Vector3 position, Color32 color, Vector2 uv0) { positions.Add(position); colors.Add(color); uvs.Add(uv0); }
+        public void AddTriangle(int idx0, int idx1, int idx2) { indices.Add(idx0); indices.Add(idx1); indices.Add(idx2); }
+    }
+
+    public abstract class MaskableGraphic : Graphic { }
+
+    public class Image : MaskableGraphic
+    {
+        float m_FillAmount = 1f;
+        public Sprite sprite { get; set; }
+        public float fillAmount { get { return m_FillAmount; } set { m_FillAmount = Mathf.Clamp01(value); } }
+    }
+
+    public class RawImage : MaskableGraphic { }
+
+    public class Text : MaskableGraphic
+    {
+        string m_Text = "";
+        public virtual string text { get { return m_Text; } set { m_Text = value ?? ""; } }
+        public Font font { get; set; }
+        public int fontSize { get; set; } = 14;
+        public FontStyle fontStyle { get; set; }
+        public TextAnchor alignment { get; set; }
+        public bool supportRichText { get; set; } = true;
+        public float lineSpacing { get; set; } = 1f;
+
+        // No font here: a full-width (CJK) character is one em wide, any other half an em; a line is one em high.
+        float LineWidth(string line)
+        {
+            float w = 0f;
+            foreach (var ch in line) w += ch >= 0x2E80 ? 1f : 0.5f;
+            return w * fontSize;
+        }
+
+        string[] Lines()
+        {
+            var s = supportRichText ? Regex.Replace(m_Text, "</?(b|i|size|color|material|quad)(=[^>]*)?>", "") : m_Text;
+            return s.Replace("\r\n", "\n").Split('\n');
+        }
+
+        public virtual float preferredWidth
+        {
+            get { float w = 0f; foreach (var l in Lines()) w = Mathf.Max(w, LineWidth(l)); return w; }
+        }
+
+        // Lines wrap at the rect's width.
+        public virtual float preferredHeight
+        {
+            get
+            {
+                float width = rectTransform != null ? rectTransform.rect.width : 0f;
+                int lines = 0;
+                foreach (var l in Lines())
+                    lines += width > 0f ? Mathf.Max(1, Mathf.CeilToInt(LineWidth(l) / width)) : 1;
+                return lines * fontSize * lineSpacing;
+            }
+        }
+    }
+
+    [RequireComponent(typeof(RectTransform))]
+    public class Mask : UIBehaviour
+    {
+        public bool showMaskGraphic { get; set; } = true;
+    }
+
+    [RequireComponent(typeof(RectTransform))]
+    public class RectMask2D : UIBehaviour { }
+
+    public abstract class BaseMeshEffect : UIBehaviour { }
+
+    public class Shadow : BaseMeshEffect
+    {
+        public Vector2 effectDistance { get; set; } = new Vector2(1f, -1f);
+    }
+
+    public class Outline : Shadow { }
+}

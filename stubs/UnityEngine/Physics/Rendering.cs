@@ -1,0 +1,111 @@
+// Stand-in for UnityEngine's renderers, materials, textures, sprites and primitives (no Unity here): plain holders, nothing is drawn.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class Shader : Object
+    {
+        public static Shader Find(string name) => new Shader { name = name };
+    }
+
+    public class Texture : Object
+    {
+        public virtual int width { get; set; }
+        public virtual int height { get; set; }
+    }
+
+    public class Texture2D : Texture
+    {
+        public Texture2D(int width, int height) { this.width = width; this.height = height; }
+    }
+
+    public class Sprite : Object
+    {
+        public Texture2D texture { get; private set; }
+        public Rect rect { get; private set; }
+
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { texture = texture, rect = rect };
+    }
+
+    public class Material : Object
+    {
+        readonly Dictionary<string, float> floats = new Dictionary<string, float>();
+
+        public Material(Shader shader) { this.shader = shader; }
+        public Material(Material source) { name = source.name; CopyPropertiesFromMaterial(source); }
+
+        public Shader shader { get; set; }
+        public Texture mainTexture { get; set; }
+
+        public float GetFloat(string name) => floats.TryGetValue(name, out float v) ? v : 0f;
+        public void SetFloat(string name, float value) => floats[name] = value;
+
+        public void CopyPropertiesFromMaterial(Material mat)
+        {
+            shader = mat.shader;
+            mainTexture = mat.mainTexture;
+            foreach (var p in mat.floats) floats[p.Key] = p.Value;
+        }
+    }
+
+    public class Renderer : Component
+    {
+        Material[] m_Materials;
+
+        public bool enabled { get; set; } = true;
+
+        // A renderer without materials gets one default material, so material is never null.
+        public Material material
+        {
+            get { if (m_Materials == null || m_Materials.Length == 0) m_Materials = new[] { new Material(Shader.Find("Standard")) { name = "Default-Material" } }; return m_Materials[0]; }
+            set { if (m_Materials == null || m_Materials.Length == 0) m_Materials = new Material[1]; m_Materials[0] = value; }
+        }
+
+        public Material[] materials
+        {
+            get { _ = material; return (Material[])m_Materials.Clone(); }
+            set { m_Materials = value == null ? null : (Material[])value.Clone(); }
+        }
+    }
+
+    public class MeshRenderer : Renderer { }
+
+    public class SkinnedMeshRenderer : Renderer { }
+
+    public class LineRenderer : Renderer
+    {
+        Vector3[] positions = { Vector3.zero, Vector3.forward };
+
+        public int positionCount
+        {
+            get => positions.Length;
+            set => System.Array.Resize(ref positions, Mathf.Max(0, value));
+        }
+
+        public Vector3 GetPosition(int index) => positions[index];
+        public void SetPosition(int index, Vector3 position) => positions[index] = position;
+    }
+
+    public enum PrimitiveType { Sphere = 0, Capsule = 1, Cylinder = 2, Cube = 3, Plane = 4, Quad = 5 }
+
+    // Builds what GameObject.CreatePrimitive returns: an object named after the type with a
+    // MeshRenderer and the collider Unity gives that primitive.
+    internal static class PrimitiveFactory
+    {
+        internal static GameObject Create(PrimitiveType type)
+        {
+            var go = new GameObject(type.ToString());
+            go.AddComponent<MeshRenderer>();
+            switch (type)
+            {
+                case PrimitiveType.Sphere: go.AddComponent<SphereCollider>(); break;
+                case PrimitiveType.Capsule: go.AddComponent<CapsuleCollider>(); break;
+                case PrimitiveType.Cylinder: go.AddComponent<CapsuleCollider>(); break;
+                case PrimitiveType.Cube: go.AddComponent<BoxCollider>(); break;
+                case PrimitiveType.Plane: go.AddComponent<MeshCollider>().m_MeshBounds = new Bounds(Vector3.zero, new Vector3(10, 0, 10)); break;
+                case PrimitiveType.Quad: go.AddComponent<MeshCollider>().m_MeshBounds = new Bounds(Vector3.zero, new Vector3(1, 1, 0)); break;
+            }
+            return go;
+        }
+    }
+}

@@ -1,0 +1,35 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// Runs the host as its user does: typed commands on stdin, a data folder, the output read back.
+static class HostRun
+{
+	public static string NewDataDir()
+	{
+		string dir = Path.Combine(Path.GetTempPath(), "tdgame-test-" + Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(dir);
+		return dir;
+	}
+
+	public static string Run(string dataDir, string commands, string options = "")
+	{
+		string host = Path.Combine(AppContext.BaseDirectory, "Host.dll");
+		var psi = new ProcessStartInfo("dotnet", $"\"{host}\" --data \"{dataDir}\" {options}")
+		{
+			RedirectStandardInput = true,
+			RedirectStandardOutput = true,
+			RedirectStandardError = true,
+			WorkingDirectory = AppContext.BaseDirectory,
+		};
+		using var p = Process.Start(psi);
+		var err = p.StandardError.ReadToEndAsync();
+		p.StandardInput.Write(commands);
+		p.StandardInput.Close();
+		string output = p.StandardOutput.ReadToEnd();
+		p.WaitForExit();
+		return output + err.Result;
+	}
+}
