@@ -118,6 +118,10 @@ static class Program
 		if (comps.Length > 0) sb.Append(" [").Append(string.Join(", ", comps)).Append(']');
 		var text = t.GetComponent<Text>();
 		if (text != null && !string.IsNullOrEmpty(text.text)) sb.Append(" \"").Append(text.text.Replace("\n", "\\n")).Append('"');
+		var audio = t.GetComponent<AudioSource>();
+		if (audio != null && audio.clip != null)
+			sb.Append(string.Format(CultureInfo.InvariantCulture, " <{0} {1:0.##}/{2:0.##}s{3}{4}>", audio.clip.name, audio.time, audio.clip.length,
+				audio.isPlaying ? "" : " stopped", audio.mute || audio.volume == 0 ? " muted" : ""));
 		sb.Append('\n');
 		for (int i = 0; i < t.childCount; i++) Show(t.GetChild(i), depth + 1, sb);
 	}

@@ -10,7 +10,8 @@ using System.Reflection;
 namespace UnityEngine
 {
     // Format, one line per object:  PATH [@ x y z]: Component, Component   (PATH "." = root, or "a/b"; # = comment)
-    // A component may carry the values its inspector would: Component(field=value; field=x y z).
+    // A component may carry the values its inspector would: Component(field=value; field=x y z; ref=path/to/object);
+    // GameObject(active=false) makes the object start inactive.
     internal static class Prefab
     {
         internal static GameObject Load(string file, string name)
@@ -106,6 +107,7 @@ namespace UnityEngine
                 PropertyInfo p = f == null ? c.GetType().GetProperty(name, all) : null;
                 Type t = f?.FieldType ?? p?.PropertyType;
                 if (t == null) { Debug.LogError(file + ": " + c.GetType().Name + " has no '" + name + "'"); continue; }
+                if (f != null && Bindable(t)) { s_Refs.Add((c, f, text)); continue; }
                 float[] v = text.Split((char[])null, StringSplitOptions.RemoveEmptyEntries)
                     .Select(x => float.TryParse(x, NumberStyles.Float, CultureInfo.InvariantCulture, out float r) ? r : 0f).ToArray();
                 object value = t == typeof(Vector3) ? new Vector3(v[0], v[1], v[2])
@@ -138,6 +140,7 @@ namespace UnityEngine
             {
                 int open = token.IndexOf('(');
                 string name = open < 0 ? token : token.Substring(0, open).Trim();
+                if (name == "GameObject") { go.m_ActiveSelf = !token.Replace(" ", "").Contains("active=false"); continue; }
                 Type type = FindType(name);
                 if (type == null) { Debug.LogError(file + ": unknown component '" + name + "'"); continue; }
                 Component c = go.AddComponent(type) ?? go.GetComponent(type);
@@ -184,8 +187,21 @@ namespace UnityEngine
 
         // Binds null GameObject/Component fields (public or [SerializeField], not [HideInInspector]) of the listed
         // components to the child named after the field; arrays and lists bind to that child's children.
+        static readonly List<(Component, FieldInfo, string)> s_Refs = new List<(Component, FieldInfo, string)>();
+
         static void Bind(List<Component> listed, List<GameObject> roots)
         {
+            foreach (var (c, f, path) in s_Refs)
+            {
+                string[] parts = path.Split('/');
+                GameObject root = roots.FirstOrDefault(r => r.name == parts[0]);
+                Transform at = root != null ? root.transform : roots[0].transform;
+                for (int i = root != null ? 1 : 0; i < parts.Length && at != null; i++)
+                    at = at.m_Children.FirstOrDefault(ch => ch.name == parts[i]);
+                if (at == null) Debug.LogError("prefab: no object '" + path + "' for " + f.Name);
+                else f.SetValue(c, f.FieldType == typeof(GameObject) ? at.m_GameObject : GetOrAdd(at.m_GameObject, f.FieldType));
+            }
+            s_Refs.Clear();
             foreach (Component c in listed)
                 for (Type t = c.GetType(); !Cloner.IsCoreBase(t); t = t.BaseType)
                 {
