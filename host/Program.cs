@@ -11,7 +11,7 @@ using UnityEngine.UI;
 
 static class Program
 {
-	const float Step = 1f / 30f;
+	const float Step = 1f / 60f; // the launcher's frame rate
 
 	static int Main(string[] args)
 	{
@@ -121,7 +121,7 @@ static class Program
 		var audio = t.GetComponent<AudioSource>();
 		if (audio != null && audio.clip != null)
 			sb.Append(string.Format(CultureInfo.InvariantCulture, " <{0} {1:0.##}/{2:0.##}s{3}{4}>", audio.clip.name, audio.time, audio.clip.length,
-				audio.isPlaying ? "" : " stopped", audio.mute || audio.volume == 0 ? " muted" : ""));
+				audio.isPlaying ? "" : " not playing", audio.mute || audio.volume == 0 ? " muted" : ""));
 		sb.Append('\n');
 		for (int i = 0; i < t.childCount; i++) Show(t.GetChild(i), depth + 1, sb);
 	}

@@ -9,8 +9,10 @@ using UnityEngine.Networking;
 /// </summary>
 public class AirLog39
 {
-    const string k_url = "http://203.0.113.10/applog/index.php/order/log?game=%s&log=";
-    const string k_url_err = "http://203.0.113.10/applog/index.php/order/err?game=%s&err=";
+    const string k_url = "/applog/index.php/order/log?game=%s&log=";
+    const string k_url_err = "/applog/index.php/order/err?game=%s&err=";
+    // The log server's host[:port] is the AIRLOG_HOST setting (environment), this machine by default.
+    static string Host { get { return "http://" + (Environment.GetEnvironmentVariable("AIRLOG_HOST") ?? "127.0.0.1"); } }
 
     static string i_game = "";
     /// <summary>
@@ -25,12 +27,12 @@ public class AirLog39
     {
         // The text is appended to the URL unescaped, so callers must URL-encode characters such as
         // spaces or '&'.
-        Get(i_url + str);
+        Get(Host + i_url + str);
     }
 
     public static void Err(string str)
     {
-        Get(i_url_err + str);
+        Get(Host + i_url_err + str);
     }
 
     public static void SetGame(string game)
@@ -58,10 +60,11 @@ public class AirLog39
             // Request and wait for the desired page.
             yield return webRequest.SendWebRequest();
 
-            // An error is only logged, and there is no retry.
+            // A failure is only logged, and there is no retry. A warning, not an error: an error
+            // would be forwarded by XUnityLogEvent and uploaded again, without end.
             if (!string.IsNullOrEmpty(webRequest.error))
             {
-                Debug.LogError(webRequest.error);
+                Debug.LogWarning(webRequest.error);
             }
             else
             {

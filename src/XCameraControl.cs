@@ -123,8 +123,7 @@ public class XCameraControl : MonoBehaviour
         if (isEnd)
         {
             tiemr += Time.deltaTime;
-            // Translate uses local axes by default while end_dir is in world space.
-            transform.Translate(end_dir.normalized * Time.deltaTime * end_speed);
+            transform.Translate(end_dir.normalized * Time.deltaTime * end_speed, Space.World);
             if (tiemr >= move_dt)
             {
                 EndOver();

@@ -258,6 +258,8 @@ public class XGMCmdUi : MonoBehaviour
     {
         histroy_list.Clear();
         histroy_list = new List<string>();
+        GMCmdSave.instance.histroy_list.Clear();
+        GMCmdSave.instance.Save();
         ShowHistoryClear();
         RefrshHistroy(true);
     }

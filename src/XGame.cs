@@ -443,8 +443,8 @@ public class XGame : MonoBehaviour
 
     public void Over(bool isAtkWin)
     {
-        // Repeated calls are no-ops. OverFunc runs at once, so isOverIng is true only during this
-        // call.
+        // Repeated calls are no-ops. isOverIng holds while the camera shows the destroyed base or
+        // car; OverFunc runs when that ends.
         if (this.isOverOrIng)
         {
             return;
@@ -453,7 +453,7 @@ public class XGame : MonoBehaviour
 
         Debug.LogWarning((isAtkWin ? "攻方" : "防方") + "胜利");
 
-        OverFunc();
+        this.OverCamera(isAtkWin, OverFunc);
 
         void OverFunc()
         {

@@ -53,7 +53,7 @@ public class XInstance : MonoBehaviour
             object tp = mnS[t];
             // A destroyed Unity component compares equal to null, so its entry is dropped and a
             // fresh one can be added.
-            if (tp == null)
+            if ((tp as T) == null)
             {
                 mnS.Remove(t);
             }

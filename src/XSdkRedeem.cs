@@ -23,7 +23,7 @@ public class XSdkRedeem
         // only when the root or "tools" is missing.
         var json = JsonMapper.ToObject(jsonStr);
         if (json == null) return null;
-        var tools = json["tools"];
+        var tools = json.ContainsKey("tools") ? json["tools"] : null;
         if (tools == null) return null;
         List<Reward> rets = new List<Reward>();
         for (int i = 0; i < tools.Count; i++)

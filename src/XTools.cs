@@ -34,7 +34,8 @@ public class XTools
 		{
 			return null;
 		}
-		return Object.Instantiate(go);
+		// A copy of a template inside a UI stays beside it, under the same canvas.
+		return Object.Instantiate(go, go.transform.parent);
 	}
 
 	#endregion

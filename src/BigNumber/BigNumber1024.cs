@@ -301,7 +301,7 @@ namespace BigNumber
 						iInt_40 = 0;
 						iPow_40 = 0;
 					} else {
-						while ( iInt_40 <= k_1024_1024 && iPow_40 >= k_1024_pow) {
+						while ( iInt_40 < k_1024_1024 && iPow_40 >= k_1024_pow) {
 							iInt_40 = iInt_40 << k_1024_pow;
 							iPow_40 -= k_1024_pow;
 						}

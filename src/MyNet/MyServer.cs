@@ -57,7 +57,8 @@ namespace MyNet
                 }
                 try
                 {
-                    listener = new TcpListener(IPAddress.Any, int.Parse(port));
+                    // 只监听本机
+                    listener = new TcpListener(IPAddress.Loopback, int.Parse(port));
                     listener.Start();
                 }
                 catch (Exception e)

@@ -49,6 +49,9 @@ namespace UnityEngine
         public static void Step(float dt)
         {
             if (dt < 0) dt = 0;
+            // Destroys asked for between frames (a host click, a test) are done before this frame, as
+            // Unity does them at the end of the frame that asked, before any Start of the next one.
+            ProcessDestroy();
             Time.Advance(dt);
             Input.NewFrame();
             PollOps();
@@ -90,7 +93,7 @@ namespace UnityEngine
             }
             s_Objects.Clear(); s_Components.Clear(); s_Coroutines.Clear(); s_Ops.Clear(); s_Destroy.Clear(); s_Invokes.Clear();
             s_Building = 0; s_FixedAccum = 0; s_FixedCount = 0; quitRequested = false; mousePosition = Vector3.zero;
-            Time.Reset(); Input.Reset(); PlayerPrefs.ClearCache(); Resources.ClearCache(); SceneManager.ResetState();
+            s_ResourcesRoot = null; Time.Reset(); Input.Reset(); PlayerPrefs.ClearCache(); Resources.ClearCache(); SceneManager.ResetState();
             Application.ClearLogCallbacks();
             Hook(reset);
         }

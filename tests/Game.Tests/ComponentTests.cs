@@ -1,0 +1,153 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using MyPathMove;
+using UnityEngine;
+using UnityEngine.UI;
+
+// Components a scene or prefab places: attached on the engine stand-in and driven by its frames.
+public class ComponentTests
+{
+	const float Dt = 1f / 30f;
+
+	static void Run(float seconds) { for (float t = 0; t < seconds; t += Dt) Engine.Step(Dt); }
+
+	// A fresh engine with a resource root holding only the given prefabs.
+	static void Fresh(params (string name, string text)[] prefabs)
+	{
+		Engine.Reset();
+		string root = Path.Combine(Path.GetTempPath(), "tdgame-comp-" + Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(root);
+		foreach (var (name, text) in prefabs) File.WriteAllText(Path.Combine(root, name + ".prefab"), text);
+		Engine.dataPath = Path.Combine(root, "data");
+		Engine.resourcesRoot = root;
+	}
+
+	class LinePath : PathBase
+	{
+		public List<Vector3> pts = new List<Vector3>();
+		protected override void Init() { }
+		public override List<Vector3> getPoints() { return pts; }
+	}
+
+	[Fact]
+	public void PathMoversWalkBrakeAndStop()
+	{
+		Fresh(("dtpath", ".: DOTweenPath(duration=2)\nw1 @ 0 0 4\nw2 @ 4 0 4\n"),
+			("sws", ".: PathManager\nw0 @ 0 0 0\nw1 @ 0 0 3\nw2 @ 3 0 3\n"));
+
+		// DOTweenPathMove: the target follows the path, a brake ramps it to a standstill, a stop removes the path.
+		var target = new GameObject("target");
+		var pm = DOTweenPathMove.Create(target.transform, "dtpath", new Vector3(1, 0, 1), Quaternion.identity);
+		pm.StartPathMove(0.2f);
+		Run(0.5f);
+		Assert.Equal(1f, target.transform.position.x, 3);
+		Assert.InRange(target.transform.position.z, 2f, 4f);
+		bool braked = false, stopped = false;
+		pm.PausePathMove(0.3f, () => braked = true);
+		Run(0.5f);
+		Vector3 held = target.transform.position;
+		Run(0.3f);
+		Assert.True(braked);
+		Assert.Equal(held, target.transform.position);
+		pm.StopPathMove(0f, () => stopped = true);
+		Engine.Step(Dt);
+		Assert.True(stopped && pm == null);
+
+		// SWS_SplineMove.CreateOnce: walks to the last waypoint, calls back and removes its path object.
+		var mover = new GameObject("mover");
+		bool done = false;
+		var sm = SWS_SplineMove.CreateOnce(mover.transform, "sws", Vector3.zero, Quaternion.identity, () => done = true, 6f);
+		sm.StartPathMove();
+		Run(2f);
+		Assert.True(done && sm == null);
+		Assert.Equal(new Vector3(3, 0, 3), mover.transform.position);
+
+		// PathMove over a PathGroup: the joint point is kept once, distance is measured along the route.
+		var group = new GameObject("group").AddComponent<PathGroup>();
+		var a = new GameObject("a").AddComponent<LinePath>();
+		a.pts = new List<Vector3> { Vector3.zero, new Vector3(3, 0, 0) };
+		var b = new GameObject("b").AddComponent<LinePath>();
+		b.pts = new List<Vector3> { new Vector3(3, 0, 0), new Vector3(3, 0, 4) };
+		a.transform.SetParent(group.transform);
+		b.transform.SetParent(group.transform);
+		var walker = new GameObject("walker").AddComponent<PathMove>();
+		walker.path_s.Add(group);
+		walker.distance = 5;
+		Run(0.1f);
+		Assert.Equal(3, group.getPoints().Count);
+		Assert.Equal(new Vector3(3, 0, 2), walker.transform.position);
+	}
+
+	[Fact]
+	public void CameraControlPansInsideItsBoundsAndMovesToAPoint()
+	{
+		Fresh();
+		new GameObject("es").AddComponent<UnityEngine.EventSystems.EventSystem>();
+		var ground = new GameObject("camera_plane");
+		ground.transform.position = new Vector3(0, -0.5f, 0);
+		ground.AddComponent<BoxCollider>().size = new Vector3(500, 1, 500);
+		var cam = new GameObject("cam");
+		cam.transform.position = new Vector3(0, 20, -20);
+		cam.transform.rotation = Quaternion.Euler(45, 0, 0);
+		var cc = cam.AddComponent<XCameraControl>();
+		Engine.Step(Dt);
+		Assert.Equal(new Vector3(0, 20, -12), cam.transform.position);   // default (0, 0) clamped to min_posZ
+
+		// Long drags toward the lower left pan right and forward until the bounds hold the camera.
+		for (int i = 0; i < 40; i++)
+			foreach (var (phase, pos) in new[] { (TouchPhase.Began, new Vector2(1000, 1000)), (TouchPhase.Moved, Vector2.zero) })
+			{
+				Engine.mousePosition = pos;
+				Engine.SetTouches(new Touch { position = pos, phase = phase });
+				Engine.Step(Dt);
+			}
+		Assert.Equal(new Vector3(25, 20, 97), cam.transform.position);
+
+		// MoveToPos keeps the height and ends over the ground point, offset as the camera looks at it.
+		cc.MoveToPos(1f, new Vector3(10, 0, 30));
+		Run(1.1f);
+		Vector3 end = cam.transform.position;
+		Assert.Equal(10f, end.x, 2);
+		Assert.Equal(20f, end.y, 2);
+		Assert.Equal(10f, end.z, 2);
+	}
+
+	public class ScrollTestCell : MonoBehaviour
+	{
+		public int idx = -1;
+		void ScrollCellIndex(int i) { idx = i; }
+	}
+
+	[Fact]
+	public void LoopListFillsTheViewAndRecyclesCellsAsItScrolls()
+	{
+		Fresh(("list", ".: RectTransform(sizeDelta=300 350), LoopVerticalScrollRect\ncontent: RectTransform\n"),
+			("cell", ".: ScrollTestCell, LayoutElement(preferredHeight=100)\n"));
+		var list = XTools.Clone("list").GetComponent<LoopVerticalScrollRect>();
+		list.prefabSource.prefabName = "cell";
+		list.prefabSource.poolSize = 3;
+		list.totalCount = 50;
+		Engine.Step(Dt);
+		list.RefillCells();
+		Engine.Step(Dt);
+		int[] Cells() => list.content.Cast<Transform>().Select(t => t.GetComponent<ScrollTestCell>().idx).ToArray();
+		Assert.Equal(new[] { 0, 1, 2, 3 }, Cells());
+
+		for (int i = 0; i < 20; i++)
+		{
+			list.content.anchoredPosition += new Vector2(0, 100);
+			Engine.Step(Dt);
+		}
+		Assert.Equal(new[] { 19, 20, 21, 22, 23 }, Cells());
+		// Cells are reused: the pool never made more than the view needs plus its spares.
+		Assert.Equal(8, list.content.childCount + GameObject.Find("ResourceManager").transform.GetChild(0).childCount);
+
+		// A jump farther than the content recycles every cell at once: the view's top was 2000 into the
+		// list (cell 19 plus 100), so 1500 back shows cells 5 to 8 (500 to 850).
+		list.content.anchoredPosition -= new Vector2(0, 1500);
+		Engine.Step(Dt);
+		Assert.Equal(new[] { 5, 6, 7, 8 }, Cells());
+	}
+}

@@ -1,0 +1,92 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text.Json.Nodes;
+using System.Text.RegularExpressions;
+using UnityEngine;
+
+public class SoundTests
+{
+	static void NewEngine()
+	{
+		Engine.Reset();
+		Engine.dataPath = HostRun.NewDataDir();
+		XSound.OnOff(true);
+	}
+
+	static void Step(float seconds)
+	{
+		for (float t = 0; t < seconds; t += 1f / 30f) Engine.Step(1f / 30f);
+	}
+
+	static int Sounds() => Engine.AllObjects().Count(o => o.name == "sound");
+
+	[Fact]
+	public void FightMusicAndSoundsPlayAndTheSwitchesSurviveARestart()
+	{
+		string dir = HostRun.NewDataDir();
+		const string fight = "wait 10\nclick nextWaveBtn\nwait 0.1\nshow\nwait 0.6\nshow\nquit\n";
+		string[] on = HostRun.Run(dir, fight).Split("> show");
+		Assert.Matches(@"music @ .*<fight_bgm_0 [\d.]+/[\d.]+s>", on[1]);
+		Assert.Contains("<nextwave ", on[1]);
+		Assert.DoesNotContain("<nextwave ", on[2]);
+
+		// The switches are the saved settings XMainGame.Begin applies at start.
+		string prefs = Path.Combine(dir, "playerprefs.json");
+		var json = JsonNode.Parse(File.ReadAllText(prefs));
+		json["int"]["setting_sound_play"] = 0;
+		json["int"]["setting_bgm_play"] = 0;
+		File.WriteAllText(prefs, json.ToJsonString());
+		string off = HostRun.Run(dir, fight);
+		Assert.DoesNotMatch("(?m)^sound @", off);
+		Assert.Matches(@"music @ .*<fight_bgm_0 [\d.]+/[\d.]+s not playing>", off);
+		json = JsonNode.Parse(File.ReadAllText(prefs));
+		Assert.Equal(0, (int)json["int"]["setting_sound_play"]);
+		Assert.Equal(0, (int)json["int"]["setting_bgm_play"]);
+	}
+
+	[Fact]
+	public void LimiterLetsTwoOfANamePlayAndFreesASlotWhenOneEnds()
+	{
+		NewEngine();
+		for (int i = 0; i < 3; i++) XSoundSLimit.instance.Play("XSounds/game/boom_small");
+		Assert.Equal(2, Sounds());
+		Step(Resources.Load<AudioClip>("XSounds/game/boom_small").length + 0.1f);
+		Assert.Equal(0, Sounds());
+		XSoundSLimit.instance.PlaySpatial("XSounds/game/boom_small", Vector3.zero);
+		Assert.Equal(1, Sounds());
+
+		// A kept sound holds its slot until the limiter's Destroy releases it.
+		const string shot = "XSounds/game/shoot_rifle";
+		XSound a = XSoundSLimit.instance.PlayNoDestroy(shot);
+		Assert.NotNull(XSoundSLimit.instance.PlayNoDestroy(shot));
+		Assert.Null(XSoundSLimit.instance.PlayNoDestroy(shot));
+		XSoundSLimit.instance.Destroy(a, shot);
+		Assert.NotNull(XSoundSLimit.instance.PlayNoDestroy(shot));
+	}
+
+	[Fact]
+	public void LoaderGivesClipsFromResourcesAndThroughUnityFS()
+	{
+		NewEngine();
+		XMusic.SetRealtime(true); // makes the "music" object the fs path attaches its asset to
+		Dictionary<string, AudioClip> got = null;
+		XAudioLoader.Load(new Dictionary<string, string> { { "XSounds/game/car_hit", "res" }, { "XSounds/game/fox_hit", "fs" } },
+			clips => got = clips, () => Assert.Fail("load failed"));
+		Step(0.1f);
+		Assert.Equal("car_hit", got["XSounds/game/car_hit"].name);
+		Assert.Equal("fox_hit", got["XSounds/game/fox_hit"].name);
+		Assert.True(got["XSounds/game/fox_hit"].length > 0);
+
+		// A missing clip: Resources answers null, UnityFS fails.
+		bool resAnswered = false, fsFailed = false;
+		AudioClip res = null;
+		XAudioLoader.LoadRes("XSounds/none", clip => { resAnswered = true; res = clip; });
+		XAudioLoader.LoadFs("XSounds/none", clip => Assert.Fail("fs gave a clip"), () => fsFailed = true);
+		Step(0.1f);
+		Assert.True(resAnswered);
+		Assert.Null(res);
+		Assert.True(fsFailed);
+		Assert.DoesNotContain(Engine.AllObjects(), o => o.name == "XAudioLoader" || o.name == "XAssetLoader");
+	}
+}
