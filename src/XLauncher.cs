@@ -19,6 +19,7 @@ public class XLauncher : MonoBehaviour
 		XPlayer.InitUuid();
 		XPlayer.CheckPpVersion();
 		XSave.instance.LoadAndCreate(XPlayerController.actionLoad, () => XPlayerController.actionCreate(), XDataMgr.instance.Clear);
+		XPlayerController.actionOnline();
 		XOnApp.RegSave(() => XPlayerController.actionBigSave());
 
 		XMainGame.instance.Begin(isShowFps, isGM, isEnableSdk);
