@@ -60,11 +60,11 @@ static class Program
 				case "type": EventSystem.Type(arg); Engine.Step(Step); break;
 				case "axis": Axis(arg); break;
 				case "show": Show(); break;
-				case "quit": Quit(); return 0;
+				case "quit": Application.Quit(); return 0;
 				default: Console.WriteLine("unknown command: " + cmd + " (wait, click, key, type, axis, show, quit)"); break;
 			}
 		}
-		Quit();
+		Application.Quit();
 		return 0;
 	}
 
@@ -124,12 +124,5 @@ static class Program
 				audio.isPlaying ? "" : " not playing", audio.mute || audio.volume == 0 ? " muted" : ""));
 		sb.Append('\n');
 		for (int i = 0; i < t.childCount; i++) Show(t.GetChild(i), depth + 1, sb);
-	}
-
-	static void Quit()
-	{
-		foreach (var go in Engine.AllObjects().ToArray())
-			go.SendMessage("OnApplicationQuit", SendMessageOptions.DontRequireReceiver);
-		PlayerPrefs.Save();
 	}
 }
