@@ -3,6 +3,7 @@ public class TableTests
 	[Fact]
 	public void EveryGetterAnswersFromTheShippedFiles()
 	{
+		UnityEngine.Engine.Reset();
 		var mgr = XStaticMgr.instance;
 		mgr.Init();
 		var chapter = mgr.GetChapterTable(1);
