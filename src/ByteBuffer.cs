@@ -13,32 +13,11 @@ public class ByteBuffer
 
 	public ByteBuffer(byte[] data)
 	{
-		bytes = data ?? new byte[0];
-		pos = 0;
-	}
-
-	/// <summary>
-	/// Read position in bytes.
-	/// </summary>
-	public int Position
-	{
-		get { return pos; }
-	}
-
-	/// <summary>
-	/// Bytes left to read.
-	/// </summary>
-	public int Remaining
-	{
-		get { return bytes.Length - pos; }
+		bytes = data;
 	}
 
 	private int Take(int n)
 	{
-		if (n < 0 || pos + n > bytes.Length)
-		{
-			throw new IndexOutOfRangeException("ByteBuffer read of " + n + " bytes at " + pos + " past the end (" + bytes.Length + ")");
-		}
 		int start = pos;
 		pos += n;
 		return start;

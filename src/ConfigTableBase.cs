@@ -1,5 +1,4 @@
 // Stand-in for the game's table container (no Unity here): rows of one exported table, by key.
-using System;
 using System.Collections.Generic;
 
 /// <summary>
@@ -9,32 +8,18 @@ using System.Collections.Generic;
 /// </summary>
 public class ConfigTableBase<T> where T : ITableLoad, new()
 {
-	private readonly Dictionary<object, T> datas = new Dictionary<object, T>(new KeyComparer());
+	private readonly Dictionary<object, T> datas = new Dictionary<object, T>();
 
 	public void Load(byte[] bytes)
 	{
 		datas.Clear();
 		ByteBuffer buffer = new ByteBuffer(bytes);
-		if (buffer.Remaining < 4)
-		{
-			return;
-		}
 		int count = buffer.ReadInt();
 		for (int i = 0; i < count; i++)
 		{
 			T row = new T();
-			object key = row.Load(buffer);
-			if (key == null)
-			{
-				continue;
-			}
 			// A repeated key keeps the last row, as an export with duplicate ids would.
-			datas[key] = row;
-		}
-		if (buffer.Remaining != 0)
-		{
-			// Bytes left over mean the row class reads a different layout than the file has.
-			UnityEngine.Debug.LogWarning("ConfigTableBase<" + typeof(T).Name + "> " + buffer.Remaining + " bytes left after " + count + " rows");
+			datas[Key(row.Load(buffer))] = row;
 		}
 	}
 
@@ -44,7 +29,7 @@ public class ConfigTableBase<T> where T : ITableLoad, new()
 	public T FindRecord(object key)
 	{
 		T row;
-		if (key != null && datas.TryGetValue(key, out row))
+		if (key != null && datas.TryGetValue(Key(key), out row))
 		{
 			return row;
 		}
@@ -59,45 +44,17 @@ public class ConfigTableBase<T> where T : ITableLoad, new()
 		return datas;
 	}
 
-	/// <summary>
-	/// Integer keys compare by value (int 3 equals uint 3); anything else by Equals.
-	/// </summary>
-	private class KeyComparer : IEqualityComparer<object>
+	// int and uint keys are kept as long, so 3 finds the row keyed by 3u.
+	private static object Key(object key)
 	{
-		private static bool AsInteger(object o, out long v)
+		if (key is uint u)
 		{
-			switch (o)
-			{
-				case int i: v = i; return true;
-				case uint u: v = u; return true;
-				case short s: v = s; return true;
-				case ushort us: v = us; return true;
-				case byte b: v = b; return true;
-				case sbyte sb: v = sb; return true;
-				case long l: v = l; return true;
-			}
-			v = 0;
-			return false;
+			return (long)u;
 		}
-
-		public new bool Equals(object x, object y)
+		if (key is int i)
 		{
-			long a, b;
-			if (AsInteger(x, out a) && AsInteger(y, out b))
-			{
-				return a == b;
-			}
-			return object.Equals(x, y);
+			return (long)i;
 		}
-
-		public int GetHashCode(object obj)
-		{
-			long v;
-			if (AsInteger(obj, out v))
-			{
-				return v.GetHashCode();
-			}
-			return obj == null ? 0 : obj.GetHashCode();
-		}
+		return key;
 	}
 }

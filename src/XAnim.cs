@@ -1,16 +1,6 @@
 using UnityEngine;
 
-// 界面动画: 持有本物体或子物体上的 Animator
+// 界面动画: BaseView 在本物体或子物体上有 Animator 时添加
 public class XAnim : MonoBehaviour
 {
-	public Animator ani;
-
-	void Awake()
-	{
-		ani = GetComponent<Animator>();
-		if (ani == null)
-		{
-			ani = GetComponentInChildren<Animator>(true);
-		}
-	}
 }

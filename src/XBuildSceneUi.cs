@@ -23,8 +23,6 @@ public class XBuildSceneUi : MonoBehaviour {
     }
 
     BuildSceneUi ui;
-    int showCost = int.MinValue;
-    int showLv = int.MinValue;
 
     void Awake() {
         // Shares the world-space UI layer of the hp bars when the scene has one.
@@ -46,7 +44,7 @@ public class XBuildSceneUi : MonoBehaviour {
     /// each of the five eggs can be told apart.
     /// </summary>
     void NameBtn() {
-        if (XGame.instance == null || build == null) {
+        if (XGame.instance == null) {
             return;
         }
         int index = XGame.instance.buildS.IndexOf(build);
@@ -56,9 +54,6 @@ public class XBuildSceneUi : MonoBehaviour {
     }
 
     void LateUpdate() {
-        if (ui == null) {
-            return;
-        }
         // The panel goes with its egg.
         if (build == null || build.IsDead()) {
             Destroy(gameObject);
@@ -89,34 +84,24 @@ public class XBuildSceneUi : MonoBehaviour {
     }
 
     /// <summary>
-    /// Texts are only rewritten when the price or level changed; the button hides when there is no
-    /// next step.
+    /// The button hides when there is no next step.
     /// </summary>
     void Refresh() {
-        if (build == null || build.sdata == null) {
+        if (build.sdata == null) {
             return;
         }
         int cost = GetCost();
         int lv = build.lv;
-        if (cost != showCost || lv != showLv) {
-            showCost = cost;
-            showLv = lv;
-            XTools.SetText(ui.lv_text, lv > 0 ? "Lv." + lv : "");
-            if (cost < 0) {
-                XTools.SetText(ui.cost_text, lv > 0 ? "满级" : "");
-            } else {
-                XTools.SetText(ui.cost_text, (lv == 0 ? "孵化 " : "升级 ") + cost);
-            }
-            if (ui.build_btn.gameObject.activeSelf != (cost >= 0)) {
-                ui.build_btn.gameObject.SetActive(cost >= 0);
-            }
+        XTools.SetText(ui.lv_text, lv > 0 ? "Lv." + lv : "");
+        if (cost < 0) {
+            XTools.SetText(ui.cost_text, lv > 0 ? "满级" : "");
+        } else {
+            XTools.SetText(ui.cost_text, (lv == 0 ? "孵化 " : "升级 ") + cost);
         }
+        ui.build_btn.gameObject.SetActive(cost >= 0);
         // The price turns red while the fight money cannot pay it.
         if (cost >= 0 && XMainFightUi.instance != null) {
-            Color clr = XMainFightUi.instance.FightMoney >= cost ? Color.white : Color.red;
-            if (ui.cost_text.color != clr) {
-                ui.cost_text.color = clr;
-            }
+            ui.cost_text.color = XMainFightUi.instance.FightMoney >= cost ? Color.white : Color.red;
         }
     }
 

@@ -7,55 +7,30 @@ using UnityEngine;
 /// </summary>
 public class XDropAward : MonoBehaviour {
 
-    int amount;
     System.Action onArrive;
-    bool isarrive;
 
-    public int Amount { get { return amount; } }
-
-    public static XDropAward Create(Transform from, int amount, System.Action onArrive) {
+    /// <summary>
+    /// amount is the money onArrive adds; the icons are the same for any amount.
+    /// </summary>
+    public static void Create(Transform from, int amount, System.Action onArrive) {
         GameObject go = new GameObject("XDropAward");
         // Taken now: the enemy is destroyed soon after its reward drops.
-        if (from != null) {
-            go.transform.position = from.position;
-        }
-        XDropAward drop = go.AddComponent<XDropAward>();
-        drop.amount = amount;
-        drop.onArrive = onArrive;
-        return drop;
+        go.transform.position = from.position;
+        go.AddComponent<XDropAward>().onArrive = onArrive;
     }
 
     void Start() {
-        GameObject target = MoneyTarget();
-        if (target == null || Camera.main == null) {
+        if (XMainFightUi.instance == null || Camera.main == null) {
             Arrive();
             return;
         }
+        // The HUD's money text, where fight money is shown.
+        GameObject target = XMainFightUi.instance.GetComponent<MainFightUi>().moneyText.gameObject;
         FlyAward.Fly3DToUI(FlyAward.fly_money, transform.position, target, null, Arrive);
     }
 
-    /// <summary>
-    /// The HUD's money text, where fight money is shown.
-    /// </summary>
-    static GameObject MoneyTarget() {
-        if (XMainFightUi.instance == null) {
-            return null;
-        }
-        MainFightUi hud = XMainFightUi.instance.GetComponent<MainFightUi>();
-        if (hud == null || hud.moneyText == null) {
-            return null;
-        }
-        return hud.moneyText.gameObject;
-    }
-
     void Arrive() {
-        if (isarrive) {
-            return;
-        }
-        isarrive = true;
-        if (onArrive != null) {
-            onArrive.Invoke();
-        }
+        onArrive.Invoke();
         Destroy(gameObject);
     }
 }

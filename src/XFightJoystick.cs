@@ -6,35 +6,21 @@ public class XFightJoystick : MonoBehaviour
 	// 浮动摇杆
 	public ETCJoystick etcJoystickAir;
 
-	private ETCJoystick joystick;
 	// 固定摇杆
-	private ETCJoystick MyJoystick
-	{
-		get
-		{
-			if (joystick == null)
-			{
-				joystick = GetComponent<ETCJoystick>();
-			}
-			return joystick;
-		}
-	}
+	private ETCJoystick joystick;
 
 	// 当前操作的摇杆, 浮动摇杆在动时优先
 	public ETCJoystick ETCJoystick
 	{
 		get
 		{
-			if (IsMove(etcJoystickAir))
-			{
-				return etcJoystickAir;
-			}
-			if (MyJoystick != null)
-			{
-				return MyJoystick;
-			}
-			return etcJoystickAir;
+			return IsMove(etcJoystickAir) ? etcJoystickAir : joystick;
 		}
+	}
+
+	void Awake()
+	{
+		joystick = GetComponent<ETCJoystick>();
 	}
 
 	void OnEnable()
@@ -47,12 +33,10 @@ public class XFightJoystick : MonoBehaviour
 		SetEnable(false);
 	}
 
+	// AddComponent 时 etcJoystickAir 还没设置
 	void SetEnable(bool is_enable)
 	{
-		if (MyJoystick != null)
-		{
-			MyJoystick.enabled = is_enable;
-		}
+		joystick.enabled = is_enable;
 		if (etcJoystickAir != null)
 		{
 			etcJoystickAir.enabled = is_enable;
@@ -65,13 +49,13 @@ public class XFightJoystick : MonoBehaviour
 		{
 			return false;
 		}
-		return IsMove(MyJoystick) || IsMove(etcJoystickAir);
+		return IsMove(joystick) || IsMove(etcJoystickAir);
 	}
 
 	// 摇杆有偏移就是在移动
 	static bool IsMove(ETCJoystick j)
 	{
-		if (j == null || !j.enabled)
+		if (!j.enabled)
 		{
 			return false;
 		}

@@ -6,13 +6,12 @@ using UnityEngine;
 /// </summary>
 public class XLauncher : MonoBehaviour
 {
-	public int frameRate = 60;
 	public bool isShowFps = false;
 	public bool isGM = false;
 	public bool isEnableSdk = false;
 
 	void Start() {
-		Application.targetFrameRate = frameRate;
+		Application.targetFrameRate = 60;
 
 		XStaticMgr.instance.Init();
 		XSave.instance.Init();

@@ -30,13 +30,8 @@ public class XLoadingUiAlpha : XLoadingUiBase
     void InitUi()
     {
         ui = GetComponent<LoadingUiAlpha>();
-        Canvas c = GetComponent<Canvas>();
-        if (c != null)
-        {
-            c.sortingOrder = k_sort_order;
-        }
-        ui.bg.color = new Color(0, 0, 0, Mathf.Clamp01(alpha));
-        ui.bg.raycastTarget = true;
+        GetComponent<Canvas>().sortingOrder = k_sort_order;
+        ui.bg.color = new Color(0, 0, 0, alpha);
         ui.icon.SetActive(false);
         // Unscaled, because loads often run while game speed is 0.
         openTime = Time.unscaledTime;

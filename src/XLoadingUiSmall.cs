@@ -25,13 +25,8 @@ public class XLoadingUiSmall : XLoadingUiBase
     void InitUi()
     {
         ui = GetComponent<LoadingUiSmall>();
-        Canvas c = GetComponent<Canvas>();
-        if (c != null)
-        {
-            c.sortingOrder = k_sort_order;
-        }
+        GetComponent<Canvas>().sortingOrder = k_sort_order;
         ui.bg.color = new Color(0, 0, 0, k_bg_alpha);
-        ui.bg.raycastTarget = true;
     }
 
     void Update()

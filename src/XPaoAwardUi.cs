@@ -7,9 +7,6 @@ using DG.Tweening;
 /// fades out, then removes itself. kind picks the icon: money or exp.
 /// </summary>
 public class XPaoAwardUi : MonoBehaviour {
-    public const string money = "money";
-    public const string exp = "exp";
-
     // Rise in UI units, its time, and the fade over the end of the rise.
     const float k_up = 120f;
     const float k_t = 1f;
@@ -24,7 +21,7 @@ public class XPaoAwardUi : MonoBehaviour {
         ui.kind = kind;
         ui.amount = amount;
         // Taken now: the element may move or go before the popup starts.
-        ui.startpos = from != null ? from.position : Vector3.zero;
+        ui.startpos = from.position;
     }
 
     PaoAwardUi ui;
@@ -36,7 +33,7 @@ public class XPaoAwardUi : MonoBehaviour {
 
     void InitUi() {
         ui = GetComponent<PaoAwardUi>();
-        bool ismoney = kind != exp;
+        bool ismoney = kind != "exp";
         ui.money.SetActive(ismoney);
         ui.exp.SetActive(!ismoney);
         string str = "+" + XTools.LongToUnit(amount, 2);

@@ -18,7 +18,7 @@ public class XPauseGameConfirmUi : MonoBehaviour {
     /// <summary>
     /// A null desc shows the default question.
     /// </summary>
-    public static XPauseGameConfirmUi Open(System.Action confirm_cb, System.Action cancel_cb, string desc = null) {
+    public static XPauseGameConfirmUi Open(System.Action confirm_cb, System.Action cancel_cb, string desc) {
         XPauseGameConfirmUi ui = XTools.Clone("XUIs/fight/pause_game_confirm_ui").AddComponent<XPauseGameConfirmUi>();
         ui.confirm_cb = confirm_cb;
         ui.cancel_cb = cancel_cb;
@@ -31,10 +31,7 @@ public class XPauseGameConfirmUi : MonoBehaviour {
 
     void Start() {
         ui = GetComponent<PauseGameConfirmUi>();
-        Canvas c = GetComponent<Canvas>();
-        if (c != null) {
-            c.sortingOrder = k_sort_order;
-        }
+        GetComponent<Canvas>().sortingOrder = k_sort_order;
         XTools.SetText(ui.desc_text, desc);
         XTouch.OnClick(ui.confirm_btn, OnClickConfirm);
         XTouch.OnClick(ui.cancel_btn, OnClickCancel);

@@ -17,7 +17,7 @@ public class XPauseGameUi : MonoBehaviour {
     /// <summary>
     /// continue_cb runs on the continue button; close_cb whenever the panel goes away.
     /// </summary>
-    public static GameObject Open(System.Action back_cb, System.Action continue_cb = null, System.Action close_cb = null) {
+    public static GameObject Open(System.Action back_cb, System.Action continue_cb, System.Action close_cb) {
         GameObject go = XTools.Clone("XUIs/fight/pause_game_ui");
         XPauseGameUi ui = go.AddComponent<XPauseGameUi>();
         ui.back_cb = back_cb;
@@ -31,10 +31,7 @@ public class XPauseGameUi : MonoBehaviour {
 
     void Start() {
         ui = GetComponent<PauseGameUi>();
-        Canvas c = GetComponent<Canvas>();
-        if (c != null) {
-            c.sortingOrder = k_sort_order;
-        }
+        GetComponent<Canvas>().sortingOrder = k_sort_order;
         XTouch.OnClick(ui.continue_btn, OnClickContinue);
         XTouch.OnClick(ui.back_btn, OnClickBack);
     }

@@ -42,16 +42,10 @@ public class XTools
 
 	#region 特效池
 
-	class XPoolEffOne
-	{
-		public string path;
-		// 回收时通知持有者
-		public Action release_cb;
-	}
-
 	// 路径 -> 该路径克隆过的特效, 隐藏的可复用
 	private static Dictionary<string, List<GameObject>> eff_s = new Dictionary<string, List<GameObject>>();
-	private static Dictionary<GameObject, XPoolEffOne> eff_one_s = new Dictionary<GameObject, XPoolEffOne>();
+	// 池中特效 -> 回收时通知持有者的回调
+	private static Dictionary<GameObject, Action> eff_one_s = new Dictionary<GameObject, Action>();
 
 	// 取一个池中特效: 有隐藏的就复用, 没有就克隆新的. release_cb 在特效被回收时调用
 	public static GameObject ClonePoolEff(string path, Action release_cb = null)
@@ -96,10 +90,7 @@ public class XTools
 			list.Add(go);
 		}
 
-		XPoolEffOne one = new XPoolEffOne();
-		one.path = path;
-		one.release_cb = release_cb;
-		eff_one_s[go] = one;
+		eff_one_s[go] = release_cb;
 		return go;
 	}
 
@@ -124,11 +115,10 @@ public class XTools
 	// 回调只调用一次
 	static void Release(GameObject go)
 	{
-		XPoolEffOne one;
-		if (eff_one_s.TryGetValue(go, out one) && one.release_cb != null)
+		Action cb;
+		if (eff_one_s.TryGetValue(go, out cb) && cb != null)
 		{
-			Action cb = one.release_cb;
-			one.release_cb = null;
+			eff_one_s[go] = null;
 			cb();
 		}
 	}
@@ -165,10 +155,6 @@ public class XTools
 		if (idx == 0)
 		{
 			return num.ToString();
-		}
-		if (dot_num < 0)
-		{
-			dot_num = 0;
 		}
 		decimal p = 1;
 		for (int i = 0; i < dot_num; i++)
@@ -229,10 +215,6 @@ public class XTools
 	// 屏幕坐标 -> rt平面上的位置(世界坐标), 可直接赋给ui的position
 	public static Vector3 ScreenPointToUIPoint(RectTransform rt, Vector2 screen_pos)
 	{
-		if (rt == null)
-		{
-			return screen_pos;
-		}
 		Vector3 world_pos;
 		if (RectTransformUtility.ScreenPointToWorldPointInRectangle(rt, screen_pos, GetUICamera(rt), out world_pos))
 		{

@@ -14,7 +14,7 @@ namespace MyNet
     {
         const int k_connect_timeout_ms = 5000;
         // 单条消息最大长度, 超过视为数据错误并断开
-        public const int k_max_msg_len = 1024 * 1024;
+        const int k_max_msg_len = 1024 * 1024;
 
         private TcpClient client = null;
         private NetworkStream stream = null;

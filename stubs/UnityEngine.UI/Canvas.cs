@@ -1,4 +1,4 @@
-// Stand-in for Canvas, CanvasGroup, CanvasRenderer, CanvasScaler, GraphicRaycaster and RectTransformUtility (no Unity here): a screen-space root canvas spans the screen in pixels, so a UI world position is its screen point.
+// Stand-in for Canvas, CanvasGroup, CanvasScaler, GraphicRaycaster and RectTransformUtility (no Unity here): a screen-space root canvas spans the screen in pixels, so a UI world position is its screen point.
 using UnityEngine.UI;
 
 namespace UnityEngine
@@ -72,9 +72,6 @@ namespace UnityEngine
             return true;
         }
     }
-
-    [DisallowMultipleComponent]
-    public sealed class CanvasRenderer : Component { }
 
     public static class RectTransformUtility
     {

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.UI's graphics (no Unity here): Graphic, Image, RawImage, Text, Mask and the mesh effects hold their values; nothing is drawn.
+// Stand-in for UnityEngine.UI's graphics (no Unity here): Graphic, Image, Text, Mask and the mesh effects hold their values; nothing is drawn.
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
 using UnityEngine.EventSystems;
@@ -39,8 +39,6 @@ namespace UnityEngine.UI
         public Sprite sprite { get; set; }
         public float fillAmount { get { return m_FillAmount; } set { m_FillAmount = Mathf.Clamp01(value); } }
     }
-
-    public class RawImage : MaskableGraphic { }
 
     public class Text : MaskableGraphic
     {
@@ -91,9 +89,6 @@ namespace UnityEngine.UI
     {
         public bool showMaskGraphic { get; set; } = true;
     }
-
-    [RequireComponent(typeof(RectTransform))]
-    public class RectMask2D : UIBehaviour { }
 
     public abstract class BaseMeshEffect : UIBehaviour { }
 

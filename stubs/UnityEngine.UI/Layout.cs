@@ -11,9 +11,6 @@ namespace UnityEngine.UI
         public float spacing { get; set; }
     }
 
-    public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
-    public class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
-
     public class GridLayoutGroup : LayoutGroup
     {
         public enum Constraint { Flexible = 0, FixedColumnCount = 1, FixedRowCount = 2 }
@@ -49,14 +46,6 @@ namespace UnityEngine.UI
                 rt.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, LayoutUtility.GetPreferredWidth(rt));
             if (verticalFit == FitMode.PreferredSize)
                 rt.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, LayoutUtility.GetPreferredHeight(rt));
-        }
-    }
-
-    public static class LayoutRebuilder
-    {
-        public static void ForceRebuildLayoutImmediate(RectTransform layoutRoot)
-        {
-            foreach (var f in layoutRoot.GetComponentsInChildren<ContentSizeFitter>()) f.SetLayout();
         }
     }
 

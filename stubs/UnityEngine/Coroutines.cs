@@ -1,5 +1,4 @@
 // Stand-in for Unity's coroutine yield instructions and AsyncOperation (no Unity here): run by UnityEngine.Engine's frame loop.
-using System;
 using System.Collections;
 using System.Collections.Generic;
 
@@ -57,37 +56,16 @@ namespace UnityEngine
         public override void Reset() { m_WaitUntil = -1f; }
     }
 
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        readonly Func<bool> m_Predicate;
-        public WaitUntil(Func<bool> predicate) { m_Predicate = predicate; }
-        public override bool keepWaiting => !m_Predicate();
-    }
-
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> m_Predicate;
-        public WaitWhile(Func<bool> predicate) { m_Predicate = predicate; }
-        public override bool keepWaiting => m_Predicate();
-    }
-
     // Subclasses either call Finish() on the main thread, or call Engine.Track(this) and override Poll(),
     // which the frame loop calls once per frame until it returns true.
     public class AsyncOperation : YieldInstruction
     {
         bool m_Done;
-        Action<AsyncOperation> m_Completed;
         internal float m_Progress;
 
         public bool isDone => m_Done;
         public virtual float progress => m_Done ? 1f : m_Progress;
         public bool allowSceneActivation { get; set; } = true;
-        public int priority { get; set; }
-        public event Action<AsyncOperation> completed
-        {
-            add { if (m_Done) value?.Invoke(this); else m_Completed += value; }
-            remove { m_Completed -= value; }
-        }
 
         protected internal virtual bool Poll() => m_Done;
 
@@ -96,9 +74,6 @@ namespace UnityEngine
             if (m_Done) return;
             m_Done = true;
             m_Progress = 1f;
-            var c = m_Completed;
-            m_Completed = null;
-            try { c?.Invoke(this); } catch (Exception e) { Debug.LogException(e); }
         }
     }
 

@@ -101,8 +101,6 @@ namespace UnityEngine
         public static IEnumerable<GameObject> AllObjects() => s_Objects.Where(o => !o.m_Destroyed).ToList();
 
         public static void PressKey(KeyCode key) => Input.Press(key);
-        public static void PressMouseButton(int button) => Input.Press(KeyCode.Mouse0 + button);
-        public static void TypeText(string text) => Input.Type(text);
         public static void SetTouches(params Touch[] touches) => Input.SetTouches(touches);
 
         public static void Pause(bool paused)
@@ -653,9 +651,6 @@ namespace UnityEngine
             foreach (InvokeEntry e in s_Invokes)
                 if (e.mb == (object)mb && (method == null || e.method == method)) e.dead = true;
         }
-
-        internal static bool IsInvoking(MonoBehaviour mb, string method) =>
-            s_Invokes.Any(e => !e.dead && e.mb == (object)mb && (method == null || e.method == method));
 
         static void RunInvokes()
         {

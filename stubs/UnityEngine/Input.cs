@@ -9,10 +9,7 @@ namespace UnityEngine
     {
         public int fingerId { get; set; }
         public Vector2 position { get; set; }
-        public Vector2 rawPosition { get; set; }
         public Vector2 deltaPosition { get; set; }
-        public float deltaTime { get; set; }
-        public int tapCount { get; set; }
         public TouchPhase phase { get; set; }
     }
 
@@ -23,7 +20,6 @@ namespace UnityEngine
         static Touch[] s_PendingTouches, s_Touches = new Touch[0];
 
         internal static void Press(KeyCode key) => s_Pending.Add(key);
-        internal static void Type(string text) => s_PendingText += text;
         internal static void SetTouches(Touch[] touches) => s_PendingTouches = touches ?? new Touch[0];
 
         internal static void NewFrame()
@@ -49,18 +45,12 @@ namespace UnityEngine
 
         public static bool GetKey(KeyCode key) => s_Down.Contains(key);
         public static bool GetKeyDown(KeyCode key) => s_Down.Contains(key);
-        public static bool GetKeyUp(KeyCode key) => s_Up.Contains(key);
         public static bool GetMouseButton(int button) => s_Down.Contains(KeyCode.Mouse0 + button);
         public static bool GetMouseButtonDown(int button) => s_Down.Contains(KeyCode.Mouse0 + button);
         public static bool GetMouseButtonUp(int button) => s_Up.Contains(KeyCode.Mouse0 + button);
-        public static bool anyKey => s_Down.Count > 0;
-        public static bool anyKeyDown => s_Down.Count > 0;
         public static Vector3 mousePosition { get => Engine.mousePosition; set => Engine.mousePosition = value; }
-        public static string inputString => s_Text;
         public static int touchCount => s_Touches.Length;
-        public static Touch[] touches => (Touch[])s_Touches.Clone();
         public static Touch GetTouch(int index) => s_Touches[index];
-        public static bool multiTouchEnabled { get; set; } = true;
     }
 
     public enum KeyCode

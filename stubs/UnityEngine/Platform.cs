@@ -17,10 +17,7 @@ namespace UnityEngine
         public static float unscaledTime => s_Unscaled;
         public static float unscaledDeltaTime => s_UnscaledDelta;
         public static float realtimeSinceStartup => s_Real;
-        public static float fixedTime => s_FixedTime;
         public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float timeSinceLevelLoad => s_Time - s_LevelLoad;
-        public static float smoothDeltaTime => s_Delta;
         public static int frameCount => s_Frame;
         public static float timeScale
         {
@@ -51,8 +48,6 @@ namespace UnityEngine
     {
         static System.Random s_Rng = new System.Random();
 
-        public static void InitState(int seed) { s_Rng = new System.Random(seed); }
-        public static float value => (float)s_Rng.NextDouble();
         public static float Range(float minInclusive, float maxInclusive) => minInclusive + (float)s_Rng.NextDouble() * (maxInclusive - minInclusive);
         public static int Range(int minInclusive, int maxExclusive)
         {
@@ -75,21 +70,10 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) => Write(LogType.Log, message, null);
-        public static void Log(object message, Object context) => Write(LogType.Log, message, null);
-        public static void LogFormat(string format, params object[] args) => Write(LogType.Log, string.Format(format, args), null);
         public static void LogWarning(object message) => Write(LogType.Warning, message, null);
-        public static void LogWarning(object message, Object context) => Write(LogType.Warning, message, null);
-        public static void LogWarningFormat(string format, params object[] args) => Write(LogType.Warning, string.Format(format, args), null);
         public static void LogError(object message) => Write(LogType.Error, message, null);
-        public static void LogError(object message, Object context) => Write(LogType.Error, message, null);
-        public static void LogErrorFormat(string format, params object[] args) => Write(LogType.Error, string.Format(format, args), null);
         public static void LogException(Exception exception) => Write(LogType.Exception, exception.GetType().Name + ": " + exception.Message, exception.ToString());
-        public static void LogException(Exception exception, Object context) => LogException(exception);
-        public static void DrawLine(Vector3 start, Vector3 end) { }
         public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
-        public static void DrawRay(Vector3 start, Vector3 dir) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
 
         static void Write(LogType type, object message, string stackTrace)
         {
@@ -102,7 +86,6 @@ namespace UnityEngine
         }
     }
 
-    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16 }
     public enum NetworkReachability { NotReachable = 0, ReachableViaCarrierDataNetwork = 1, ReachableViaLocalAreaNetwork = 2 }
 
     public static class Application
@@ -130,13 +113,9 @@ namespace UnityEngine
             get { string p = Engine.dataPath; Directory.CreateDirectory(p); return p; }
         }
         public static int targetFrameRate { get; set; } = -1;
-        public static RuntimePlatform platform => RuntimePlatform.Android;
         public static bool isMobilePlatform => true;
-        public static bool isEditor => false;
-        public static bool isPlaying => true;
         public static NetworkReachability internetReachability => Engine.internetReachability;
         public static void Quit() => Engine.Quit();
-        public static void Quit(int exitCode) => Engine.Quit();
     }
 
     public enum ScreenOrientation { Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, LandscapeRight = 4, AutoRotation = 5, Landscape = 3 }
@@ -154,7 +133,6 @@ namespace UnityEngine
         static int s_Width = 1080, s_Height = 1920;
         public static int width => s_Width;
         public static int height => s_Height;
-        public static float dpi => 420f;
         public static bool fullScreen { get; set; } = true;
         public static ScreenOrientation orientation { get; set; } = ScreenOrientation.Portrait;
         public static Rect safeArea => new Rect(0, 0, s_Width, s_Height);
@@ -169,12 +147,9 @@ namespace UnityEngine
     public static class SystemInfo
     {
         public static string deviceModel => RuntimeInformation.OSDescription;
-        public static string deviceName => Environment.MachineName;
-        public static string deviceUniqueIdentifier => "n/a";
         public static string graphicsDeviceName => "Null Device";
         public static int processorCount => Environment.ProcessorCount;
         public static int processorFrequency => 0;
         public static string processorType => RuntimeInformation.ProcessArchitecture.ToString();
-        public static int systemMemorySize => (int)(GC.GetGCMemoryInfo().TotalAvailableMemoryBytes / (1024 * 1024));
     }
 }

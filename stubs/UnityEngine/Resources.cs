@@ -67,7 +67,6 @@ namespace UnityEngine
         static string Pick(List<string> files, string[] exts) =>
             files.FirstOrDefault(f => exts.Contains(Path.GetExtension(f).ToLowerInvariant()));
 
-        public static Object Load(string path) => Load(path, typeof(Object));
         public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
         public static Object Load(string path, Type systemTypeInstance)
         {
@@ -136,7 +135,6 @@ namespace UnityEngine
             return o;
         }
 
-        public static ResourceRequest LoadAsync(string path) => LoadAsync(path, typeof(Object));
         public static ResourceRequest LoadAsync<T>(string path) where T : Object => LoadAsync(path, typeof(T));
         public static ResourceRequest LoadAsync(string path, Type type)
         {

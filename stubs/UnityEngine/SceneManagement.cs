@@ -12,14 +12,11 @@ namespace UnityEngine.SceneManagement
         readonly string m_Name;
         internal Scene(string name) { m_Name = name; }
         public string name => m_Name ?? "";
-        public bool isLoaded => m_Name != null;
-        public bool IsValid() => m_Name != null;
         public GameObject[] GetRootGameObjects()
         {
             string n = name;
             return Engine.s_Objects.Where(g => !g.m_Destroyed && g.transform.parent == null && g.scene.name == n).ToArray();
         }
-        public int rootCount => GetRootGameObjects().Length;
         public static bool operator ==(Scene a, Scene b) => a.m_Name == b.m_Name;
         public static bool operator !=(Scene a, Scene b) => a.m_Name != b.m_Name;
         public override bool Equals(object o) => o is Scene s && s == this;
@@ -36,7 +33,6 @@ namespace UnityEngine.SceneManagement
         public static event Action<Scene, LoadSceneMode> sceneLoaded;
 
         public static void LoadScene(string sceneName) => LoadSceneAsync(sceneName, LoadSceneMode.Single);
-        public static void LoadScene(string sceneName, LoadSceneMode mode) => LoadSceneAsync(sceneName, mode);
         public static AsyncOperation LoadSceneAsync(string sceneName) => LoadSceneAsync(sceneName, LoadSceneMode.Single);
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
         {

@@ -11,7 +11,6 @@ namespace UnityEngine.UI
     {
         public LoopScrollPrefabSource prefabSource = new LoopScrollPrefabSource();
         public int totalCount;
-        public LoopScrollDataSource dataSource = LoopScrollSendIndexSource.Instance;
         public float threshold = 100;
         public bool reverseDirection;
         public RectTransform content;
@@ -71,7 +70,7 @@ namespace UnityEngine.UI
 
         public void RefillCells(int offset = 0)
         {
-            if (content == null || prefabSource == null) return;
+            if (content == null) return;
             itemTypeStart = offset;
             if (totalCount >= 0 && itemTypeStart % contentConstraintCount != 0)
                 itemTypeStart = itemTypeStart / contentConstraintCount * contentConstraintCount;
@@ -201,7 +200,7 @@ namespace UnityEngine.UI
                 next.SetParent(content, false);
                 next.gameObject.SetActive(true);
             }
-            dataSource.ProvideData(next, itemIdx);
+            LoopScrollSendIndexSource.Instance.ProvideData(next, itemIdx);
             return next;
         }
 

@@ -6,11 +6,6 @@ namespace DG.Tweening
 {
     public static class DOTweenModuleUI
     {
-        public static Tweener DOFade(this CanvasGroup target, float endValue, float duration)
-        {
-            return DOTween.Make(target, duration, () => target.alpha, a => target.alpha = a, s => endValue, Mathf.LerpUnclamped);
-        }
-
         public static Tweener DOFade(this Graphic target, float endValue, float duration)
         {
             return DOTween.Make(target, duration, () => target.color.a, a => { var c = target.color; c.a = a; target.color = c; }, s => endValue, Mathf.LerpUnclamped);

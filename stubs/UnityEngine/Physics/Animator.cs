@@ -1,13 +1,6 @@
 // Stand-in for UnityEngine.Animator (no Unity here): remembers the state it was told to play and advances its normalized time by deltaTime * speed over the state's clip length (1 s without a clip).
 namespace UnityEngine
 {
-    public struct AnimatorStateInfo
-    {
-        internal string m_Name;
-        public float normalizedTime { get; internal set; }
-        public bool IsName(string name) => m_Name == name;
-    }
-
     public class AnimationClip : Object
     {
         public float length { get; internal set; }
@@ -36,9 +29,6 @@ namespace UnityEngine
         }
 
         public void CrossFade(string stateName, float normalizedTransitionDuration) => Play(stateName);
-
-        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) =>
-            new AnimatorStateInfo { m_Name = state, normalizedTime = normalized };
 
         float StateLength()
         {

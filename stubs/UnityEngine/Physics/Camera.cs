@@ -57,9 +57,6 @@ namespace UnityEngine
             return new Vector3(v.x * Screen.width, v.y * Screen.height, v.z);
         }
 
-        public Vector3 ScreenToWorldPoint(Vector3 position) =>
-            ViewportToWorldPoint(new Vector3(position.x / Screen.width, position.y / Screen.height, position.z));
-
         // The ray starts on the near plane and runs away from the eye (along forward when orthographic).
         public Ray ViewportPointToRay(Vector3 position)
         {

@@ -80,7 +80,7 @@ namespace UnityEngine
         internal override Bounds WorldBounds() => CapsuleToWorld(transform, center, radius, height, direction);
     }
 
-    // The mesh is only its local box: set by PrimitiveFactory, empty for a bare MeshCollider.
+    // The mesh is only its local box: empty, as nothing here sets one.
     public class MeshCollider : Collider
     {
         internal Bounds m_MeshBounds;

@@ -9,7 +9,6 @@ namespace UnityEngine
     {
         internal Collider m_Collider;
         public Collider collider => m_Collider;
-        public Transform transform => m_Collider != null ? m_Collider.transform : null;
         public Vector3 point { get; set; }
         public Vector3 normal { get; set; }
         public float distance { get; set; }
@@ -26,7 +25,6 @@ namespace UnityEngine
         internal Collider m_Collider;
         internal ContactPoint[] m_Contacts = new ContactPoint[0];
         public Collider collider => m_Collider;
-        public GameObject gameObject => m_Collider != null ? m_Collider.gameObject : null;
         public ContactPoint[] contacts => m_Contacts;
     }
 

@@ -21,10 +21,6 @@ namespace UnityEngine
 
     public class Sprite : Object
     {
-        public Texture2D texture { get; private set; }
-        public Rect rect { get; private set; }
-
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { texture = texture, rect = rect };
     }
 
     public class Material : Object
@@ -32,7 +28,6 @@ namespace UnityEngine
         readonly Dictionary<string, float> floats = new Dictionary<string, float>();
 
         public Material(Shader shader) { this.shader = shader; }
-        public Material(Material source) { name = source.name; CopyPropertiesFromMaterial(source); }
 
         public Shader shader { get; set; }
         public Texture mainTexture { get; set; }
@@ -87,25 +82,4 @@ namespace UnityEngine
     }
 
     public enum PrimitiveType { Sphere = 0, Capsule = 1, Cylinder = 2, Cube = 3, Plane = 4, Quad = 5 }
-
-    // Builds what GameObject.CreatePrimitive returns: an object named after the type with a
-    // MeshRenderer and the collider Unity gives that primitive.
-    internal static class PrimitiveFactory
-    {
-        internal static GameObject Create(PrimitiveType type)
-        {
-            var go = new GameObject(type.ToString());
-            go.AddComponent<MeshRenderer>();
-            switch (type)
-            {
-                case PrimitiveType.Sphere: go.AddComponent<SphereCollider>(); break;
-                case PrimitiveType.Capsule: go.AddComponent<CapsuleCollider>(); break;
-                case PrimitiveType.Cylinder: go.AddComponent<CapsuleCollider>(); break;
-                case PrimitiveType.Cube: go.AddComponent<BoxCollider>(); break;
-                case PrimitiveType.Plane: go.AddComponent<MeshCollider>().m_MeshBounds = new Bounds(Vector3.zero, new Vector3(10, 0, 10)); break;
-                case PrimitiveType.Quad: go.AddComponent<MeshCollider>().m_MeshBounds = new Bounds(Vector3.zero, new Vector3(1, 1, 0)); break;
-            }
-            return go;
-        }
-    }
 }
