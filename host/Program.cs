@@ -15,15 +15,15 @@ static class Program
 
 	static int Main(string[] args)
 	{
-		var launcher = new XLauncherOptions();
+		bool gm = false, sdk = false, fps = false;
 		for (int i = 0; i < args.Length; i++)
 		{
 			switch (args[i])
 			{
 				case "--data": Engine.dataPath = args[++i]; break;
-				case "--gm": launcher.gm = true; break;
-				case "--sdk": launcher.sdk = true; break;
-				case "--fps": launcher.fps = true; break;
+				case "--gm": gm = true; break;
+				case "--sdk": sdk = true; break;
+				case "--fps": fps = true; break;
 				default:
 					Console.Error.WriteLine("usage: host [--data DIR] [--gm] [--sdk] [--fps]");
 					return 2;
@@ -35,9 +35,9 @@ static class Program
 		{
 			foreach (var l in UnityEngine.Object.FindObjectsOfType<XLauncher>())
 			{
-				l.isGM = launcher.gm;
-				l.isEnableSdk = launcher.sdk;
-				l.isShowFps = launcher.fps;
+				l.isGM = gm;
+				l.isEnableSdk = sdk;
+				l.isShowFps = fps;
 			}
 		};
 		SceneManager.LoadScene("Boot");
@@ -67,8 +67,6 @@ static class Program
 		Application.Quit();
 		return 0;
 	}
-
-	class XLauncherOptions { public bool gm, sdk, fps; }
 
 	static void Wait(float seconds)
 	{

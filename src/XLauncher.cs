@@ -17,7 +17,11 @@ public class XLauncher : MonoBehaviour
 		XSave.instance.Init();
 		XPlayer.InitUuid();
 		XPlayer.CheckPpVersion();
-		XSave.instance.LoadAndCreate(XPlayerController.actionLoad, () => XPlayerController.actionCreate(), XDataMgr.instance.Clear);
+		if (!XSave.instance.LoadAndCreate(XPlayerController.actionLoad, () => XPlayerController.actionCreate(), XDataMgr.instance.Clear)) {
+			// Both stores failed: no fresh data over a broken save, and no fight without data.
+			Debug.LogError("XLauncher: the save could not be loaded");
+			return;
+		}
 		XPlayerController.actionOnline();
 		XOnApp.RegSave(() => XPlayerController.actionBigSave());
 
@@ -28,6 +32,7 @@ public class XLauncher : MonoBehaviour
 			XSdk.instance.Reg<XSdkPlatformDemo>();
 			XSdk.instance.Init(null);
 		}
+		XUnityLogEvent.instance.Init(Application.version, XPlayer.id, XSdk.instance.GetDeviceID());
 
 		XLoadingUi loading = XLoadingUi.Open();
 		XMainGame.instance.ToMain(() => {

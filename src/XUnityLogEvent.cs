@@ -30,6 +30,7 @@ public class XUnityLogEvent:MonoBehaviour
 
 	void Awake()
 	{
+		instance_ = this;
 		// Survives scene loads so the log subscription stays alive.
 		DontDestroyOnLoad(this.gameObject);
 		Application.logMessageReceived += HandleLog;

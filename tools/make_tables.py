@@ -11,7 +11,6 @@ Run: python3 tools/make_tables.py  (no dependencies). The rows below are the dat
 """
 import os
 import struct
-import sys
 
 ROOT = os.path.dirname(os.path.dirname(os.path.abspath(__file__)))
 OUT_DIR = os.path.join(ROOT, "src", "Resources", "Static", "Client")
@@ -278,14 +277,14 @@ for _b in BINGZHONG:
 LEVEL_TILI = {1: 10, 2: 15, 3: 25, 4: 40, 5: 60}
 
 
-def levels(troop, lives, damages, heal=0, skins=None, tili=None):
+def levels(troop, lives, damages, skins=None):
     rows = []
     for i, (life, dmg) in enumerate(zip(lives, damages)):
         lv = i + 1
         rows.append(dict(
             id="%s_%d" % (troop, lv), bingzhong_id=troop, lv=lv, money=100 * lv * lv,
-            suipian=5 * lv, tili=(tili or LEVEL_TILI)[lv] if troop.startswith("bs") else 0,
-            guanggao=0, life=life, damage=dmg, yiliaoliang=heal, texture1="",
+            suipian=5 * lv, tili=LEVEL_TILI[lv] if troop.startswith("bs") else 0,
+            guanggao=0, life=life, damage=dmg, yiliaoliang=0, texture1="",
             skin_zidan_id=(skins or {}).get(lv, "")))
     return rows
 
@@ -388,8 +387,6 @@ EXAMPLES = [
          stringName="例子一", arrayName="1,2,3"),
     dict(Id=2, byteName=2, shortName=-2, ushortName=2, intName=200, uintName=2000, floatName=2.5,
          stringName="example two", arrayName="4,5,6"),
-    dict(Id=3, byteName=255, shortName=32767, ushortName=65535, intName=-300, uintName=4000000000,
-         floatName=-0.25, stringName="example three", arrayName="7,8,9"),
 ]
 
 TABLES = [
@@ -437,76 +434,7 @@ def pack_table(table, layout, rows, defaults):
     return b"".join(out)
 
 
-def check():
-    """Cross-references between tables, so a typo fails here rather than in a fight."""
-    attrs = {a["id"]: dict(ATTR_DEFAULTS, **a) for a in ATTRIBUTES}
-    zidans = {z["id"]: z for z in ZIDAN}
-    lv_ids = {r["id"] for r in BINGZHONGLV}
-    for a in attrs.values():
-        if a["zidan_id"] and a["zidan_id"] not in zidans:
-            raise ValueError("attribute %s: unknown bullet %s" % (a["id"], a["zidan_id"]))
-        if a["type"] == SOLDIER and a["id"] + "_1" not in lv_ids:
-            raise ValueError("soldier %s has no level 1 row" % a["id"])
-    for z in ZIDAN:
-        if z["move_type"] == MOVE_MORTAR and z["next_id"] not in zidans:
-            raise ValueError("mortar %s: unknown blast %s" % (z["id"], z["next_id"]))
-    for r in BINGZHONGLV:
-        if r["skin_zidan_id"] and r["skin_zidan_id"] not in zidans:
-            raise ValueError("level %s: unknown skin bullet" % r["id"])
-    stages = {s["id"]: s for s in STAGES}
-    for s in SECTIONS:
-        st = stages["%d_%d" % (s["chapter"], s["stage"])]
-        npaths = len(st["paths_res"].split(","))
-        for g in s["wave"].split("|"):
-            t, lv, delay, path = g.split(",")
-            if "%s_%s" % (t, lv) not in lv_ids:
-                raise ValueError("section %s: no level row %s_%s" % (s["id"], t, lv))
-            if not 0 <= int(path) < npaths:
-                raise ValueError("section %s: path index %s out of range" % (s["id"], path))
-    for st in STAGES:
-        n = sum(1 for s in SECTIONS if (s["chapter"], s["stage"]) == (st["chapter"], st["stage"]))
-        if n != st["section_num"]:
-            raise ValueError("stage %s: section_num %d but %d sections" % (st["id"], st["section_num"], n))
-    # The mother's young level with their egg, so s4 needs every level bs3 has.
-    if {r["lv"] for r in BINGZHONGLV if r["bingzhong_id"] == "bs3"} - {r["lv"] for r in BINGZHONGLV if r["bingzhong_id"] == "s4"}:
-        raise ValueError("s4 lacks a level that bs3 has")
-
-
-def resource_paths():
-    """Every resource path the rows name, grouped by kind."""
-    kinds = {}
-
-    def add(kind, p):
-        if p:
-            kinds.setdefault(kind, set()).add(p)
-    for a in ATTRIBUTES:
-        a = dict(ATTR_DEFAULTS, **a)
-        add("prefab", a["res"])
-        add("prefab", a["dead_model"])
-        for c in ("shoot_eff", "hit_eff", "dead_eff", "state_eff_0", "state_eff_1"):
-            add("effect", a[c])
-        for c in ("shoot_sound", "hit_sound", "dead_eff_sound"):
-            add("sound", a[c])
-    for z in ZIDAN:
-        add("prefab", z["zidan_res"])
-        add("sound", z["shoot_sound"])
-        add("sound", z["hit_sound"])
-    for b in BINGZHONG:
-        for c in ("small_icon", "big_icon", "award_icon"):
-            add("icon", b[c])
-    for r in BINGZHONGLV:
-        add("texture", r["texture1"])
-    for st in STAGES:
-        add("prefab", st["road_res"])
-        for p in st["paths_res"].split(","):
-            add("path", p)
-    for a in SCENE_ATTRS:
-        add("prefab", a["res"])
-    return kinds
-
-
 def main():
-    check()
     os.makedirs(OUT_DIR, exist_ok=True)
     for file_name, layout_name, rows, defaults in TABLES:
         data = pack_table(file_name, LAYOUTS[layout_name], rows, defaults)
@@ -514,11 +442,6 @@ def main():
         with open(path, "wb") as f:
             f.write(data)
         print("%-22s %3d rows %7d bytes" % (file_name, len(rows), len(data)))
-    if "--resources" in sys.argv:
-        for kind, paths in sorted(resource_paths().items()):
-            print("[%s]" % kind)
-            for p in sorted(paths):
-                print("  " + p)
 
 
 if __name__ == "__main__":

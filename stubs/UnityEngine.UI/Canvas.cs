@@ -3,30 +3,14 @@ using UnityEngine.UI;
 
 namespace UnityEngine
 {
-    public enum RenderMode { ScreenSpaceOverlay = 0, ScreenSpaceCamera = 1, WorldSpace = 2 }
+    public enum RenderMode { ScreenSpaceOverlay = 0 }
 
     [RequireComponent(typeof(RectTransform)), DisallowMultipleComponent]
     public sealed class Canvas : Behaviour
     {
-        RenderMode m_RenderMode = RenderMode.ScreenSpaceOverlay;
-        public RenderMode renderMode { get { return m_RenderMode; } set { m_RenderMode = value; Drive(); } }
+        public RenderMode renderMode { get; set; }
         public int sortingOrder { get; set; }
         public Camera worldCamera { get; set; }
-        public bool isRootCanvas { get { return rootCanvas == this; } }
-
-        public Canvas rootCanvas
-        {
-            get
-            {
-                Canvas root = this;
-                for (var t = transform.parent; t != null; t = t.parent)
-                {
-                    var c = t.GetComponent<Canvas>();
-                    if (c != null) root = c;
-                }
-                return root;
-            }
-        }
 
         public float scaleFactor
         {
@@ -36,10 +20,11 @@ namespace UnityEngine
         void Awake() { Drive(); }
         void LateUpdate() { Drive(); }
 
-        // Unity drives a screen-space root canvas: centred on the screen, sized to it, scaled by the CanvasScaler.
+        // Unity drives a root canvas (every canvas here is screen space): centred on the screen, sized to it, scaled by the CanvasScaler.
         internal void Drive()
         {
-            if (renderMode == RenderMode.WorldSpace || !isRootCanvas) return;
+            for (var t = transform.parent; t != null; t = t.parent)
+                if (t.GetComponent<Canvas>() != null) return;
             var rt = transform as RectTransform;
             if (rt == null) return;
             float s = scaleFactor;
@@ -56,21 +41,7 @@ namespace UnityEngine
     [DisallowMultipleComponent]
     public sealed class CanvasGroup : Behaviour
     {
-        float m_Alpha = 1f;
-        public float alpha { get { return m_Alpha; } set { m_Alpha = Mathf.Clamp01(value); } }
-        public bool interactable { get; set; } = true;
-        public bool blocksRaycasts { get; set; } = true;
-
-        internal static bool BlocksRaycasts(Transform t) { return Allows(t, g => g.blocksRaycasts); }
-        internal static bool Interactable(Transform t) { return Allows(t, g => g.interactable); }
-
-        static bool Allows(Transform t, System.Func<CanvasGroup, bool> flag)
-        {
-            for (; t != null; t = t.parent)
-                foreach (var g in t.GetComponents<CanvasGroup>())
-                    if (g.enabled && !flag(g)) return false;
-            return true;
-        }
+        public float alpha { get; set; } = 1f;
     }
 
     public static class RectTransformUtility
@@ -99,10 +70,7 @@ namespace UnityEngine
 
         static Camera CameraFor(Transform t)
         {
-            var c = t.GetComponentInParent<Canvas>();
-            if (c == null) return Camera.main;
-            c = c.rootCanvas;
-            return c.renderMode == RenderMode.WorldSpace ? (c.worldCamera != null ? c.worldCamera : Camera.main) : null;
+            return t.GetComponentInParent<Canvas>() == null ? Camera.main : null;
         }
 
         internal static Vector2 ScreenPoint(Transform t) { return WorldToScreenPoint(CameraFor(t), t.position); }
@@ -125,7 +93,7 @@ namespace UnityEngine.UI
     [RequireComponent(typeof(Canvas)), DisallowMultipleComponent]
     public class CanvasScaler : EventSystems.UIBehaviour
     {
-        public enum ScaleMode { ConstantPixelSize = 0, ScaleWithScreenSize = 1, ConstantPhysicalSize = 2 }
+        public enum ScaleMode { ConstantPixelSize = 0, ScaleWithScreenSize = 1 }
 
         ScaleMode m_UiScaleMode;
         Vector2 m_ReferenceResolution = new Vector2(800f, 600f);

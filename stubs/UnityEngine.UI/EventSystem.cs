@@ -35,15 +35,9 @@ namespace UnityEngine.EventSystems
         public GameObject gameObject;
     }
 
-    public enum EventTriggerType
-    {
-        PointerEnter = 0, PointerExit = 1, PointerDown = 2, PointerUp = 3, PointerClick = 4, Drag = 5, Drop = 6,
-        Scroll = 7, UpdateSelected = 8, Select = 9, Deselect = 10, Move = 11, InitializePotentialDrag = 12,
-        BeginDrag = 13, EndDrag = 14, Submit = 15, Cancel = 16
-    }
+    public enum EventTriggerType { PointerDown = 2, PointerUp = 3, PointerClick = 4 }
 
-    public class EventTrigger : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler, IPointerDownHandler,
-        IPointerUpHandler, IPointerClickHandler, IBeginDragHandler, IDragHandler, IEndDragHandler, IDropHandler
+    public class EventTrigger : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerClickHandler
     {
         [Serializable] public class TriggerEvent : UnityEvent<BaseEventData> { }
 
@@ -63,15 +57,9 @@ namespace UnityEngine.EventSystems
                 if (e.eventID == id && e.callback != null) e.callback.Invoke(eventData);
         }
 
-        public virtual void OnPointerEnter(PointerEventData eventData) { Execute(EventTriggerType.PointerEnter, eventData); }
-        public virtual void OnPointerExit(PointerEventData eventData) { Execute(EventTriggerType.PointerExit, eventData); }
         public virtual void OnPointerDown(PointerEventData eventData) { Execute(EventTriggerType.PointerDown, eventData); }
         public virtual void OnPointerUp(PointerEventData eventData) { Execute(EventTriggerType.PointerUp, eventData); }
         public virtual void OnPointerClick(PointerEventData eventData) { Execute(EventTriggerType.PointerClick, eventData); }
-        public virtual void OnBeginDrag(PointerEventData eventData) { Execute(EventTriggerType.BeginDrag, eventData); }
-        public virtual void OnDrag(PointerEventData eventData) { Execute(EventTriggerType.Drag, eventData); }
-        public virtual void OnEndDrag(PointerEventData eventData) { Execute(EventTriggerType.EndDrag, eventData); }
-        public virtual void OnDrop(PointerEventData eventData) { Execute(EventTriggerType.Drop, eventData); }
     }
 
     public class EventSystem : UIBehaviour
@@ -123,7 +111,7 @@ namespace UnityEngine.EventSystems
                 var canvas = g.canvas;
                 if (canvas == null || !canvas.enabled) continue;
                 var raycaster = canvas.GetComponent<GraphicRaycaster>();
-                if (raycaster == null || !raycaster.enabled || !CanvasGroup.BlocksRaycasts(g.transform)) continue;
+                if (raycaster == null || !raycaster.enabled) continue;
                 if (!RectTransformUtility.ScreenRect(g.rectTransform).Contains(eventData.position)) continue;
                 hits.Add(new KeyValuePair<int, GameObject>(canvas.sortingOrder, g.gameObject));
             }
@@ -142,14 +130,14 @@ namespace UnityEngine.EventSystems
 
         // Outside Unity's API: a tap on go as the standalone input module delivers it (selection, pointer down, up,
         // click), each to the first object up the parent chain that handles it. False when nothing was delivered:
-        // go is missing or inactive, a CanvasGroup above it blocks raycasts, or every EventSystem is disabled.
+        // go is missing or inactive, or every EventSystem is disabled.
         public static bool Click(GameObject go)
         {
-            if (go == null || !go.activeInHierarchy || !CanvasGroup.BlocksRaycasts(go.transform)) return false;
+            if (go == null || !go.activeInHierarchy) return false;
             var system = current;
             if (system == null && systems.Exists(OnActive)) return false;
             var data = new PointerEventData(system) { position = RectTransformUtility.ScreenPoint(go.transform) };
-            // A press away from the selected object deselects it (an InputField loses focus, onEndEdit);
+            // A press away from the selected object deselects it (an InputField loses focus);
             // Selectable.OnPointerDown selects the pressed one.
             if (GetEventHandler<ISelectHandler>(go) != selected) Select(null, data);
             var pressed = GetEventHandler<IPointerDownHandler>(go);
@@ -162,7 +150,7 @@ namespace UnityEngine.EventSystems
         }
 
         // Outside Unity's API: types text into the focused InputField; '\b' deletes the last character, '\n' ends
-        // the edit (onEndEdit). False when no InputField has focus.
+        // the edit. False when no InputField has focus.
         public static bool Type(string text)
         {
             var field = InputField.focused;

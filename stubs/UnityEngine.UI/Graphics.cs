@@ -1,5 +1,4 @@
-// Stand-in for UnityEngine.UI's graphics (no Unity here): Graphic, Image, Text, Mask and the mesh effects hold their values; nothing is drawn.
-using System.Collections.Generic;
+// Stand-in for UnityEngine.UI's graphics (no Unity here): Graphic, Image, Text, Mask and Outline hold their values; nothing is drawn.
 using System.Text.RegularExpressions;
 using UnityEngine.EventSystems;
 
@@ -8,8 +7,7 @@ namespace UnityEngine.UI
     [DisallowMultipleComponent, RequireComponent(typeof(RectTransform))]
     public abstract class Graphic : UIBehaviour
     {
-        Color m_Color = Color.white;
-        public virtual Color color { get { return m_Color; } set { m_Color = value; } }
+        public virtual Color color { get; set; } = Color.white;
         public virtual bool raycastTarget { get; set; } = true;
         public RectTransform rectTransform { get { return transform as RectTransform; } }
         public Canvas canvas { get { return GetComponentInParent<Canvas>(); } }
@@ -18,17 +16,12 @@ namespace UnityEngine.UI
         protected virtual void OnPopulateMesh(VertexHelper vh) { }
     }
 
-    // The mesh a graphic would draw: vertices (position, colour, uv) and triangle indices.
+    // The mesh a graphic would draw; nothing draws it, so nothing is kept.
     public class VertexHelper
     {
-        readonly List<Vector3> positions = new List<Vector3>();
-        readonly List<Color32> colors = new List<Color32>();
-        readonly List<Vector2> uvs = new List<Vector2>();
-        readonly List<int> indices = new List<int>();
-
-        public void Clear() { positions.Clear(); colors.Clear(); uvs.Clear(); indices.Clear(); }
-        public void AddVert(Vector3 position, Color32 color, Vector2 uv0) { positions.Add(position); colors.Add(color); uvs.Add(uv0); }
-        public void AddTriangle(int idx0, int idx1, int idx2) { indices.Add(idx0); indices.Add(idx1); indices.Add(idx2); }
+        public void Clear() { }
+        public void AddVert(Vector3 position, Color32 color, Vector2 uv0) { }
+        public void AddTriangle(int idx0, int idx1, int idx2) { }
     }
 
     public abstract class MaskableGraphic : Graphic { }
@@ -48,8 +41,6 @@ namespace UnityEngine.UI
         public int fontSize { get; set; } = 14;
         public FontStyle fontStyle { get; set; }
         public TextAnchor alignment { get; set; }
-        public bool supportRichText { get; set; } = true;
-        public float lineSpacing { get; set; } = 1f;
 
         // No font here: a full-width (CJK) character is one em wide, any other half an em; a line is one em high.
         float LineWidth(string line)
@@ -61,7 +52,7 @@ namespace UnityEngine.UI
 
         string[] Lines()
         {
-            var s = supportRichText ? Regex.Replace(m_Text, "</?(b|i|size|color|material|quad)(=[^>]*)?>", "") : m_Text;
+            var s = Regex.Replace(m_Text, "</?(b|i|size|color|material|quad)(=[^>]*)?>", "");
             return s.Replace("\r\n", "\n").Split('\n');
         }
 
@@ -79,7 +70,7 @@ namespace UnityEngine.UI
                 int lines = 0;
                 foreach (var l in Lines())
                     lines += width > 0f ? Mathf.Max(1, Mathf.CeilToInt(LineWidth(l) / width)) : 1;
-                return lines * fontSize * lineSpacing;
+                return lines * fontSize;
             }
         }
     }
@@ -90,12 +81,8 @@ namespace UnityEngine.UI
         public bool showMaskGraphic { get; set; } = true;
     }
 
-    public abstract class BaseMeshEffect : UIBehaviour { }
-
-    public class Shadow : BaseMeshEffect
+    public class Outline : UIBehaviour
     {
         public Vector2 effectDistance { get; set; } = new Vector2(1f, -1f);
     }
-
-    public class Outline : Shadow { }
 }

@@ -22,26 +22,16 @@ namespace UnityEngine.UI
     }
 
     [RequireComponent(typeof(RectTransform))]
-    public class LayoutElement : UIBehaviour
-    {
-        public float preferredWidth { get; set; } = -1f;
-        public float preferredHeight { get; set; } = -1f;
-    }
-
-    [RequireComponent(typeof(RectTransform))]
     public class ContentSizeFitter : UIBehaviour
     {
-        public enum FitMode { Unconstrained = 0, MinSize = 1, PreferredSize = 2 }
+        public enum FitMode { Unconstrained = 0, PreferredSize = 2 }
 
         public FitMode horizontalFit { get; set; }
         public FitMode verticalFit { get; set; }
 
-        void LateUpdate() { SetLayout(); }
-
-        internal void SetLayout()
+        void LateUpdate()
         {
-            var rt = transform as RectTransform;
-            if (rt == null || !enabled) return;
+            var rt = (RectTransform)transform;
             if (horizontalFit == FitMode.PreferredSize)
                 rt.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, LayoutUtility.GetPreferredWidth(rt));
             if (verticalFit == FitMode.PreferredSize)
@@ -51,26 +41,8 @@ namespace UnityEngine.UI
 
     public static class LayoutUtility
     {
-        public static float GetPreferredWidth(RectTransform rect) { return GetPreferred(rect, 0); }
-        public static float GetPreferredHeight(RectTransform rect) { return GetPreferred(rect, 1); }
-
-        // As Unity: a LayoutElement's value (priority 1) wins over a Text's (priority 0); none gives 0.
-        static float GetPreferred(RectTransform rect, int axis)
-        {
-            if (rect == null) return 0f;
-            float best = 0f;
-            int priority = int.MinValue;
-            foreach (var c in rect.GetComponents<Component>())
-            {
-                float v; int p;
-                if (c is LayoutElement e && e.enabled) { v = axis == 0 ? e.preferredWidth : e.preferredHeight; p = 1; }
-                else if (c is Text t && t.enabled) { v = axis == 0 ? t.preferredWidth : t.preferredHeight; p = 0; }
-                else continue;
-                if (v < 0f || p < priority) continue;
-                best = p > priority ? v : Mathf.Max(best, v);
-                priority = p;
-            }
-            return best;
-        }
+        // The preferred size is the Text's (the only layout element here); none gives 0.
+        public static float GetPreferredWidth(RectTransform rect) { var t = rect.GetComponent<Text>(); return t != null ? t.preferredWidth : 0f; }
+        public static float GetPreferredHeight(RectTransform rect) { var t = rect.GetComponent<Text>(); return t != null ? t.preferredHeight : 0f; }
     }
 }

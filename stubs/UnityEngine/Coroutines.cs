@@ -8,16 +8,14 @@ namespace UnityEngine
 
     public sealed class Coroutine : YieldInstruction
     {
-        internal enum Wait { NextFrame, Seconds, EndOfFrame, Fixed, Done, Custom }
+        internal enum Wait { NextFrame, Seconds, EndOfFrame, Done, Custom }
         internal MonoBehaviour m_Owner;
-        internal IEnumerator m_Root;
-        internal string m_Method;
         internal readonly Stack<IEnumerator> m_Stack = new Stack<IEnumerator>();
         internal bool m_Done;
         internal Wait m_Wait;
         internal object m_WaitFor;
         internal float m_ResumeTime;
-        internal int m_YieldFrame, m_YieldFixed;
+        internal int m_YieldFrame;
         internal Coroutine() { }
     }
 
@@ -28,7 +26,6 @@ namespace UnityEngine
     }
 
     public sealed class WaitForEndOfFrame : YieldInstruction { }
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
 
     public abstract class CustomYieldInstruction : IEnumerator
     {

@@ -24,14 +24,8 @@ namespace UnityEngine
             get => s_DataPath ?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".local", "share", "tdgame");
             set { s_DataPath = value; PlayerPrefs.ClearCache(); }
         }
-        public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
         public static bool quitRequested { get; private set; }
         public static Vector3 mousePosition { get; set; }
-
-        // Hooks for other stand-ins: called every frame after the Update messages / after LateUpdate, and on Reset.
-        public static event Action update;
-        public static event Action lateUpdate;
-        public static event Action reset;
 
         internal static readonly List<GameObject> s_Objects = new List<GameObject>();
         internal static readonly List<Component> s_Components = new List<Component>();
@@ -41,7 +35,6 @@ namespace UnityEngine
         static readonly List<InvokeEntry> s_Invokes = new List<InvokeEntry>();
         internal static int s_Building;
         static float s_FixedAccum;
-        static int s_FixedCount;
 
         class InvokeEntry { public MonoBehaviour mb; public string method; public float due, repeat; public bool dead; }
 
@@ -61,23 +54,19 @@ namespace UnityEngine
             while (fdt > 0 && s_FixedAccum >= fdt - 1e-6f)
             {
                 s_FixedAccum -= fdt;
-                s_FixedCount++;
                 Time.BeginFixed();
                 try
                 {
                     RunPass("FixedUpdate");
-                    SimulatePhysics(fdt);
-                    RunCoroutines(Coroutine.Wait.Fixed);
+                    Physics.Simulate(fdt);
                 }
                 finally { Time.EndFixed(); }
             }
             RunStarts();
             RunPass("Update");
-            Hook(update);
             RunInvokes();
             RunCoroutines(Coroutine.Wait.NextFrame);
             RunPass("LateUpdate");
-            Hook(lateUpdate);
             RunCoroutines(Coroutine.Wait.EndOfFrame);
             ProcessDestroy();
         }
@@ -92,10 +81,9 @@ namespace UnityEngine
                 Compact();
             }
             s_Objects.Clear(); s_Components.Clear(); s_Coroutines.Clear(); s_Ops.Clear(); s_Destroy.Clear(); s_Invokes.Clear();
-            s_Building = 0; s_FixedAccum = 0; s_FixedCount = 0; quitRequested = false; mousePosition = Vector3.zero;
+            s_Building = 0; s_FixedAccum = 0; quitRequested = false; mousePosition = Vector3.zero;
             s_ResourcesRoot = null; Time.Reset(); Input.Reset(); PlayerPrefs.ClearCache(); Resources.ClearCache(); SceneManager.ResetState();
             Application.ClearLogCallbacks();
-            Hook(reset);
         }
 
         public static IEnumerable<GameObject> AllObjects() => s_Objects.Where(o => !o.m_Destroyed).ToList();
@@ -118,13 +106,6 @@ namespace UnityEngine
         }
 
         public static void Track(AsyncOperation op) { if (!s_Ops.Contains(op)) s_Ops.Add(op); }
-
-        static void Hook(Action a)
-        {
-            if (a == null) return;
-            foreach (Action h in a.GetInvocationList())
-                try { h(); } catch (Exception e) { Debug.LogException(e); }
-        }
 
         static void Broadcast(string message, object arg)
         {
@@ -150,7 +131,7 @@ namespace UnityEngine
                 if (c.m_Started || !c.m_Awoken || !c.m_EnabledState || c.m_Destroyed) continue;
                 c.m_Started = true;
                 object r = Send(c, "Start", null, false);
-                if (r is IEnumerator e && c is MonoBehaviour mb && !mb.m_Destroyed) StartCoroutine(mb, e, "Start");
+                if (r is IEnumerator e && c is MonoBehaviour mb && !mb.m_Destroyed) StartCoroutine(mb, e);
             }
         }
 
@@ -159,25 +140,6 @@ namespace UnityEngine
             foreach (Component c in s_Components.ToArray())
                 if (c.m_Started && c.m_EnabledState && !c.m_Destroyed)
                     Send(c, message, null, false);
-        }
-
-        static MethodInfo s_Physics, s_Physics2D;
-        static bool s_PhysicsLooked;
-        static void SimulatePhysics(float step)
-        {
-            if (!s_PhysicsLooked)
-            {
-                s_PhysicsLooked = true;
-                Assembly a = typeof(Engine).Assembly;
-                s_Physics = a.GetType("UnityEngine.Physics")?.GetMethod("Simulate", BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static, null, new[] { typeof(float) }, null);
-                s_Physics2D = a.GetType("UnityEngine.Physics2D")?.GetMethod("Simulate", BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static, null, new[] { typeof(float) }, null);
-            }
-            foreach (MethodInfo m in new[] { s_Physics, s_Physics2D })
-            {
-                if (m == null) continue;
-                try { m.Invoke(null, new object[] { step }); }
-                catch (TargetInvocationException e) { Debug.LogException(e.InnerException ?? e); }
-            }
         }
 
         // ---- messages ----
@@ -263,7 +225,7 @@ namespace UnityEngine
         {
             if (typeof(EventSystems.UIBehaviour).IsAssignableFrom(type)) return true;
             foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
-                if (r.m_Type0 == typeof(RectTransform) || r.m_Type1 == typeof(RectTransform) || r.m_Type2 == typeof(RectTransform)) return true;
+                if (r.m_Type == typeof(RectTransform)) return true;
             return false;
         }
 
@@ -286,9 +248,8 @@ namespace UnityEngine
                     }
             if (NeedsRect(type)) EnsureRect(go);
             foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (Type req in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
-                    if (req != null && req != typeof(RectTransform) && req != typeof(Transform) && !req.IsAbstract && go.GetComponent(req) == null)
-                        AddComponent(go, req);
+                if (r.m_Type != typeof(RectTransform) && r.m_Type != typeof(Transform) && !r.m_Type.IsAbstract && go.GetComponent(r.m_Type) == null)
+                    AddComponent(go, r.m_Type);
             Component c = CreateComponentRaw(go, type);
             if (go.m_Live)
             {
@@ -416,7 +377,6 @@ namespace UnityEngine
                 Vector3 ps = p != null ? p.lossyScale : Vector3.one;
                 t.localScale = new Vector3(ps.x != 0 ? ws.x / ps.x : ws.x, ps.y != 0 ? ws.y / ps.y : ws.y, ps.z != 0 ? ws.z / ps.z : ws.z);
             }
-            t.hasChanged = true;
             if (!go.m_Live || go.m_Destroyed) return;
             bool now = go.activeInHierarchy;
             if (was != now) { if (now) Activate(go); else Deactivate(go, true); }
@@ -523,16 +483,10 @@ namespace UnityEngine
         }
 
         // ---- finding ----
-        internal static IEnumerable<Object> FindAll(Type type, bool includeInactive)
+        internal static IEnumerable<Object> FindAll(Type type)
         {
-            if (type == typeof(GameObject))
-            {
-                foreach (GameObject go in s_Objects.ToArray())
-                    if (!go.m_Destroyed && (includeInactive || go.activeInHierarchy)) yield return go;
-                yield break;
-            }
             foreach (Component c in s_Components.ToArray())
-                if (!c.m_Destroyed && type.IsInstanceOfType(c) && (includeInactive || c.m_GameObject.activeInHierarchy)) yield return c;
+                if (!c.m_Destroyed && type.IsInstanceOfType(c) && c.m_GameObject.activeInHierarchy) yield return c;
         }
 
         internal static GameObject FindGameObject(string name)
@@ -556,7 +510,7 @@ namespace UnityEngine
         }
 
         // ---- coroutines ----
-        internal static Coroutine StartCoroutine(MonoBehaviour mb, IEnumerator routine, string method)
+        internal static Coroutine StartCoroutine(MonoBehaviour mb, IEnumerator routine)
         {
             if (routine == null) throw new NullReferenceException("routine is null");
             if (mb.m_Destroyed || !mb.m_GameObject.m_Live || !mb.m_GameObject.activeInHierarchy)
@@ -564,7 +518,7 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + mb.name + "' is inactive!");
                 return null;
             }
-            var co = new Coroutine { m_Owner = mb, m_Root = routine, m_Method = method };
+            var co = new Coroutine { m_Owner = mb };
             co.m_Stack.Push(routine);
             s_Coroutines.Add(co);
             Advance(co);
@@ -594,13 +548,11 @@ namespace UnityEngine
                 }
                 object y = top.Current;
                 co.m_YieldFrame = Time.frameCount;
-                co.m_YieldFixed = s_FixedCount;
                 co.m_WaitFor = y;
                 switch (y)
                 {
                     case WaitForSeconds w: co.m_Wait = Coroutine.Wait.Seconds; co.m_ResumeTime = Time.time + w.m_Seconds; return;
                     case WaitForEndOfFrame _: co.m_Wait = Coroutine.Wait.EndOfFrame; return;
-                    case WaitForFixedUpdate _: co.m_Wait = Coroutine.Wait.Fixed; return;
                     case Coroutine c: if (c.m_Done) continue; co.m_Wait = Coroutine.Wait.Done; return;
                     case AsyncOperation op: if (op.isDone) continue; co.m_Wait = Coroutine.Wait.Done; return;
                     case CustomYieldInstruction cy:
@@ -621,7 +573,6 @@ namespace UnityEngine
                 case Coroutine.Wait.NextFrame: return phase == Coroutine.Wait.NextFrame && Time.frameCount > co.m_YieldFrame;
                 case Coroutine.Wait.Seconds: return phase == Coroutine.Wait.NextFrame && Time.frameCount > co.m_YieldFrame && Time.time >= co.m_ResumeTime - 1e-5f;
                 case Coroutine.Wait.EndOfFrame: return phase == Coroutine.Wait.EndOfFrame;
-                case Coroutine.Wait.Fixed: return phase == Coroutine.Wait.Fixed && s_FixedCount > co.m_YieldFixed;
                 case Coroutine.Wait.Done:
                     return co.m_WaitFor is Coroutine c ? c.m_Done : ((AsyncOperation)co.m_WaitFor).isDone;
                 case Coroutine.Wait.Custom:

@@ -17,10 +17,6 @@ namespace UnityEngine
 
         public GameObject() : this("New Game Object") { }
         public GameObject(string name) { m_Name = name ?? ""; Engine.InitGameObject(this); }
-        public GameObject(string name, params Type[] components) : this(name)
-        {
-            foreach (Type t in components) AddComponent(t);
-        }
 
         public Transform transform => m_Transform;
         public GameObject gameObject => this;
@@ -118,16 +114,12 @@ namespace UnityEngine
 
         public static GameObject Find(string name) => Engine.FindGameObject(name);
 
+        // The game makes only quads: a renderer and a mesh collider.
         public static GameObject CreatePrimitive(PrimitiveType type)
         {
             var go = new GameObject(type.ToString());
-            string collider = type == PrimitiveType.Cube ? "BoxCollider" : type == PrimitiveType.Sphere ? "SphereCollider"
-                : type == PrimitiveType.Capsule || type == PrimitiveType.Cylinder ? "CapsuleCollider" : "MeshCollider";
-            foreach (string n in new[] { "MeshFilter", "MeshRenderer", collider })
-            {
-                Type t = typeof(GameObject).Assembly.GetType("UnityEngine." + n);
-                if (t != null) go.AddComponent(t);
-            }
+            go.AddComponent<MeshRenderer>();
+            go.AddComponent<MeshCollider>();
             return go;
         }
     }

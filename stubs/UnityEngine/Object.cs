@@ -1,5 +1,4 @@
 // Stand-in for UnityEngine.Object (no Unity here): fake-null identity, Destroy, Instantiate and Find over the engine's live objects.
-using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -36,20 +35,18 @@ namespace UnityEngine
             go.transform.root.gameObject.m_DontDestroy = true;
         }
 
-        public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Instantiate(original, null, false, null, null);
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Cloner.Instantiate(original, parent, false, null, null);
+        public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Instantiate(original, null);
+        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Cloner.Instantiate(original, parent);
 
-        public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T), false);
-        public static Object FindObjectOfType(Type type, bool includeInactive)
+        public static T FindObjectOfType<T>() where T : Object
         {
-            foreach (Object o in Engine.FindAll(type, includeInactive)) return o;
+            foreach (Object o in Engine.FindAll(typeof(T))) return (T)o;
             return null;
         }
-        public static T[] FindObjectsOfType<T>() where T : Object => FindObjectsOfType<T>(false);
-        public static T[] FindObjectsOfType<T>(bool includeInactive) where T : Object
+        public static T[] FindObjectsOfType<T>() where T : Object
         {
             var list = new List<T>();
-            foreach (Object o in Engine.FindAll(typeof(T), includeInactive)) list.Add((T)o);
+            foreach (Object o in Engine.FindAll(typeof(T))) list.Add((T)o);
             return list.ToArray();
         }
     }

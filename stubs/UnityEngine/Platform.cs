@@ -8,7 +8,7 @@ namespace UnityEngine
 {
     public static class Time
     {
-        static float s_Time, s_Unscaled, s_Real, s_Delta, s_UnscaledDelta, s_FixedTime, s_LevelLoad, s_TimeScale = 1f;
+        static float s_Time, s_Unscaled, s_Real, s_Delta, s_UnscaledDelta, s_FixedTime, s_TimeScale = 1f;
         static bool s_InFixed;
         static int s_Frame;
 
@@ -36,10 +36,9 @@ namespace UnityEngine
         }
         internal static void BeginFixed() { s_InFixed = true; s_FixedTime += fixedDeltaTime; }
         internal static void EndFixed() { s_InFixed = false; }
-        internal static void LevelLoaded() { s_LevelLoad = s_Time; }
         internal static void Reset()
         {
-            s_Time = s_Unscaled = s_Real = s_Delta = s_UnscaledDelta = s_FixedTime = s_LevelLoad = 0;
+            s_Time = s_Unscaled = s_Real = s_Delta = s_UnscaledDelta = s_FixedTime = 0;
             s_TimeScale = 1f; fixedDeltaTime = 0.02f; s_InFixed = false; s_Frame = 0;
         }
     }
@@ -92,19 +91,12 @@ namespace UnityEngine
     {
         public delegate void LogCallback(string condition, string stackTrace, LogType type);
         public static event LogCallback logMessageReceived;
-        static int s_LogDepth;
 
         internal static void RaiseLog(string condition, string stackTrace, LogType type)
         {
-            var h = logMessageReceived;
-            if (h == null || s_LogDepth > 2) return;
-            s_LogDepth++;
-            try
-            {
-                foreach (LogCallback cb in h.GetInvocationList())
-                    try { cb(condition, stackTrace, type); } catch (Exception e) { Console.Out.WriteLine("Exception: in log handler: " + e); }
-            }
-            finally { s_LogDepth--; }
+            if (logMessageReceived == null) return;
+            foreach (LogCallback cb in logMessageReceived.GetInvocationList())
+                try { cb(condition, stackTrace, type); } catch (Exception e) { Console.Out.WriteLine("Exception: in log handler: " + e); }
         }
         internal static void ClearLogCallbacks() { logMessageReceived = null; }
 
@@ -112,9 +104,10 @@ namespace UnityEngine
         {
             get { string p = Engine.dataPath; Directory.CreateDirectory(p); return p; }
         }
+        public static string version => "1.0"; // the player settings' bundle version
         public static int targetFrameRate { get; set; } = -1;
         public static bool isMobilePlatform => true;
-        public static NetworkReachability internetReachability => Engine.internetReachability;
+        public static NetworkReachability internetReachability => NetworkReachability.ReachableViaLocalAreaNetwork;
         public static void Quit() => Engine.Quit();
     }
 

@@ -25,7 +25,7 @@ namespace UnityEngine
                     using var doc = JsonDocument.Parse(File.ReadAllText(path));
                     foreach (var kind in doc.RootElement.EnumerateObject())
                         foreach (var p in kind.Value.EnumerateObject())
-                            s_Values[p.Name] = kind.Name == "int" ? p.Value.GetInt32() : kind.Name == "float" ? (object)p.Value.GetSingle() : p.Value.GetString();
+                            s_Values[p.Name] = kind.Name == "int" ? p.Value.GetInt32() : (object)p.Value.GetString();
                 }
                 catch (Exception e) { Debug.LogWarning("PlayerPrefs: can't read " + path + ": " + e.Message); }
                 return s_Values;
@@ -46,15 +46,13 @@ namespace UnityEngine
         public static void Save()
         {
             var ints = new SortedDictionary<string, int>();
-            var floats = new SortedDictionary<string, float>();
             var strings = new SortedDictionary<string, string>();
             foreach (var kv in Values)
             {
                 if (kv.Value is int i) ints[kv.Key] = i;
-                else if (kv.Value is float f) floats[kv.Key] = f;
                 else strings[kv.Key] = (string)kv.Value;
             }
-            var all = new Dictionary<string, object> { ["int"] = ints, ["float"] = floats, ["string"] = strings };
+            var all = new Dictionary<string, object> { ["int"] = ints, ["string"] = strings };
             string path = FilePath, tmp = path + ".tmp";
             File.WriteAllText(tmp, JsonSerializer.Serialize(all, new JsonSerializerOptions { WriteIndented = true }));
             File.Move(tmp, path, true);

@@ -50,7 +50,7 @@ namespace UnityEngine
                 Bind(listed, templates);
             }
             finally { Engine.s_Building--; }
-            List<GameObject> live = Cloner.CloneRoots(templates, false);
+            List<GameObject> live = Cloner.CloneRoots(templates);
             foreach (GameObject t in templates) t.m_Destroyed = true;
             return live;
         }
@@ -309,7 +309,7 @@ namespace UnityEngine
             return null;
         }
 
-        internal static Object Instantiate(Object original, Transform parent, bool worldStays, Vector3? pos, Quaternion? rot)
+        internal static Object Instantiate(Object original, Transform parent)
         {
             if (Object.IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
             if (Object.IsNull(parent)) parent = null;
@@ -329,15 +329,14 @@ namespace UnityEngine
                 clone.m_Name = src.name + "(Clone)";
                 Transform ct = clone.transform, st = src.transform;
                 if (parent != null) Engine.AttachRaw(ct, parent);
-                if (pos.HasValue) { ct.position = pos.Value; ct.rotation = rot.Value; }
-                else if (parent == null || worldStays) { ct.position = st.position; ct.rotation = st.rotation; }
+                else { ct.position = st.position; ct.rotation = st.rotation; }
             }
             finally { Engine.s_Building--; }
             Engine.GoLive(new List<GameObject> { clone });
             return original is GameObject ? clone : map[original];
         }
 
-        internal static List<GameObject> CloneRoots(List<GameObject> roots, bool suffix)
+        internal static List<GameObject> CloneRoots(List<GameObject> roots)
         {
             var map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
             List<GameObject> clones;

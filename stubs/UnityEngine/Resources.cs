@@ -2,8 +2,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Linq;
-using System.Reflection;
 using System.Text;
 
 namespace UnityEngine
@@ -13,11 +11,9 @@ namespace UnityEngine
         string m_Text, m_Path;
         byte[] m_Bytes;
 
-        public TextAsset() : this("") { }
-        public TextAsset(string text) { m_Text = text; }
-        internal static TextAsset FromFile(string path, string name) => new TextAsset { m_Text = null, m_Path = path, m_Name = name };
+        internal static TextAsset FromFile(string path, string name) => new TextAsset { m_Path = path, m_Name = name };
 
-        public byte[] bytes => m_Bytes ??= m_Path != null ? File.ReadAllBytes(m_Path) : Encoding.UTF8.GetBytes(m_Text ?? "");
+        public byte[] bytes => m_Bytes ??= File.ReadAllBytes(m_Path);
         public string text
         {
             get
@@ -32,10 +28,6 @@ namespace UnityEngine
 
     public static class Resources
     {
-        static readonly string[] TextExts = { ".bytes", ".txt", ".json", ".xml", ".csv", ".html", ".htm", ".yaml", ".fnt" };
-        static readonly string[] AudioExts = { ".wav", ".mp3", ".ogg" };
-        static readonly string[] ImageExts = { ".png", ".jpg", ".jpeg", ".tga", ".psd", ".bmp", ".exr" };
-
         static Dictionary<string, List<string>> s_Index;
         static string s_IndexRoot;
         static readonly Dictionary<string, Object> s_Cache = new Dictionary<string, Object>();
@@ -64,48 +56,25 @@ namespace UnityEngine
             return s_Index.TryGetValue(Key(path), out var files) ? files : new List<string>();
         }
 
-        static string Pick(List<string> files, string[] exts) =>
-            files.FirstOrDefault(f => exts.Contains(Path.GetExtension(f).ToLowerInvariant()));
-
         public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
+        // The first file under path whose kind is of the asked type: .prefab a GameObject, .bytes/.txt/.json a
+        // TextAsset, .wav an AudioClip, .png a blank Texture.
         public static Object Load(string path, Type systemTypeInstance)
         {
             if (path == null) return null;
             Type type = systemTypeInstance ?? typeof(Object);
-            List<string> files = Files(path);
-            if (files.Count == 0) return null;
-            string prefab = Pick(files, new[] { ".prefab" });
-            if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type) || (type == typeof(Object) && prefab != null))
+            foreach (string f in Files(path))
             {
-                if (prefab == null) return null;
-                GameObject go = (GameObject)Cached(prefab, () => Prefab.Load(prefab, Path.GetFileNameWithoutExtension(prefab)));
-                return type == typeof(GameObject) || type == typeof(Object) ? go : go.GetComponent(type);
+                string name = Path.GetFileNameWithoutExtension(f);
+                switch (Path.GetExtension(f).ToLowerInvariant())
+                {
+                    case ".prefab": if (type.IsAssignableFrom(typeof(GameObject))) return Cached(f, () => Prefab.Load(f, name)); break;
+                    case ".bytes": case ".txt": case ".json": if (type.IsAssignableFrom(typeof(TextAsset))) return Cached(f, () => TextAsset.FromFile(f, name)); break;
+                    case ".wav": if (type.IsAssignableFrom(typeof(AudioClip))) return Cached(f, () => AudioClip.FromFile(f)); break;
+                    case ".png": if (type.IsAssignableFrom(typeof(Texture))) return Cached(f, () => new Texture { name = name }); break;
+                }
             }
-            if (type == typeof(Object))
-            {
-                string f = Pick(files, TextExts);
-                if (f != null) return Load(path, typeof(TextAsset));
-                if (Pick(files, AudioExts) != null) type = AssetType("AudioClip");
-                else if (Pick(files, ImageExts) != null) type = AssetType("Texture2D");
-                else if (Pick(files, new[] { ".mat" }) != null) type = AssetType("Material");
-                else return Load(path, typeof(TextAsset));
-                if (type == null) return null;
-            }
-            if (type == typeof(TextAsset))
-            {
-                string f = Pick(files, TextExts);
-                return f == null ? null : Cached(f + "|TextAsset", () => TextAsset.FromFile(f, Path.GetFileNameWithoutExtension(f)));
-            }
-            if (type.Name == "AudioClip")
-            {
-                string f = Pick(files, AudioExts);
-                if (f == null) return null;
-                MethodInfo m = type.GetMethod("FromFile", BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic, null, new[] { typeof(string) }, null);
-                return Cached(f + "|AudioClip", () => m != null ? (Object)m.Invoke(null, new object[] { f }) : CreateBlank(type, Path.GetFileNameWithoutExtension(f)));
-            }
-            if (!typeof(Object).IsAssignableFrom(type)) return null;
-            string any = files.FirstOrDefault(f => !f.EndsWith(".prefab", StringComparison.OrdinalIgnoreCase)) ?? files[0];
-            return Cached(any + "|" + type.FullName, () => CreateBlank(type, Path.GetFileNameWithoutExtension(any)));
+            return null;
         }
 
         static Object Cached(string key, Func<Object> make)
@@ -113,25 +82,6 @@ namespace UnityEngine
             if (s_Cache.TryGetValue(key, out Object o) && !Object.IsNull(o)) return o;
             o = make();
             if (o != null) s_Cache[key] = o;
-            return o;
-        }
-
-        static Type AssetType(string name) => typeof(Object).Assembly.GetType("UnityEngine." + name);
-
-        // A blank placeholder asset of the asked type (or of a concrete subclass when it is abstract).
-        internal static Object CreateBlank(Type type, string name)
-        {
-            if (type.IsAbstract)
-                type = type.Assembly.GetTypes().FirstOrDefault(t => !t.IsAbstract && type.IsAssignableFrom(t) && !typeof(Component).IsAssignableFrom(t));
-            if (type == null || typeof(Component).IsAssignableFrom(type) || type == typeof(GameObject)) return null;
-            Object o = null;
-            foreach (ConstructorInfo c in type.GetConstructors(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).OrderBy(c => c.GetParameters().Length))
-            {
-                object[] args = c.GetParameters().Select(p => p.ParameterType == typeof(int) ? 2 : p.ParameterType == typeof(string) ? name
-                    : p.ParameterType.IsValueType ? Activator.CreateInstance(p.ParameterType) : (object)null).ToArray();
-                try { o = (Object)c.Invoke(args); break; } catch (Exception) { }
-            }
-            if (o != null) o.name = name;
             return o;
         }
 
@@ -151,7 +101,8 @@ namespace UnityEngine
         }
 
         public static T GetBuiltinResource<T>(string path) where T : Object => (T)GetBuiltinResource(typeof(T), path);
+        // The only built-in asset asked for is the Arial font.
         public static Object GetBuiltinResource(Type type, string path) =>
-            Cached("builtin:" + path + "|" + type.FullName, () => CreateBlank(type, Path.GetFileNameWithoutExtension(path)));
+            Cached("builtin:" + path, () => new Font { name = Path.GetFileNameWithoutExtension(path) });
     }
 }

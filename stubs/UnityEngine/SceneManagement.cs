@@ -69,7 +69,6 @@ namespace UnityEngine.SceneManagement
                 foreach (GameObject go in Engine.s_Objects.ToArray())
                     if (!go.m_Destroyed && go.transform.parent == null && !go.m_DontDestroy) Engine.DestroyNow(go);
                 s_Active = System.IO.Path.GetFileNameWithoutExtension(file);
-                Time.LevelLoaded();
             }
             Prefab.LoadScene(file);
             sceneLoaded?.Invoke(new Scene(System.IO.Path.GetFileNameWithoutExtension(file)), mode);

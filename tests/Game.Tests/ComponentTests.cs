@@ -5,13 +5,12 @@ using System.Linq;
 using MyPathMove;
 using UnityEngine;
 using UnityEngine.UI;
+using static EngineRun;
 
 // Components a scene or prefab places: attached on the engine stand-in and driven by its frames.
 public class ComponentTests
 {
 	const float Dt = 1f / 30f;
-
-	static void Run(float seconds) { for (float t = 0; t < seconds; t += Dt) Engine.Step(Dt); }
 
 	// A fresh engine with a resource root holding only the given prefabs.
 	static void Fresh(params (string name, string text)[] prefabs)
@@ -24,31 +23,25 @@ public class ComponentTests
 		Engine.resourcesRoot = root;
 	}
 
-	class LinePath : PathBase
-	{
-		public List<Vector3> pts = new List<Vector3>();
-		protected override void Init() { }
-		public override List<Vector3> getPoints() { return pts; }
-	}
-
 	[Fact]
 	public void PathMoversWalkBrakeAndStop()
 	{
 		Fresh(("dtpath", ".: DOTweenPath(duration=2)\nw1 @ 0 0 4\nw2 @ 4 0 4\n"),
-			("sws", ".: PathManager\nw0 @ 0 0 0\nw1 @ 0 0 3\nw2 @ 3 0 3\n"));
+			("sws", ".: PathManager\nw0 @ 0 0 0\nw1 @ 0 0 3\nw2 @ 3 0 3\n"),
+			("group", ".: PathGroup\na: PathBase\na/p0\na/p1 @ 3 0 0\nb: PathBase\nb/p0 @ 3 0 0\nb/p1 @ 3 0 4\n"));
 
 		// DOTweenPathMove: the target follows the path, a brake ramps it to a standstill, a stop removes the path.
 		var target = new GameObject("target");
 		var pm = DOTweenPathMove.Create(target.transform, "dtpath", new Vector3(1, 0, 1), Quaternion.identity);
 		pm.StartPathMove(0.2f);
-		Run(0.5f);
+		Step(0.5f);
 		Assert.Equal(1f, target.transform.position.x, 3);
 		Assert.InRange(target.transform.position.z, 2f, 4f);
 		bool braked = false, stopped = false;
 		pm.PausePathMove(0.3f, () => braked = true);
-		Run(0.5f);
+		Step(0.5f);
 		Vector3 held = target.transform.position;
-		Run(0.3f);
+		Step(0.3f);
 		Assert.True(braked);
 		Assert.Equal(held, target.transform.position);
 		pm.StopPathMove(0f, () => stopped = true);
@@ -60,24 +53,22 @@ public class ComponentTests
 		bool done = false;
 		var sm = SWS_SplineMove.CreateOnce(mover.transform, "sws", Vector3.zero, Quaternion.identity, () => done = true, 6f);
 		sm.StartPathMove();
-		Run(2f);
+		Step(2f);
 		Assert.True(done && sm == null);
 		Assert.Equal(new Vector3(3, 0, 3), mover.transform.position);
 
-		// PathMove over a PathGroup: the joint point is kept once, distance is measured along the route.
-		var group = new GameObject("group").AddComponent<PathGroup>();
-		var a = new GameObject("a").AddComponent<LinePath>();
-		a.pts = new List<Vector3> { Vector3.zero, new Vector3(3, 0, 0) };
-		var b = new GameObject("b").AddComponent<LinePath>();
-		b.pts = new List<Vector3> { new Vector3(3, 0, 0), new Vector3(3, 0, 4) };
-		a.transform.SetParent(group.transform);
-		b.transform.SetParent(group.transform);
+		// PathMove over a PathGroup of two routes through their children: the joint point is kept once,
+		// distance is measured along the route and the walk ends at its last point.
+		var group = XTools.Clone("group").GetComponent<PathGroup>();
 		var walker = new GameObject("walker").AddComponent<PathMove>();
 		walker.path_s.Add(group);
 		walker.distance = 5;
-		Run(0.1f);
+		Step(0.1f);
 		Assert.Equal(3, group.getPoints().Count);
 		Assert.Equal(new Vector3(3, 0, 2), walker.transform.position);
+		walker.distance = 9;
+		Step(0.1f);
+		Assert.Equal(new Vector3(3, 0, 4), walker.transform.position);
 	}
 
 	[Fact]
@@ -107,7 +98,7 @@ public class ComponentTests
 
 		// MoveToPos keeps the height and ends over the ground point, offset as the camera looks at it.
 		cc.MoveToPos(1f, new Vector3(10, 0, 30));
-		Run(1.1f);
+		Step(1.1f);
 		Vector3 end = cam.transform.position;
 		Assert.Equal(10f, end.x, 2);
 		Assert.Equal(20f, end.y, 2);
@@ -117,14 +108,16 @@ public class ComponentTests
 	public class ScrollTestCell : MonoBehaviour
 	{
 		public int idx = -1;
+		public string item;
 		void ScrollCellIndex(int i) { idx = i; }
+		void ScrollCellContent(string s) { item = s; }
 	}
 
 	[Fact]
 	public void LoopListFillsTheViewAndRecyclesCellsAsItScrolls()
 	{
 		Fresh(("list", ".: RectTransform(sizeDelta=300 350), LoopVerticalScrollRect\ncontent: RectTransform\n"),
-			("cell", ".: ScrollTestCell, LayoutElement(preferredHeight=100)\n"));
+			("cell", ".: ScrollTestCell, Text(fontSize=100; text=1)\n"));   // one line of 100-pixel text: cells 100 high
 		var list = XTools.Clone("list").GetComponent<LoopVerticalScrollRect>();
 		list.prefabSource.prefabName = "cell";
 		list.prefabSource.poolSize = 3;
@@ -149,5 +142,15 @@ public class ComponentTests
 		list.content.anchoredPosition -= new Vector2(0, 1500);
 		Engine.Step(Dt);
 		Assert.Equal(new[] { 5, 6, 7, 8 }, Cells());
+
+		// A list given an array source fills each cell with its item.
+		var named = XTools.Clone("list").GetComponent<LoopVerticalScrollRect>();
+		named.prefabSource.prefabName = "cell";
+		named.dataSource = new LoopScrollArraySource<string>(new[] { "a", "b", "c" });
+		named.totalCount = 3;
+		Engine.Step(Dt);
+		named.RefillCells();
+		Engine.Step(Dt);
+		Assert.Equal(new[] { "a", "b", "c" }, named.content.Cast<Transform>().Select(t => t.GetComponent<ScrollTestCell>().item));
 	}
 }

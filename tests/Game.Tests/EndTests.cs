@@ -4,6 +4,7 @@ using System.Text;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using static EngineRun;
 
 public class EndTests
 {
@@ -54,8 +55,7 @@ public class EndTests
 	[Fact]
 	public void ADeadPlayerRevivesWhereItFellAfterTheCountdown()
 	{
-		Engine.Reset();
-		Engine.dataPath = HostRun.NewDataDir();
+		NewEngine();
 		SceneManager.LoadScene("Boot");
 		Step(5);
 		// Walk the player off its start point with the joystick, as the host's axis command does.
@@ -73,11 +73,6 @@ public class EndTests
 		Assert.True(back != null && !back.IsDead());
 		Assert.Equal(fell.x, back.transform.position.x, 2);
 		Assert.Equal(fell.z, back.transform.position.z, 2);
-	}
-
-	static void Step(float seconds)
-	{
-		for (float t = 0; t < seconds; t += 1f / 30f) Engine.Step(1f / 30f);
 	}
 
 	static void SetAxis(float x, float y)

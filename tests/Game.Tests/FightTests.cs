@@ -1,20 +1,15 @@
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using static EngineRun;
 
 // The fight in-process: the launcher boots into it, then waves, bullets and kills run through the game's code.
 public class FightTests
 {
-	static void Step(float seconds)
-	{
-		for (float t = 0; t < seconds; t += 1f / 30f) Engine.Step(1f / 30f);
-	}
-
 	// Boots into the fight with no unit firing on its own (the game's debug filter), so only what a test does hits.
 	static void StartFight()
 	{
-		Engine.Reset();
-		Engine.dataPath = HostRun.NewDataDir();
+		NewEngine();
 		XGameDebug.instance.only_can_shoot_obj_id = "none";
 		SceneManager.LoadScene("Boot");
 		Step(5);

@@ -1,19 +1,14 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using static EngineRun;
 
 public class FlowTests
 {
-	static void Step(float seconds)
-	{
-		for (float t = 0; t < seconds; t += 1f / 30f) Engine.Step(1f / 30f);
-	}
-
 	[Fact]
 	public void ToMainWithoutTheCutSceneGoesThroughTheEmptySceneIntoANewFight()
 	{
-		Engine.Reset();
-		Engine.dataPath = HostRun.NewDataDir();
+		NewEngine();
 		SceneManager.LoadScene("Boot");
 		Step(10);
 		XGame first = XGame.instance;
@@ -42,8 +37,7 @@ public class FlowTests
 	[Fact]
 	public void ADialogCountsOnceItsOpeningEndsAndUntilItGoes()
 	{
-		Engine.Reset();
-		Engine.dataPath = HostRun.NewDataDir();
+		NewEngine();
 		var dialog = new GameObject("dialog").AddComponent<XDialog>();
 		dialog.dialog_name = "shop";
 		Step(0.1f);

@@ -3,19 +3,14 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
+using static EngineRun;
 
 public class GmTests
 {
-	static void Step(float seconds)
-	{
-		for (float t = 0; t < seconds; t += 1f / 30f) Engine.Step(1f / 30f);
-	}
-
 	// Starts the game with GM on (as `--gm` does), waits for the fight and opens the console.
 	static void BootAndOpenConsole(string dir)
 	{
-		Engine.Reset();
-		Engine.dataPath = dir;
+		NewEngine(dir);
 		System.Action<Scene, LoadSceneMode> gm = (s, m) => Object.FindObjectOfType<XLauncher>().isGM = true;
 		SceneManager.sceneLoaded += gm;
 		SceneManager.LoadScene("Boot");
@@ -23,12 +18,6 @@ public class GmTests
 		SceneManager.sceneLoaded -= gm;
 		Step(8);
 		Click("gmBtn");
-	}
-
-	static void Click(string name)
-	{
-		EventSystem.Click(Engine.AllObjects().First(o => o.activeInHierarchy && o.name == name));
-		Step(0.5f);
 	}
 
 	static string[] ConsoleLines() =>

@@ -1,6 +1,9 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.EventSystems;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
@@ -31,5 +34,26 @@ static class HostRun
 		string output = p.StandardOutput.ReadToEnd();
 		p.WaitForExit();
 		return output + err.Result;
+	}
+}
+
+// Plays the engine's part in-process: a fresh engine on a data folder, frames stepped, clicks delivered.
+static class EngineRun
+{
+	public static void NewEngine(string dataDir = null)
+	{
+		Engine.Reset();
+		Engine.dataPath = dataDir ?? HostRun.NewDataDir();
+	}
+
+	public static void Step(float seconds, float step = 1f / 30f)
+	{
+		for (float t = 0; t < seconds; t += step) Engine.Step(step);
+	}
+
+	public static void Click(string name)
+	{
+		EventSystem.Click(Engine.AllObjects().First(o => o.activeInHierarchy && o.name == name));
+		Step(0.5f);
 	}
 }

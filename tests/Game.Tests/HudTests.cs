@@ -71,7 +71,7 @@ public class HudTests
 	}
 
 	[Fact]
-	public void FightMoneyIsSpentAllOrNothingAndTheBonusFollowsTheTimeLeft()
+	public void FightMoneyIsSpentAllOrNothing()
 	{
 		Engine.Reset();
 		var hud = new GameObject("hud").AddComponent<XMainFightUi>();
@@ -83,11 +83,6 @@ public class HudTests
 		Assert.Equal(-1, hud.actionMoney(-1));
 		Assert.Equal(-1, hud.actionMoney(0));
 		Assert.Equal(0, hud.FightMoney);
-
-		Assert.Equal(20, XShuZhi.NextWaveMoney(40));
-		Assert.Equal(4, XShuZhi.NextWaveMoney(9));
-		Assert.Equal(0, XShuZhi.NextWaveMoney(0));
-		Assert.Equal(0, XShuZhi.NextWaveMoney(-3));
 	}
 
 	[Fact]

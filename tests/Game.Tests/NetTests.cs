@@ -2,7 +2,6 @@ using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Diagnostics;
-using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
@@ -12,6 +11,7 @@ using LitJson;
 using MyNet;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using static EngineRun;
 
 public class NetTests
 {
@@ -36,12 +36,6 @@ public class NetTests
 			Thread.Sleep(10);
 		}
 		return true;
-	}
-
-	static void NewEngine()
-	{
-		Engine.Reset();
-		Engine.dataPath = Path.Combine(Path.GetTempPath(), "tdgame-net-" + Guid.NewGuid().ToString("N"));
 	}
 
 	[Fact]
@@ -169,6 +163,7 @@ public class NetTests
 			string upload = Assert.Single(uploads);
 			Assert.StartsWith("/applog/index.php/order/err?game=&err=", upload);
 			Assert.Contains("onPostIOError : user/info", upload);
+			Assert.Contains("pid = " + XPlayer.id + " ", upload);
 		}
 		finally { Environment.SetEnvironmentVariable("AIRLOG_HOST", null); }
 	}

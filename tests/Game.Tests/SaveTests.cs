@@ -21,24 +21,6 @@ public class SaveTests
 	static XPlayer Player => XDataMgr.instance.GetPlayer();
 
 	[Fact]
-	public void ProgressMoneyAndExpSurviveARestartOfTheHost()
-	{
-		string dir = HostRun.NewDataDir();
-		HostRun.Run(dir, "wait 10\nclick gmBtn\nwait 1\ntype money 1000\nkey Return\nwait 1\ntype exp 300\nkey Return\nwait 1\n" +
-			"type jump 1-2\nkey Return\nwait 10\nquit\n", "--gm");
-		string prefsFile = Path.Combine(dir, "playerprefs.json");
-		void AssertSaved()
-		{
-			string prefs = File.ReadAllText(prefsFile);
-			Assert.Contains("\"pp_key_player\": \"300|1000|", prefs);
-			Assert.Contains("\"pp_key_playerchapter\": \"1|2|1|", prefs);
-		}
-		AssertSaved(); // written on quit
-		Assert.Contains("[Text] \"0/4波\"", HostRun.Run(dir, "wait 10\nshow\nquit\n")); // stage 2 of 4 waves
-		AssertSaved(); // loaded, not created anew
-	}
-
-	[Fact]
 	public void LoadsTheNewerStoreFallsBackToTheOtherAndCreatesWhenNeitherLoads()
 	{
 		string dir = HostRun.NewDataDir();

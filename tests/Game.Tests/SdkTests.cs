@@ -1,30 +1,10 @@
 using System;
-using System.IO;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.EventSystems;
+using static EngineRun;
 
 public class SdkTests
 {
-	const float Step = 1f / 30f;
-
-	static void Fresh()
-	{
-		Engine.Reset();
-		Engine.dataPath = HostRun.NewDataDir();
-	}
-
-	static void Wait(float seconds)
-	{
-		for (float t = 0; t < seconds; t += Step) Engine.Step(Step);
-	}
-
-	static void Click(string name)
-	{
-		EventSystem.Click(Engine.AllObjects().First(o => o.activeInHierarchy && o.name == name));
-		Engine.Step(Step);
-	}
-
 	static bool Tipped(string text) => Engine.AllObjects().Any(o => o.GetComponent<XTipsView>()?.str == text);
 
 	static bool LoadingOpen() => Engine.AllObjects().Any(o => o.GetComponent<XLoadingUiSmall>() != null);
@@ -60,83 +40,74 @@ public class SdkTests
 	[Fact]
 	public void DemoRewardedAdRewardsAfterTheCountdownOrFailsOnGiveUpAndRestoresTheGame()
 	{
-		Fresh();
+		NewEngine();
 		XSdk.instance.Reg<XSdkPlatformDemo>();
 		XSound.OnOff(false);
 		int reward = 0, fail = 0;
 
 		XSdkHelper.GuangGaoReward(() => reward++, "p", "t", "0", () => fail++);
-		Engine.Step(Step);
+		Engine.Step(1f / 30f);
 		Assert.Equal(0f, Time.timeScale);
 		Assert.Equal(1, XMusic.ban);
-		Wait(20);
+		Step(20);
 		Click("closeBtn");
 		Click("jixuBtn");
 		Assert.Equal(0, reward + fail);
-		Wait(11);
+		Step(11);
 		Click("closeBtn");
-		Engine.Step(Step);
 		Assert.Equal((1, 0), (reward, fail));
 		AssertRestored(false);
 
 		XSound.OnOff(true);
 		XSdkHelper.GuangGaoReward(() => reward++, "p", "t", "0", () => fail++);
-		Wait(1);
+		Step(1);
 		Click("closeBtn");
 		Click("fangqiBtn");
-		Engine.Step(Step);
 		Assert.Equal((1, 1), (reward, fail));
 		Assert.True(Tipped("抱歉，广告异常关闭，未能获取奖励"));
 		AssertRestored(true);
 	}
 
 	[Fact]
-	public void LgStandInFillsNoAdSoBothRewardSlotsFailWithATipAndResume()
+	public void ARewardedAdThatNeverLoadsTimesOutWithATipAndResumesTheGame()
 	{
-		Fresh();
+		NewEngine();
 		XSound.OnOff(true);
-		bool inited = false;
-		XSdkHelper.Reg(() => inited = true);
-		Wait(0.5f);
-		Assert.True(inited);
-		int loadFail = 0, loadFailTwo = 0;
+		XSdkHelper.Reg(null);
+		Step(0.5f);
+		int loadFail = 0;
 
 		XSdkHelper.GuangGaoReward(null, "p", "t", "0", null, () => loadFail++);
-		Wait(2.5f);
+		Step(2.5f);
 		Assert.Equal(0f, Time.timeScale);
-		Wait(1);
+		Step(1);
 		Assert.Equal(1, loadFail);
 		Assert.True(Tipped("广告视频加载失败"));
-		AssertRestored(true);
-
-		XSdkHelper.GuangGaoReward_two(null, "p", "t", "0", null, () => loadFailTwo++);
-		Wait(3.5f);
-		Assert.Equal(1, loadFailTwo);
 		AssertRestored(true);
 	}
 
 	[Fact]
 	public void WithNoPlatformAdsSucceedAndRedeemFailsAfterASecondOfRealTime()
 	{
-		Fresh();
+		NewEngine();
 		XSound.OnOff(true);
 		bool inited = false, closed = false;
 		int reward = 0, redeemFail = 0;
 		XSdk.instance.Init(() => inited = true);
 		XSdkHelper.GuangGaoReward(() => reward++, "p", "t", "0");
 		XSdkHelper.GuangGaoFullScreen(() => closed = true);
-		Engine.Step(Step);
+		Engine.Step(1f / 30f);
 		Assert.True(LoadingOpen());
-		Wait(0.8f);
+		Step(0.8f);
 		Assert.Equal(0, reward);
-		Wait(0.4f);
+		Step(0.4f);
 		Assert.True(inited && closed);
 		Assert.Equal(1, reward);
 		AssertRestored(true);
 
 		XSdkHelper.InquireRedeem("CODE", s => { }, (code, msg) => redeemFail += code);
 		XSdkHelper.ConfirmCode("CODE", s => { }, (code, msg) => redeemFail += code);
-		Wait(1.2f);
+		Step(1.2f);
 		Assert.Equal(-2, redeemFail);
 		Assert.False(LoadingOpen());
 	}

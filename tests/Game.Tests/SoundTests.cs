@@ -4,21 +4,10 @@ using System.Linq;
 using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;
 using UnityEngine;
+using static EngineRun;
 
 public class SoundTests
 {
-	static void NewEngine()
-	{
-		Engine.Reset();
-		Engine.dataPath = HostRun.NewDataDir();
-		XSound.OnOff(true);
-	}
-
-	static void Step(float seconds)
-	{
-		for (float t = 0; t < seconds; t += 1f / 30f) Engine.Step(1f / 30f);
-	}
-
 	static int Sounds() => Engine.AllObjects().Count(o => o.name == "sound");
 
 	[Fact]
@@ -49,6 +38,7 @@ public class SoundTests
 	public void LimiterLetsTwoOfANamePlayAndFreesASlotWhenOneEnds()
 	{
 		NewEngine();
+		XSound.OnOff(true);
 		for (int i = 0; i < 3; i++) XSoundSLimit.instance.Play("XSounds/game/boom_small");
 		Assert.Equal(2, Sounds());
 		Step(Resources.Load<AudioClip>("XSounds/game/boom_small").length + 0.1f);
@@ -69,6 +59,7 @@ public class SoundTests
 	public void LoaderGivesClipsFromResourcesAndThroughUnityFS()
 	{
 		NewEngine();
+		XSound.OnOff(true);
 		XMusic.SetRealtime(true); // makes the "music" object the fs path attaches its asset to
 		Dictionary<string, AudioClip> got = null;
 		XAudioLoader.Load(new Dictionary<string, string> { { "XSounds/game/car_hit", "res" }, { "XSounds/game/fox_hit", "fs" } },

@@ -19,4 +19,24 @@ public class StartTests
 		string second = HostRun.Run(dir, "wait 1\nquit\n");
 		Assert.Contains("player id:" + id, second);
 	}
+
+	[Fact]
+	public void ASaveThatCannotLoadStopsTheStartAndIsLeftAsItWas()
+	{
+		string dir = HostRun.NewDataDir();
+		HostRun.Run(dir, "wait 1\nquit\n");
+		// The player's line breaks in both stores, so both loads throw.
+		string prefs = Path.Combine(dir, "playerprefs.json");
+		File.WriteAllText(prefs, Regex.Replace(File.ReadAllText(prefs), "\"pp_key_player\": \"[^\"]*\"", "\"pp_key_player\": \"a|b|c\""));
+		string bak = Path.Combine(dir, "save_bak", "pp_key_player.sb");
+		File.WriteAllText(bak, "a|b|c");
+		string before = File.ReadAllText(prefs);
+
+		string run = HostRun.Run(dir, "wait 5\nshow\nquit\n");
+		Assert.Contains("Error: XLauncher: the save could not be loaded", run);
+		Assert.DoesNotContain("Exception", run);
+		Assert.DoesNotContain("main_fight_ui", run);
+		Assert.Equal(before, File.ReadAllText(prefs));
+		Assert.Equal("a|b|c", File.ReadAllText(bak));
+	}
 }

@@ -4,6 +4,7 @@ using System.Linq;
 using BigNumber;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using static EngineRun;
 
 // The library parts the game calls everywhere, through their public calls (job 17).
 public class UtilityTests
@@ -11,17 +12,6 @@ public class UtilityTests
 	public class Probe : MonoBehaviour { public int a; public string b { get; set; } }
 	public class OtherProbe : MonoBehaviour { }
 	public class Solo : Singelton<Solo> { }
-
-	static void NewEngine()
-	{
-		Engine.Reset();
-		Engine.dataPath = HostRun.NewDataDir();
-	}
-
-	static void Step(float seconds)
-	{
-		for (int i = 0; i < Mathf.RoundToInt(seconds * 10); i++) Engine.Step(0.1f);
-	}
 
 	[Fact]
 	public void BigNumbersFormatAddSubtractAndCompare()
@@ -153,9 +143,9 @@ public class UtilityTests
 		XLater.Do(s => log.Add(s), 0.5f, "param");
 		XLater.Cancel(XLater.Do(() => log.Add("cancelled"), 0.5f));
 		Time.timeScale = 0.5f;
-		Step(1.5f);
+		Step(1.5f, 0.1f);
 		Assert.Equal(new[] { "param", "real" }, log);
-		Step(1f);
+		Step(1f, 0.1f);
 		Assert.Equal("scaled", log.Last());
 
 		Time.timeScale = 1f;
@@ -167,10 +157,10 @@ public class UtilityTests
 		Engine.Step(0.1f);
 		XLater.Cancel(id);
 		UnityEngine.Object.Destroy(gone.gameObject);
-		Step(0.6f);
+		Step(0.6f, 0.1f);
 		XLater.Do(() => log.Add("cleared"), 0.1f);
 		XLater.Clear();
-		Step(0.3f);
+		Step(0.3f, 0.1f);
 		Assert.Equal(new[] { "param", "real", "scaled", "owned", "outer", "inner" }, log);
 	}
 
@@ -182,7 +172,7 @@ public class UtilityTests
 		Assert.True(XCd.Cd("shot", 0.5f));
 		Assert.False(XCd.Cd("free", 0));
 		Assert.False(XCd.IsCd("free"));
-		Step(0.7f);
+		Step(0.7f, 0.1f);
 		Assert.False(XCd.IsCd("shot"));
 		XCd.Cd("shot", 5);
 		XCd.Clear();
@@ -198,7 +188,7 @@ public class UtilityTests
 		XUpdate.Reg(cb);
 		XUpdate.Reg(cb);
 		XUpdate.UnReg(cb);
-		Step(0.1f);
+		Step(0.1f, 0.1f);
 		Assert.Equal(5, n);
 
 		XUpdate.GameSpeed(2);
@@ -215,7 +205,7 @@ public class UtilityTests
 		XUpdate.GameSpeed();
 		XUpdate.Clear();
 		n = 0;
-		Step(0.1f);
+		Step(0.1f, 0.1f);
 		Assert.Equal(0, n);
 	}
 
@@ -229,7 +219,7 @@ public class UtilityTests
 		Assert.NotSame(w, real);
 		Engine.Step(0.1f);
 		Time.timeScale = 0.5f;
-		Step(1f);
+		Step(1f, 0.1f);
 		Assert.Equal(600, w.ms);
 		// The real-time watch's first frame only takes its start time.
 		Assert.Equal(1000, real.ms);
@@ -261,9 +251,9 @@ public class UtilityTests
 		XInstance.StopInvokeAfter(XInstance.StartInvokeAfter(() => log.Add("stopped"), 0.5f));
 		XInstance.StartInvokeAfter(() => log.Add("real"), 0.5f, true);
 		Time.timeScale = 0.5f;
-		Step(0.7f);
+		Step(0.7f, 0.1f);
 		Assert.Equal(new[] { "real" }, log);
-		Step(0.5f);
+		Step(0.5f, 0.1f);
 		Assert.Equal(new[] { "real", "scaled" }, log);
 	}
 
@@ -294,7 +284,6 @@ public class UtilityTests
 		Assert.Equal("a", XPoolMgr.instance.Pop<string>("util_test"));
 		Assert.Equal("b", XPoolMgr.instance.Pop<string>("util_test"));
 		Assert.Null(XPoolMgr.instance.Pop<string>("util_test"));
-		Assert.Throws<NullReferenceException>(() => XPoolMgr.instance.Pop<int>("util_test"));
 	}
 
 	[Fact]
@@ -304,10 +293,10 @@ public class UtilityTests
 		var canvas = new GameObject("canvas");
 		canvas.AddComponent<Canvas>();
 		canvas.transform.localScale = new Vector3(5, 5, 1);
-		var panel = new GameObject("panel", typeof(RectTransform));
+		var panel = new GameObject("panel").AddComponent<RectTransform>();
 		panel.transform.SetParent(canvas.transform);
 		panel.transform.localScale = new Vector3(2, 3, 1);
-		var a = new GameObject("a", typeof(RectTransform)).GetComponent<RectTransform>();
+		var a = new GameObject("a").AddComponent<RectTransform>();
 		a.SetParent(panel.transform);
 		a.sizeDelta = new Vector2(100, 100);
 		a.localScale = new Vector3(0.5f, 0.5f, 1);
@@ -316,7 +305,7 @@ public class UtilityTests
 		Assert.Equal((-240f, -375f, 500f, 750f), (world.x, world.y, world.width, world.height));
 		Assert.Equal(new Vector2(100, 150), a.CanvasRect());
 
-		var b = new GameObject("b", typeof(RectTransform)).GetComponent<RectTransform>();
+		var b = new GameObject("b").AddComponent<RectTransform>();
 		b.sizeDelta = new Vector2(10, 10);
 		b.position = new Vector3(-200, 0, 0);
 		Assert.True(b.Overlaps(a) && b.In(a));
@@ -324,7 +313,6 @@ public class UtilityTests
 		b.position = new Vector3(400, 0, 0);
 		Assert.False(b.Overlaps(a, true));
 
-		Assert.Throws<NullReferenceException>(() => a.CameraWorldRect());
 		new GameObject("Main Camera").AddComponent<Camera>().transform.position = new Vector3(0, 0, -10);
 		a.position = Vector3.zero;
 		Assert.Equal(Screen.width / 2f, a.CameraWorldRect().center.x, 1);

@@ -11,6 +11,7 @@ namespace UnityEngine.UI
     {
         public LoopScrollPrefabSource prefabSource = new LoopScrollPrefabSource();
         public int totalCount;
+        public LoopScrollDataSource dataSource = LoopScrollSendIndexSource.Instance;
         public float threshold = 100;
         public bool reverseDirection;
         public RectTransform content;
@@ -200,7 +201,7 @@ namespace UnityEngine.UI
                 next.SetParent(content, false);
                 next.gameObject.SetActive(true);
             }
-            LoopScrollSendIndexSource.Instance.ProvideData(next, itemIdx);
+            dataSource.ProvideData(next, itemIdx);
             return next;
         }
 

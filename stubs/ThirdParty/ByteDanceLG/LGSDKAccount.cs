@@ -21,7 +21,7 @@ namespace ByteDance.Union
         public bool IsAdult;
     }
 
-    // Nobody can log in here: each request is answered with a failure a moment later.
+    // Nobody can log in here: each request is answered with a failure.
     public abstract class LGAbsAccount
     {
         const int NotLoggedIn = -1;
@@ -54,13 +54,13 @@ namespace ByteDance.Union
         static void LoginFails(LGLoginInvokeMode mode)
         {
             LGDispatcher.Ask("login " + mode);
-            LGDispatcher.Later(LGDispatcher.NetworkDelay, () => GlobalLoginFailCallback?.Invoke(NotLoggedIn, NoAccount, mode));
+            LGDispatcher.Later(() => GlobalLoginFailCallback?.Invoke(NotLoggedIn, NoAccount, mode));
         }
 
         static void Fails(string what, Action<int, string> onFail)
         {
             LGDispatcher.Ask(what);
-            LGDispatcher.Later(LGDispatcher.NetworkDelay, () => onFail?.Invoke(NotLoggedIn, NoAccount));
+            LGDispatcher.Later(() => onFail?.Invoke(NotLoggedIn, NoAccount));
         }
     }
 
@@ -93,7 +93,7 @@ namespace ByteDance.Union
         static void Reject(string what, Func<Action<int, string>> fail)
         {
             LGDispatcher.Ask(what);
-            LGDispatcher.Later(LGDispatcher.NetworkDelay, () => fail()?.Invoke(InvalidCode, "invalid redeem code"));
+            LGDispatcher.Later(() => fail()?.Invoke(InvalidCode, "invalid redeem code"));
         }
     }
 
@@ -103,7 +103,7 @@ namespace ByteDance.Union
         public void OpenUserFeedback()
         {
             LGDispatcher.Ask("open user feedback");
-            LGDispatcher.Later(0f, () => LGAbsFeedback.OnOpenFail?.Invoke(-1, "no feedback window"));
+            LGDispatcher.Later(() => LGAbsFeedback.OnOpenFail?.Invoke(-1, "no feedback window"));
         }
     }
 

@@ -37,11 +37,11 @@ namespace ByteDance.Union
         internal const string NoFillMessage = "no ad fill";
         internal bool disposed;
 
-        // The network answers after a moment that there is no ad; a disposed ad hears nothing.
+        // The network answers that there is no ad; a disposed ad hears nothing.
         internal void NoFill(string what, string adId, Action<int, string> onLoadError)
         {
             LGDispatcher.Ask("load " + what + " ad " + adId);
-            LGDispatcher.Later(LGDispatcher.NetworkDelay, () => { if (!disposed) onLoadError?.Invoke(NoFillCode, NoFillMessage); });
+            LGDispatcher.Later(() => { if (!disposed) onLoadError?.Invoke(NoFillCode, NoFillMessage); });
         }
     }
 

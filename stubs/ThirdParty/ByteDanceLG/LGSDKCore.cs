@@ -24,15 +24,13 @@ namespace ByteDance.Union
         public static T Instance => instance == null ? (instance = new T()) : instance;
     }
 
-    // The SDK answers on the main thread a little later, as the device SDK does; a hidden "[LGSDK]" object runs
-    // the answers when their (unscaled) time comes.
+    // The SDK answers on the main thread on the next frame; a hidden "[LGSDK]" object runs the answers.
     internal sealed class LGDispatcher : MonoBehaviour
     {
-        internal const float NetworkDelay = 1f;
         static LGDispatcher runner;
-        readonly List<KeyValuePair<float, Action>> pending = new List<KeyValuePair<float, Action>>();
+        readonly List<Action> pending = new List<Action>();
 
-        internal static void Later(float delay, Action action)
+        internal static void Later(Action action)
         {
             if (runner == null)
             {
@@ -40,18 +38,17 @@ namespace ByteDance.Union
                 DontDestroyOnLoad(go);
                 runner = go.AddComponent<LGDispatcher>();
             }
-            runner.pending.Add(new KeyValuePair<float, Action>(Time.unscaledTime + delay, action));
+            runner.pending.Add(action);
         }
 
         internal static void Ask(string what) { Debug.Log("[LGSDK] " + what); }
 
         void Update()
         {
-            foreach (var p in pending.ToArray())
+            foreach (var a in pending.ToArray())
             {
-                if (p.Key > Time.unscaledTime) continue;
-                pending.Remove(p);
-                p.Value();
+                pending.Remove(a);
+                a();
             }
         }
     }
@@ -95,7 +92,7 @@ namespace ByteDance.Union
         public static void Init(Action<LGInitSuccessInfo> onSuccess, Action<int, string> onFail)
         {
             LGDispatcher.Ask("init");
-            LGDispatcher.Later(0f, () =>
+            LGDispatcher.Later(() =>
             {
                 onSuccess?.Invoke(new LGInitSuccessInfo());
                 AppLogService.ConfigFetched();
@@ -115,7 +112,7 @@ namespace ByteDance.Union
         public void QueryDevicePrivacyInfo(Action<Dictionary<string, object>> onSuccess, Action<int, string> onFail)
         {
             LGDispatcher.Ask("device privacy info");
-            LGDispatcher.Later(0f, () => onSuccess?.Invoke(new Dictionary<string, object> { { "resolution", Screen.width + "x" + Screen.height } }));
+            LGDispatcher.Later(() => onSuccess?.Invoke(new Dictionary<string, object> { { "resolution", Screen.width + "x" + Screen.height } }));
         }
     }
 

@@ -33,7 +33,7 @@ namespace DG.Tweening
 
         internal object target;
         internal Ease ease = Ease.OutQuad;
-        internal bool isIndependentUpdate, paused, killed, started, speedBased, segmented;
+        internal bool isIndependentUpdate, paused, killed, started, speedBased;
         internal float duration, elapsed;
         internal Action startup;
         internal Action<float> apply;
@@ -50,7 +50,7 @@ namespace DG.Tweening
             elapsed += dt;
             bool done = elapsed >= duration;
             float t = done ? 1f : elapsed / duration;
-            apply(segmented ? t : EaseManager.Evaluate(ease, t));
+            apply(EaseManager.Evaluate(ease, t));
             if (done) Complete();
         }
 

@@ -7,8 +7,7 @@ namespace DG.Tweening
 
     public enum PathMode { Ignore, Full3D }
 
-    [System.Flags]
-    public enum AxisConstraint { None = 0, X = 2, Y = 4, Z = 8 }
+    public enum AxisConstraint { None, Z }
 }
 
 namespace DG.Tweening.Plugins.Core.PathCore

@@ -44,13 +44,13 @@ namespace DG.Tweening
 
         public static Tweener DOShakePosition(this Transform target, float duration, float strength = 1f, int vibrato = 10, float randomness = 90f, bool snapping = false, bool fadeOut = true)
         {
-            return Shake(target, duration, new Vector3(strength, strength, strength), false, vibrato, randomness, fadeOut,
+            return Shake(target, duration, new Vector3(strength, strength, strength), fadeOut,
                 () => target.localPosition, v => target.localPosition = snapping ? Snap(v) : v);
         }
 
         public static Tweener DOShakeRotation(this Transform target, float duration, Vector3 strength, int vibrato = 10, float randomness = 90f, bool fadeOut = true)
         {
-            return Shake(target, duration, strength, true, vibrato, randomness, fadeOut,
+            return Shake(target, duration, strength, fadeOut,
                 () => target.localEulerAngles, v => target.localRotation = Quaternion.Euler(v));
         }
 
@@ -86,41 +86,11 @@ namespace DG.Tweening
 
         static Vector3 Snap(Vector3 v) => new Vector3(Mathf.Round(v.x), Mathf.Round(v.y), Mathf.Round(v.z));
 
-        // DOTween's shake: vibrato*duration random offsets around the start (each shorter and, with fadeOut,
-        // weaker than the last, the final one back at the start), each segment eased on its own.
-        static Tweener Shake(Transform target, float duration, Vector3 strength, bool vectorBased, int vibrato, float randomness, bool fadeOut, Func<Vector3> get, Action<Vector3> set)
+        // A plain shake: every frame a random offset within the strength (with fadeOut, weaker towards the end), back at the start when done.
+        static Tweener Shake(Transform target, float duration, Vector3 strength, bool fadeOut, Func<Vector3> get, Action<Vector3> set)
         {
-            int n = Mathf.Max(2, (int)(vibrato * duration));
-            float magnitude = vectorBased ? strength.magnitude : strength.x, decay = magnitude / n;
-            var ends = new float[n];
-            var tos = new Vector3[n];
-            float sum = 0f, ang = UnityEngine.Random.Range(0f, 360f);
-            for (int i = 0; i < n; i++)
-            {
-                sum += fadeOut ? (i + 1) / (float)n : 1f / n;
-                ends[i] = sum;
-                if (i == n - 1) break;
-                if (i > 0) ang = ang - 180f + UnityEngine.Random.Range(-randomness, randomness);
-                Vector3 to = Quaternion.AngleAxis(UnityEngine.Random.Range(-randomness, randomness), Vector3.up)
-                             * new Vector3(Mathf.Cos(ang * Mathf.Deg2Rad) * magnitude, Mathf.Sin(ang * Mathf.Deg2Rad) * magnitude, 0f);
-                if (vectorBased) to = new Vector3(Clamp(to.x, strength.x), Clamp(to.y, strength.y), Clamp(to.z, strength.z));
-                tos[i] = to;
-                if (fadeOut) magnitude -= decay;
-            }
-            Vector3 start = Vector3.zero;
-            var t = new Tweener { target = target, duration = duration, segmented = true, startup = () => start = get() };
-            t.apply = k =>
-            {
-                float at = k * sum, from = 0f;
-                int i = 0;
-                while (i < n - 1 && at > ends[i]) from = ends[i++];
-                Vector3 a = i > 0 ? tos[i - 1] : Vector3.zero;
-                float e = EaseManager.Evaluate(t.ease, ends[i] > from ? Mathf.Clamp01((at - from) / (ends[i] - from)) : 1f);
-                set(start + a + (tos[i] - a) * e);
-            };
-            return DOTween.Add(t);
+            return DOTween.Make(target, duration, () => get(), set, s => s, (a, b, k) => k >= 1f ? a
+                : a + Vector3.Scale(strength, new Vector3(UnityEngine.Random.Range(-1f, 1f), UnityEngine.Random.Range(-1f, 1f), UnityEngine.Random.Range(-1f, 1f))) * (fadeOut ? 1f - k : 1f));
         }
-
-        static float Clamp(float v, float limit) => Mathf.Clamp(v, -Mathf.Abs(limit), Mathf.Abs(limit));
     }
 }

@@ -28,7 +28,7 @@ namespace SWS
         public UnityEvent movementEnd = new UnityEvent();
 
         Path path;
-        float length, travelled, resumeIn;
+        float length, travelled;
         bool paused;
 
         public void StartMove()
@@ -43,12 +43,8 @@ namespace SWS
             transform.position = pts[0];
         }
 
-        public void Pause(float seconds = 0f)
-        {
-            if (path == null) return;
-            paused = true;
-            resumeIn = seconds;
-        }
+        // The game only pauses for no set time: paused until Resume.
+        public void Pause(float seconds) { if (path != null) paused = true; }
 
         public void Resume() { paused = false; }
 
@@ -64,30 +60,15 @@ namespace SWS
 
         void Update()
         {
-            if (path == null) return;
-            if (paused)
-            {
-                if (resumeIn <= 0f) return;
-                resumeIn -= Time.deltaTime;
-                if (resumeIn > 0f) return;
-                paused = false;
-            }
+            if (path == null || paused) return;
             travelled += speed * Time.deltaTime;
             bool end = travelled >= length;
             Vector3 from = transform.position, to = path.Point(length > 0f ? travelled / length : 1f);
             transform.position = to;
-            Face(to - from);
+            if (pathMode != PathMode.Ignore && (to - from).sqrMagnitude > 1e-8f) transform.rotation = Quaternion.LookRotation(to - from);
             if (!end) return;
             path = null;
             movementEnd.Invoke();
-        }
-
-        void Face(Vector3 dir)
-        {
-            if (pathMode == PathMode.Ignore) return;
-            if ((lockRotation & AxisConstraint.X) != 0) dir.y = 0f;
-            if ((lockRotation & AxisConstraint.Y) != 0) dir.x = 0f;
-            if (dir.sqrMagnitude > 1e-8f) transform.rotation = Quaternion.LookRotation(dir);
         }
     }
 }

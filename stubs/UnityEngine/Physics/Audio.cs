@@ -16,11 +16,11 @@ namespace UnityEngine
         internal static AudioClip FromFile(string path) =>
             File.Exists(path) ? FromData(Path.GetFileNameWithoutExtension(path), File.ReadAllBytes(path)) : null;
 
-        // Length from a WAV, MP3 or Ogg Vorbis header; anything else gives a clip of length 0.
+        // Length from a WAV or MP3 header; anything else gives a clip of length 0.
         internal static AudioClip FromData(string name, byte[] data)
         {
             double seconds = 0;
-            try { seconds = Ascii(data, 0, 4) == "RIFF" ? WavSeconds(data) : Ascii(data, 0, 4) == "OggS" ? OggSeconds(data) : Mp3Seconds(data); }
+            try { seconds = Ascii(data, 0, 4) == "RIFF" ? WavSeconds(data) : Mp3Seconds(data); }
             catch (Exception e) when (e is IndexOutOfRangeException || e is ArgumentException) { }
             return new AudioClip { name = name, length = (float)seconds };
         }
@@ -63,15 +63,6 @@ namespace UnityEngine
                 at += samples / 8 * kbps * 1000 / rate + pad;
             }
             return seconds;
-        }
-
-        // The last page's granule position over the identification header's sample rate.
-        static double OggSeconds(byte[] d)
-        {
-            int rate = BitConverter.ToInt32(d, 27 + d[26] + 12);
-            for (int at = d.Length - 27; at >= 0; at--)
-                if (Ascii(d, at, 4) == "OggS") return rate > 0 ? BitConverter.ToInt64(d, at + 6) / (double)rate : 0;
-            return 0;
         }
     }
 

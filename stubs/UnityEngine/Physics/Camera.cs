@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Camera (no Unity here): perspective/orthographic projection over the full Screen; main is the first enabled camera named "Main Camera".
+// Stand-in for UnityEngine.Camera (no Unity here): perspective projection over the full Screen; main is the first enabled camera named "Main Camera".
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -20,18 +20,18 @@ namespace UnityEngine
             }
         }
 
-        public float fieldOfView { get; set; } = 60f;
-        public bool orthographic { get; set; }
+        // No camera here is orthographic; the size is only held for the game's scalers.
+        public bool orthographic => false;
         public float orthographicSize { get; set; } = 5f;
         public float nearClipPlane { get; set; } = 0.3f;
         public float farClipPlane { get; set; } = 1000f;
         public Vector2 lensShift { get; set; }
         public float aspect => Screen.height > 0 ? (float)Screen.width / Screen.height : 1f;
 
-        // Half the view's width and height at distance 1 (perspective) or in world units (orthographic).
+        // Half the view's width and height at distance 1, for Unity's default 60° field of view.
         Vector2 HalfExtent()
         {
-            float h = orthographic ? orthographicSize : Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
+            float h = Mathf.Tan(30f * Mathf.Deg2Rad);
             return new Vector2(h * aspect, h);
         }
 
@@ -39,16 +39,7 @@ namespace UnityEngine
         {
             Vector3 local = Quaternion.Inverse(transform.rotation) * (position - transform.position);
             Vector2 half = HalfExtent();
-            float depth = orthographic ? 1f : local.z;
-            return new Vector3(local.x / (depth * half.x) * 0.5f + 0.5f, local.y / (depth * half.y) * 0.5f + 0.5f, local.z);
-        }
-
-        public Vector3 ViewportToWorldPoint(Vector3 position)
-        {
-            Vector2 half = HalfExtent();
-            float depth = orthographic ? 1f : position.z;
-            var local = new Vector3((position.x * 2 - 1) * half.x * depth, (position.y * 2 - 1) * half.y * depth, position.z);
-            return transform.position + transform.rotation * local;
+            return new Vector3(local.x / (local.z * half.x) * 0.5f + 0.5f, local.y / (local.z * half.y) * 0.5f + 0.5f, local.z);
         }
 
         public Vector3 WorldToScreenPoint(Vector3 position)
@@ -57,14 +48,13 @@ namespace UnityEngine
             return new Vector3(v.x * Screen.width, v.y * Screen.height, v.z);
         }
 
-        // The ray starts on the near plane and runs away from the eye (along forward when orthographic).
-        public Ray ViewportPointToRay(Vector3 position)
+        // The ray starts on the near plane and runs away from the eye.
+        public Ray ScreenPointToRay(Vector3 position)
         {
-            Vector3 near = ViewportToWorldPoint(new Vector3(position.x, position.y, nearClipPlane));
-            return new Ray(near, orthographic ? transform.rotation * Vector3.forward : near - transform.position);
+            Vector2 half = HalfExtent();
+            var local = new Vector3((position.x / Screen.width * 2 - 1) * half.x, (position.y / Screen.height * 2 - 1) * half.y, 1) * nearClipPlane;
+            Vector3 near = transform.position + transform.rotation * local;
+            return new Ray(near, near - transform.position);
         }
-
-        public Ray ScreenPointToRay(Vector3 position) =>
-            ViewportPointToRay(new Vector3(position.x / Screen.width, position.y / Screen.height, 0));
     }
 }

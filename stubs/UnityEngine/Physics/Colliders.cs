@@ -14,11 +14,10 @@ namespace UnityEngine
         public bool enabled { get; set; } = true;
         public bool isTrigger { get; set; }
         public Bounds bounds => WorldBounds();
-        public Rigidbody attachedRigidbody => GetComponentInParent<Rigidbody>();
 
         internal virtual Bounds WorldBounds() => new Bounds(transform.position, Vector3.zero);
         internal bool Usable => this != null && enabled && gameObject != null && gameObject.m_Live && gameObject.activeInHierarchy;
-        internal bool HasDynamicBody { get { var rb = attachedRigidbody; return rb != null && !rb.isKinematic; } }
+        internal bool HasDynamicBody { get { var rb = GetComponentInParent<Rigidbody>(); return rb != null && !rb.isKinematic; } }
 
         // Enabled colliders on active scene objects (not prefab templates); destroyed ones are forgotten.
         internal static IEnumerable<Collider> Live()
@@ -43,13 +42,6 @@ namespace UnityEngine
             }
             return new Bounds((min + max) * 0.5f, max - min);
         }
-
-        internal static Bounds CapsuleToWorld(Transform t, Vector3 center, float radius, float height, int direction)
-        {
-            var size = new Vector3(radius * 2, radius * 2, radius * 2);
-            size[direction] = Mathf.Max(height, radius * 2);
-            return BoxToWorld(t, center, size);
-        }
     }
 
     public class BoxCollider : Collider
@@ -61,39 +53,20 @@ namespace UnityEngine
 
     public class SphereCollider : Collider
     {
-        public Vector3 center { get; set; } = Vector3.zero;
         public float radius { get; set; } = 0.5f;
         internal override Bounds WorldBounds()
         {
             Vector3 s = transform.lossyScale;
             float r = radius * Mathf.Max(Mathf.Abs(s.x), Mathf.Max(Mathf.Abs(s.y), Mathf.Abs(s.z)));
-            return new Bounds(transform.TransformPoint(center), new Vector3(r, r, r) * 2);
+            return new Bounds(transform.position, new Vector3(r, r, r) * 2);
         }
     }
 
-    public class CapsuleCollider : Collider
-    {
-        public Vector3 center { get; set; } = Vector3.zero;
-        public float radius { get; set; } = 0.5f;
-        public float height { get; set; } = 2f;
-        public int direction { get; set; } = 1;
-        internal override Bounds WorldBounds() => CapsuleToWorld(transform, center, radius, height, direction);
-    }
-
     // The mesh is only its local box: empty, as nothing here sets one.
-    public class MeshCollider : Collider
-    {
-        internal Bounds m_MeshBounds;
-        internal override Bounds WorldBounds() => BoxToWorld(transform, m_MeshBounds.center, m_MeshBounds.size);
-    }
+    public class MeshCollider : Collider { }
 
-    public class CharacterController : Collider
-    {
-        public Vector3 center { get; set; } = Vector3.zero;
-        public float radius { get; set; } = 0.5f;
-        public float height { get; set; } = 2f;
-        internal override Bounds WorldBounds() => CapsuleToWorld(transform, center, radius, height, 1);
-    }
+    // Nothing here makes one: the class is only what the game looks up.
+    public class CharacterController : Collider { }
 
     public class Rigidbody : Component
     {

@@ -10,7 +10,6 @@ namespace UnityEngine
         internal Collider m_Collider;
         public Collider collider => m_Collider;
         public Vector3 point { get; set; }
-        public Vector3 normal { get; set; }
         public float distance { get; set; }
     }
 
@@ -50,23 +49,23 @@ namespace UnityEngine
             {
                 Bounds b = c.bounds, grown = b;
                 grown.extents += new Vector3(radius, radius, radius);
-                if (!Slab(grown, origin, dir, out float enter, out float exit, out Vector3 normal) || exit < 0 || enter > maxDistance) continue;
+                if (!Slab(grown, origin, dir, out float enter, out float exit) || exit < 0 || enter > maxDistance) continue;
                 if (enter < 0)
                 {
                     if (radius <= 0) continue;
-                    hits.Add(new RaycastHit { m_Collider = c, point = Vector3.zero, normal = -dir, distance = 0 });
+                    hits.Add(new RaycastHit { m_Collider = c, point = Vector3.zero, distance = 0 });
                     continue;
                 }
                 Vector3 center = origin + dir * enter;
-                hits.Add(new RaycastHit { m_Collider = c, point = radius > 0 ? b.ClosestPoint(center) : center, normal = normal, distance = enter });
+                hits.Add(new RaycastHit { m_Collider = c, point = radius > 0 ? b.ClosestPoint(center) : center, distance = enter });
             }
             hits.Sort((a, b) => a.distance.CompareTo(b.distance));
             return hits.ToArray();
         }
 
-        static bool Slab(Bounds b, Vector3 o, Vector3 d, out float enter, out float exit, out Vector3 normal)
+        static bool Slab(Bounds b, Vector3 o, Vector3 d, out float enter, out float exit)
         {
-            enter = float.NegativeInfinity; exit = float.PositiveInfinity; normal = Vector3.zero;
+            enter = float.NegativeInfinity; exit = float.PositiveInfinity;
             Vector3 min = b.min, max = b.max;
             for (int i = 0; i < 3; i++)
             {
@@ -77,12 +76,7 @@ namespace UnityEngine
                 }
                 float t1 = (min[i] - o[i]) / d[i], t2 = (max[i] - o[i]) / d[i];
                 if (t1 > t2) { float t = t1; t1 = t2; t2 = t; }
-                if (t1 > enter)
-                {
-                    enter = t1;
-                    normal = Vector3.zero;
-                    normal[i] = d[i] > 0 ? -1 : 1;
-                }
+                enter = Math.Max(enter, t1);
                 exit = Math.Min(exit, t2);
                 if (enter > exit) return false;
             }

@@ -3,33 +3,16 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class Shader : Object
-    {
-        public static Shader Find(string name) => new Shader { name = name };
-    }
+    public class Texture : Object { }
 
-    public class Texture : Object
-    {
-        public virtual int width { get; set; }
-        public virtual int height { get; set; }
-    }
+    public class Texture2D : Texture { }
 
-    public class Texture2D : Texture
-    {
-        public Texture2D(int width, int height) { this.width = width; this.height = height; }
-    }
-
-    public class Sprite : Object
-    {
-    }
+    public class Sprite : Object { }
 
     public class Material : Object
     {
         readonly Dictionary<string, float> floats = new Dictionary<string, float>();
 
-        public Material(Shader shader) { this.shader = shader; }
-
-        public Shader shader { get; set; }
         public Texture mainTexture { get; set; }
 
         public float GetFloat(string name) => floats.TryGetValue(name, out float v) ? v : 0f;
@@ -37,7 +20,6 @@ namespace UnityEngine
 
         public void CopyPropertiesFromMaterial(Material mat)
         {
-            shader = mat.shader;
             mainTexture = mat.mainTexture;
             foreach (var p in mat.floats) floats[p.Key] = p.Value;
         }
@@ -52,15 +34,11 @@ namespace UnityEngine
         // A renderer without materials gets one default material, so material is never null.
         public Material material
         {
-            get { if (m_Materials == null || m_Materials.Length == 0) m_Materials = new[] { new Material(Shader.Find("Standard")) { name = "Default-Material" } }; return m_Materials[0]; }
+            get { if (m_Materials == null || m_Materials.Length == 0) m_Materials = new[] { new Material { name = "Default-Material" } }; return m_Materials[0]; }
             set { if (m_Materials == null || m_Materials.Length == 0) m_Materials = new Material[1]; m_Materials[0] = value; }
         }
 
-        public Material[] materials
-        {
-            get { _ = material; return (Material[])m_Materials.Clone(); }
-            set { m_Materials = value == null ? null : (Material[])value.Clone(); }
-        }
+        public Material[] materials { get { _ = material; return (Material[])m_Materials.Clone(); } }
     }
 
     public class MeshRenderer : Renderer { }
@@ -81,5 +59,5 @@ namespace UnityEngine
         public void SetPosition(int index, Vector3 position) => positions[index] = position;
     }
 
-    public enum PrimitiveType { Sphere = 0, Capsule = 1, Cylinder = 2, Cube = 3, Plane = 4, Quad = 5 }
+    public enum PrimitiveType { Quad = 5 }
 }
