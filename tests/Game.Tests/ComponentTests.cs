@@ -104,6 +104,27 @@ public class ComponentTests
 		Assert.Equal(10f, end.z, 2);
 	}
 
+	[Fact]
+	public void AnOrthographicCameraAdaptsItsSizeToATallerScreen()
+	{
+		const string adapt = "XOrthogonalCamAdapt(standard_width=1080; standard_height=1920)";
+		Fresh(("ortho", ".: Camera(orthographic=true; orthographicSize=5), " + adapt + "\n"),
+			("persp", ".: Camera(orthographicSize=5), " + adapt + "\n"));
+		var ortho = XTools.Clone("ortho").GetComponent<Camera>();
+		var persp = XTools.Clone("persp").GetComponent<Camera>();
+		Screen.SetResolution(1080, 2340, true);
+		try
+		{
+			Engine.Step(Dt);
+			Assert.Equal(5f * 2340 / 1920, ortho.orthographicSize, 3);
+			Assert.Equal(5f, persp.orthographicSize);
+			ortho.GetComponent<XOrthogonalCam>().DOOrthoSize(8, 1);
+			Step(1.1f);
+			Assert.Equal(8f * 2340 / 1920, ortho.orthographicSize, 3);
+		}
+		finally { Screen.SetResolution(1080, 1920, true); }
+	}
+
 	public class ScrollTestCell : MonoBehaviour
 	{
 		public int idx = -1;

@@ -20,8 +20,7 @@ namespace UnityEngine
             }
         }
 
-        // No camera here is orthographic; the size is only held for the game's scalers.
-        public bool orthographic => false;
+        public bool orthographic { get; set; }
         public float orthographicSize { get; set; } = 5f;
         public float nearClipPlane { get; set; } = 0.3f;
         public float farClipPlane { get; set; } = 1000f;
