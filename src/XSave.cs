@@ -117,6 +117,10 @@ public class XSave
             {
                 return true;
             }
+            // A rejected load is cleared as a thrown one is, so values cached from this backend
+            // are not served during the fallback attempt.
+            this.keyAndValueS.Clear();
+            clearFunc();
         }
         catch (Exception)
         {

@@ -114,9 +114,8 @@ public class XSaveBak : XSaveBase
     {
         foreach (FileSystemInfo item in (new DirectoryInfo(this.path)).GetFileSystemInfos())
         {
-            // Filenames are turned back into keys by removing ".sb", which also removes it
-            // anywhere else in the name.
-            string k = item.Name.Replace(k_bak_extension, "");
+            // Filenames are turned back into keys by removing the trailing ".sb".
+            string k = Path.GetFileNameWithoutExtension(item.Name);
             this.SysDelOne(k);
         }
         return 0;

@@ -252,6 +252,10 @@ public  class XSdk : MonoBehaviour
         guanggao_load_fail_cb_two = load_fail_cb;
         if (platform != null)
         {
+            if (open_ad != null)
+            {
+                open_ad();
+            }
             platform.GuangGaoReward_two();
         }
         else

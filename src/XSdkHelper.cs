@@ -589,7 +589,7 @@ public class XSdkHelper
     {
         Debug.Log("在线时长：" + onlinetime.ToString() + "秒");
         //按分钟上报
-        onlinetime = Mathf.RoundToInt((float)(onlinetime / 60)) * 60;
+        onlinetime = Mathf.RoundToInt(onlinetime / 60f) * 60;
         var data = GetLogCommonParams();
         data.Add("onlinetime", onlinetime);
         XSdk.instance.Log(k_event_type_totalonlinetime, data);

@@ -651,7 +651,7 @@ public class XSdkPlatformZiJie : XSdkPlatformBase
     {
         //V519后横竖屏可通用。无需再做横竖屏判断。详见：横幅广告接入指南-安卓 
         GetDevicePrivacyInfo((phoneWidth, phoneHeight) => {
-            float a_phoneRatio = phoneWidth / Screen.width;
+            float a_phoneRatio = (float)phoneWidth / Screen.width;
             int width = (int)(phoneWidth * a_phoneRatio);
             int height = (int)(phoneWidth * 50f / 320f * a_phoneRatio);
             Debug.Log("缩放前 加载横幅  width " + width + "  加载横幅 height" + height);
@@ -673,9 +673,14 @@ public class XSdkPlatformZiJie : XSdkPlatformBase
             PrintD(TAG_banner, "广告已经加载");
             return;
         }
-        _mediationBannerAd = LGSDKAd.MediationAdService.CreateBannerAd();
+        var bannerAd = _mediationBannerAd = LGSDKAd.MediationAdService.CreateBannerAd();
         _mediationBannerAd.OnLoadError = ((code, message) =>
         {
+            // 已释放的广告迟到的回调不属于当前横幅
+            if (bannerAd != _mediationBannerAd)
+            {
+                return;
+            }
             isLoadingBannerAd = false;
             string      mes  = "OnBannerError-- code : " + code + "--message : " + message;
             PrintD(TAG_banner, mes);
@@ -687,6 +692,10 @@ public class XSdkPlatformZiJie : XSdkPlatformBase
         });
         _mediationBannerAd.OnBannerAdLoaded = (() =>
         {
+            if (bannerAd != _mediationBannerAd)
+            {
+                return;
+            }
             isLoadingBannerAd = false;
             PrintD(TAG_banner, "OnBannerAdLoad");
             RegisterBannerAdInteractionListener();//模版必须监听
@@ -753,6 +762,8 @@ public class XSdkPlatformZiJie : XSdkPlatformBase
             _mediationBannerAd.RemoveBannerAd();
         }
         _mediationBannerAd = null;
+        // 未完成的加载属于已移除的广告，下次显示重新加载
+        isLoadingBannerAd = false;
     }
     
     private void ShowBannerAd()
@@ -770,14 +781,14 @@ public class XSdkPlatformZiJie : XSdkPlatformBase
             return;
         }
         GetDevicePrivacyInfo((phoneWidth, phoneHeight) => {
-            float a_phoneRatio = phoneWidth / Screen.width;
+            float a_phoneRatio = (float)phoneWidth / Screen.width;
             int bannerHeight = (int)(phoneWidth * 50f / 320f * a_phoneRatio);
             //将位置置为 屏幕左上角
             int x = 0;
             //将位置置为 屏幕底部
             int y = phoneHeight - bannerHeight;
 
-            _mediationBannerAd.ShowBannerAd(x, y);
+            _mediationBannerAd?.ShowBannerAd(x, y);
             Debug.Log("加载横幅 位置x  " + x + "  加载横幅 位置y" + y);
         });
 #endif

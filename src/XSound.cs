@@ -219,7 +219,7 @@ public class XSound : MonoBehaviour
         XSound[] sounds = FindObjectsOfType<XSound>();
         foreach (var t in sounds)
         {
-            Destroy(t.gameObject);
+            t.ToDestroy();
         }
     }
 }

@@ -69,7 +69,7 @@ public class XUnityLogEvent:MonoBehaviour
 	private StringBuilder logBuilder = new StringBuilder();
 	void SendLog(string message)
 	{
-		logBuilder.Append(message);
+		logBuilder.Clear().Append(message);
 		string msg = logBuilder.ToString();
 		Debug.Log("upload error log" + msg);
 		AirLog39.Err("[cybemex] "+msg);

@@ -55,6 +55,25 @@ public class SaveTests
 	}
 
 	[Fact]
+	public void AStoreItsLoaderRejectsLendsNoValueToTheFallback()
+	{
+		string dir = HostRun.NewDataDir();
+		Engine.Reset();
+		Engine.dataPath = dir;
+		Directory.CreateDirectory(Path.Combine(dir, "save_bak"));
+		File.WriteAllText(Path.Combine(dir, "save_bak", "k.sb"), "good");
+		File.WriteAllText(Path.Combine(dir, "save_bak", "xsave_dt.sb"), "1");
+		PlayerPrefs.SetString("k", "bad");
+		PlayerPrefs.SetString("xsave_dt", "2"); // PlayerPrefs is the newer store and is tried first
+		XSave.instance.GetKeyAndValueS().Clear();
+		XSave.instance.Init();
+		bool created = false;
+		Assert.True(XSave.instance.LoadAndCreate(() => XSave.instance.GetString("k") == "good" ? 0 : 1, () => created = true, () => { }));
+		Assert.False(created);
+		Assert.Equal("good", XSave.instance.GetString("k"));
+	}
+
+	[Fact]
 	public void AnotherSaveVersionWipesTheSaveButKeepsThePlayerId()
 	{
 		string dir = HostRun.NewDataDir();

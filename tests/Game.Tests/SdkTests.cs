@@ -87,6 +87,29 @@ public class SdkTests
 	}
 
 	[Fact]
+	public void ABannerClosedWhileLoadingLoadsAgainOnTheNextShowAndTheSecondRewardSlotOpensItsAd()
+	{
+		NewEngine();
+		XSdkHelper.Reg(null);
+		Step(0.5f);
+		int loads = 0;
+		Application.logMessageReceived += (text, stack, type) => { if (text.Contains("load banner ad")) loads++; };
+		XSdkHelper.GuangGaoBannerShow();
+		Engine.Step(1f / 30f); // the device answers; the banner's load is pending
+		Assert.Equal(1, loads);
+		XSdkHelper.GuangGaoBannerClose();
+		Step(0.2f);
+		XSdkHelper.GuangGaoBannerShow();
+		Step(0.2f);
+		Assert.True(loads > 1);
+		XSdkHelper.GuangGaoBannerClose();
+
+		bool opened = false;
+		XSdk.instance.GuangGaoReward_two(null, null, null, () => opened = true);
+		Assert.True(opened);
+	}
+
+	[Fact]
 	public void WithNoPlatformAdsSucceedAndRedeemFailsAfterASecondOfRealTime()
 	{
 		NewEngine();

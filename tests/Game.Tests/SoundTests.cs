@@ -53,6 +53,12 @@ public class SoundTests
 		Assert.Null(XSoundSLimit.instance.PlayNoDestroy(shot));
 		XSoundSLimit.instance.Destroy(a, shot);
 		Assert.NotNull(XSoundSLimit.instance.PlayNoDestroy(shot));
+
+		// Stopping every sound ends the playing one's slot too: two of the name play again.
+		XSound.StopAllSound();
+		Step(0.1f);
+		for (int i = 0; i < 2; i++) XSoundSLimit.instance.Play("XSounds/game/boom_small");
+		Assert.Equal(2, Sounds());
 	}
 
 	[Fact]
