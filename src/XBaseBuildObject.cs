@@ -75,7 +75,7 @@ public class XBaseBuildObject : XBaseObject
         XGameCameraShake.ShowPosShack(XGame.instance.mn.camshake, Camera.main, gameObject, time, move_time);
         // The explosion is capped at default_dead_time, so debris never outlives the object that
         // Destroy removes after that delay.
-        if (mn.modelBoom.after_destroy_time > sdata.default_dead_time) {
+        if (mn.modelBoom != null && mn.modelBoom.after_destroy_time > sdata.default_dead_time) {
             mn.modelBoom.after_destroy_time = sdata.default_dead_time;
         }
         mn.modelBoom?.Explode();

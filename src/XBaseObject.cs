@@ -207,7 +207,7 @@ public class XBaseObject : MonoForChild
         {
             GameObject dead_obj = XTools.Clone(sdata.dead_model);
             dead_obj.transform.SetParent(myModel.transform.parent, false);
-            myModel.transform.position = transform.position;
+            dead_obj.transform.position = transform.position;
             myModel.SetActive(false);
         }
         // A long death, which is set elsewhere, only applies if the table gives it a positive

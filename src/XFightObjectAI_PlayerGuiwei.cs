@@ -24,8 +24,9 @@ public partial class XFightObjectAI {
 		//正在乱跑。
 		if (isRunObject == true) {
 			if (d > person.sdata.sight_distance) {
-				CancelRunObject (false);
-				BeginGuiwei ();
+				if (CancelRunObject (false) == true) {
+					BeginGuiwei ();
+				}
 			}
 		} else {
 			if (d > 0.7f) {

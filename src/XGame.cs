@@ -242,13 +242,13 @@ public class XGame : MonoBehaviour
 
         if (isAtkWin)
         {
-            // A win is ignored while waves are still pending, and on the final section also while
-            // enemies remain.
-            if (this.un_soldier_num > 0)
+            // While the base stands, a win is ignored while waves are still pending, and on the
+            // final section also while enemies remain; a destroyed base has already won.
+            if (this.un_soldier_num > 0 && baseBuild != null)
             {
                 return;
             }
-            if (isEnd && badManS.Count > 0)
+            if (isEnd && badManS.Count > 0 && baseBuild != null)
             {
                 return;
             }

@@ -63,6 +63,9 @@ public class XLiuDanLineZiDanObject : MonoBehaviour {
 	}
 
 	void DestroyMySelf(){
+		// Landing ends the flight, so a second hit or the flight time before the deferred Destroy
+		// spawns no second blast.
+		isFlyIng = false;
 		// The blast uses next_id, so the landing spot is where the area damage appears.
 		XZidanAoeObject.Create (sdata.next_id, isGood, transform.position,atk,fromObjId,fromObj);
 		Destroy (this.gameObject);
@@ -125,7 +128,7 @@ public class XLiuDanLineZiDanObject : MonoBehaviour {
 	
 	void MyOnTriggerEnter(Collider aCollider, Vector3 aHit){
 		XBaseObject aita = XMapFinder.GetBaseObjectByCollider (!isGood, aCollider);
-		if(aita != null){
+		if(aita != null && isFlyIng){
 			DestroyMySelf ();
 		}
 	}

@@ -10,7 +10,7 @@ public class XObjectCreate
         if (sid.Equals("bs3"))
         {
             ret = XMotherFightObject.Create(x, z, rot_world, lv);
-            (ret as XMotherFightObject).build = build;
+            if (ret != null) { (ret as XMotherFightObject).build = build; }
         }
         else
         {

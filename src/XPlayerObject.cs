@@ -53,6 +53,13 @@ public class XPlayerObject : XBaseObject
     protected override void MyOnDestroy()
     {
         base.MyOnDestroy();
+        // The looping walk and plan sounds are kept sounds, so they go with the unit.
+        if (move_sound != null)
+        {
+            move_sound.ToDestroy();
+            move_sound = null;
+        }
+        PlayPlanSound(null);
     }
     protected override void MyOnDead()
     {
@@ -159,6 +166,7 @@ public class XPlayerObject : XBaseObject
     }
     public void AnimUpperIdle()
     {
+        if (isAnimUpperIdle) { return; }
         anim_CrossFade("idle", 1, 0.1f, 1f);
         anim_CrossFade("idle", 2, 0.1f, 1f);
         isAnimUpperRuning = false;
@@ -190,6 +198,7 @@ public class XPlayerObject : XBaseObject
     }
     public void AnimLowerIdle()
     {
+        if (!isAnimLowerRuning) { return; }
         PlayMoveSound(false);
         anim_CrossFade("idle", 0, 0.1f, 1f);
         isAnimLowerRuning = false;

@@ -187,10 +187,12 @@ public class XRFModelExplode : MonoBehaviour
     /// </summary>
     private void InitRFs()
     {
-        // Fresh lists are assigned to both this and the copy so the two hold the same list
-        // objects.
-        this.forParams.rf_rigs = this.rf_rigs = new List<RayfireRigid>();
-        this.forParams.mr_gos = this.mr_gos = new List<GameObject>();
+        // Fresh lists are assigned to this and to the copy, each its own, since every add below
+        // goes to both.
+        this.rf_rigs = new List<RayfireRigid>();
+        this.forParams.rf_rigs = new List<RayfireRigid>();
+        this.mr_gos = new List<GameObject>();
+        this.forParams.mr_gos = new List<GameObject>();
         
         //创建 rf_shatters sr_rigs bomb
         MeshRenderer mr = model_explode.GetComponent<MeshRenderer>();

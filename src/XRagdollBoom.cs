@@ -44,6 +44,10 @@ public class XRagdollBoom : MonoBehaviour
 
     private void OnDestroy()
     {
+        if (debugLate != 0)
+        {
+            XLater.Cancel(debugLate);
+        }
         if (expLate != 0)
         {
             XLater.Cancel(expLate);

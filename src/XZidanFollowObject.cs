@@ -69,10 +69,8 @@ public class XZidanFollowObject : MonoBehaviour {
 		SattributeTable fromObjT = XStaticMgr.instance.GetSattributeTabl(fromObjId);
 		if (fromObjT != null) {
 			this.fromObjType = fromObjT.type;
-			// fromObj is set only when the attribute row exists; otherwise it keeps the previous
-			// pooled value.
-			this.fromObj = fromObj;
 		}
+		this.fromObj = fromObj;
 		// Cleared here and set again in Shoot, so Shoot must run after Reset.
 		toObj = null;
 	}

@@ -77,10 +77,8 @@ public class XZidanObject : MonoBehaviour {
 		SattributeTable fromObjT = XStaticMgr.instance.GetSattributeTabl(fromObjId);
 		if (fromObjT != null) {
 			this.fromObjType = fromObjT.type;
-			// fromObj is only replaced when the attribute row exists, so a pooled bullet may keep
-			// an older shooter.
-			this.fromObj = fromObj;
 		}
+		this.fromObj = fromObj;
 		hitS.Clear ();
 		change?.Reset ();
 	}

@@ -75,6 +75,21 @@ public class EndTests
 		Assert.Equal(fell.z, back.transform.position.z, 2);
 	}
 
+	[Fact]
+	public void ABaseDestroyedWhileTheLastSectionsWavesArePendingStillWins()
+	{
+		NewEngine();
+		SceneManager.LoadScene("Boot");
+		Step(5);
+		XDataMgr.instance.GetPlayerChapter().section = 3; // the last of stage 1-1's three
+		XGame.instance.NextSection(true);
+		Assert.True(XGame.instance.un_soldier_num > 0);
+		XGame.instance.baseBuild.SimDead();
+		Step(5);
+		Assert.NotNull(Object.FindObjectOfType<XJieSuanUi>());
+		Assert.Equal(2, XDataMgr.instance.GetPlayerChapter().stage);
+	}
+
 	static void SetAxis(float x, float y)
 	{
 		foreach (var j in Object.FindObjectsOfType<ETCJoystick>())

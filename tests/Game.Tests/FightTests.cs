@@ -74,6 +74,13 @@ public class FightTests
 			Step(3);
 			Assert.Equal(a.TotalHp - 30, a.Hp);
 			Assert.Equal(b.TotalHp - 30, b.Hp);
+
+			// A shell falling on two enemies at once lands once: one blast, 30 each.
+			XFightObject c = Enemy("e1", 8, -6), d = Enemy("e1", 8, -6);
+			XLiuDanLineZiDanObject.Create("zd_bs2", true, new Vector3(8, 1, -12), new Vector3(8, 0, -6), 30, 0, "bs2", null);
+			Step(3);
+			Assert.Equal(c.TotalHp - 30, c.Hp);
+			Assert.Equal(d.TotalHp - 30, d.Hp);
 		}
 		finally { XGameDebug.instance.only_can_shoot_obj_id = ""; }
 	}
@@ -112,6 +119,44 @@ public class FightTests
 			Step(e.sdata.default_dead_time + 1);
 			Assert.Equal(money + e.sdata.dead_tili, XMainFightUi.instance.FightMoney);
 			Assert.Equal(exp + e.sdata.dead_exp, XMainFightUi.instance.FightExp);
+		}
+		finally { XGameDebug.instance.only_can_shoot_obj_id = ""; }
+	}
+
+	[Fact]
+	public void APooledBulletFliesForItsNewShooterNotTheLastOne()
+	{
+		try
+		{
+			StartFight();
+			XZidanObject first = XZidanObject.Create("zd_p1", true, new Vector3(8, 1, 8), new Vector3(8, 1, 9), 1, 0, "p1", XGame.instance.playerObj);
+			Step(1);
+			Assert.False(first.gameObject.activeSelf);
+			// Reused with no shooter (past bullets pooled by earlier fights): it flies its 1 unit
+			// (0.05 s), not the player's range plus one (0.35 s).
+			XZidanObject again;
+			do again = XZidanObject.Create("zd_p1", true, new Vector3(8, 1, 8), new Vector3(8, 1, 9), 1, 0, "", null); while (again != first);
+			Step(0.2f);
+			Assert.False(again.gameObject.activeSelf);
+		}
+		finally { XGameDebug.instance.only_can_shoot_obj_id = ""; }
+	}
+
+	[Fact]
+	public void ABaseAndACarWithNoExplosionStillShowTheirWrecks()
+	{
+		try
+		{
+			StartFight();
+			XBaseBuildObject bb = XGame.instance.baseBuild;
+			XCarObject car = XGame.instance.baseCar;
+			bb.mn.modelBoom = null;
+			car.mn.modelBoom = null;
+			Transform bbDead = bb.transform.Find("rotate/dead"), carDead = car.transform.Find("rotate/dead");
+			bb.SimDead();
+			car.SimDead();
+			Assert.True(bbDead.gameObject.activeSelf);
+			Assert.True(carDead.gameObject.activeSelf);
 		}
 		finally { XGameDebug.instance.only_can_shoot_obj_id = ""; }
 	}
