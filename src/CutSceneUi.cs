@@ -2,9 +2,9 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Holds inspector references only, one background per transition mode: enter_bg, out_circle_bg
-/// (circle_img shrinks over out_circle_img, then circle_mask closes) and out_fade_black_bg
-/// (out_fade_black_img fades in; enter_img, inside it, fades out on enter).
+/// Holds inspector references only, one background per transition mode: enter_bg (enter_img
+/// fades out), out_circle_bg (circle_img shrinks over out_circle_img, then circle_mask closes) and
+/// out_fade_black_bg (out_fade_black_img fades in).
 /// </summary>
 public class CutSceneUi : MonoBehaviour
 {

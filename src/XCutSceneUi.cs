@@ -130,7 +130,7 @@ public class XCutSceneUi : MonoBehaviour {
     /// Enter fades enter_img out after a short 0.1s delay, calling cb when fully transparent.
     /// </summary>
     void ShowEnter() {
-        ui.out_fade_black_bg.SetActive(true);
+        ui.enter_bg.SetActive(true);
         this.Later(() => {
 
             ui.enter_img.DOFade(0, enterani_dt).SetEase(Ease.Linear).SetUpdate(true).OnComplete(() => {

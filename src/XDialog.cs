@@ -15,7 +15,7 @@ public class XDialog : MonoBehaviour {
 	[Header("是否计入打开的dialog的数")]
 	public bool need_count = true;
 
-	private TweenCallback tween;
+	private Tween tween;
 	// Use this for initialization
 
 	XLoadingUiBase loadAlpha;
@@ -23,7 +23,7 @@ public class XDialog : MonoBehaviour {
 	{
 		// Overrides any Inspector value, so every dialog is counted.
 		need_count = true;
-		// This overlay stays open until OnAnimOver closes it.
+		// This overlay stays open until OnAnimOver or OnDestroy closes it.
 		loadAlpha = XLoadingUiAlpha.Open(0, false);
 		loadAlpha.flag = "XDialog";
 	}
@@ -47,7 +47,11 @@ public class XDialog : MonoBehaviour {
 
 	void OnDestroy(){
 		if (tween != null) {
-			DOTween.Kill (tween);
+			tween.Kill ();
+		}
+		if (loadAlpha != null) {
+			loadAlpha.Close ();
+			loadAlpha = null;
 		}
 
 		// Counted dialogs report their close to XDialogMgr, matching OnDialogOn.
@@ -62,10 +66,10 @@ public class XDialog : MonoBehaviour {
 		transform.localScale = Vector3.zero;
 		// SetUpdate(true) runs on unscaled time, so the scale-in still plays when Time.timeScale
 		// is 0. OutBack overshoots past 1 before settling.
-		tween = transform.DOScale (Vector3.one, 0.3f).SetEase(Ease.OutBack).SetUpdate(true).onComplete = () => {
+		tween = transform.DOScale (Vector3.one, 0.3f).SetEase(Ease.OutBack).SetUpdate(true).OnComplete (() => {
 			tween = null;
 			OnAnimOver ();
-		};
+		});
 	}
 
 	void OnAnimOver(){

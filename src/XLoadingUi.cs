@@ -79,6 +79,7 @@ public class XLoadingUi : MonoBehaviour, IXUIEventHandler
         this.load_cb = load_cb;
     }
     public void RealClose() {
+        Singelton<XUIMsg>.Instance().RemoveEventListener(202301, this);
         alpha?.Close();
         Destroy(gameObject);
     }

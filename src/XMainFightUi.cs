@@ -80,8 +80,10 @@ public class XMainFightUi : MonoBehaviour
     }
 	
 	private void Update () {
-        // While this flag is set nothing here runs, so the countdown and the displays freeze.
+        // While this flag is set only the joystick is switched off, so the countdown and the
+        // displays freeze.
         if (XGame.instance.isOverOrIng) {
+            UpdateJoystickEnable();
             return;
         }
         CheckNextWaveDescShow();
@@ -126,7 +128,6 @@ public class XMainFightUi : MonoBehaviour
 
     private void UpdateExp() 
     {
-        Transform tagTrans = null;
         // Only one level is gained per frame and the remainder carries over, so a large gain
         // levels up over several frames. For example, 650 exp becomes 350 and one level, then 50
         // and a second level on the next frame.
@@ -163,6 +164,7 @@ public class XMainFightUi : MonoBehaviour
     }
 
     private GameObject effGo;
+    private Transform tagTrans;
 
     /// <summary>
     /// 预警里面波数进度条显示

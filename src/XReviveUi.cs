@@ -75,13 +75,14 @@ public class XReviveUi : MonoBehaviour {
     bool isplay;
 
     /// <summary>
-    /// Yes does not close the prompt or restore game speed, so yes_cb is responsible for that; the
-    /// countdown keeps running until then.
+    /// Yes also closes the prompt and restores game speed, so the countdown can no longer call
+    /// no_cb.
     /// </summary>
     void OnClickYes() {
         if(yes_cb != null) {
             yes_cb();
         }
+        Close();
     }
     void OnClickNo() {
         if (no_cb != null) {

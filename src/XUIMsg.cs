@@ -19,4 +19,13 @@ public class XUIMsg : Singelton<XUIMsg>
         }
         list.Add(handler);
     }
+
+    public void RemoveEventListener(int type, IXUIEventHandler handler)
+    {
+        List<IXUIEventHandler> list;
+        if (handlerS.TryGetValue(type, out list))
+        {
+            list.Remove(handler);
+        }
+    }
 }

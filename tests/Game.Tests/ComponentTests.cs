@@ -173,4 +173,25 @@ public class ComponentTests
 		Engine.Step(Dt);
 		Assert.Equal(new[] { "a", "b", "c" }, named.content.Cast<Transform>().Select(t => t.GetComponent<ScrollTestCell>().item));
 	}
+
+	[Fact]
+	public void AHorizontalLoopListJumpedPastItsEndShowsItsCellsAgain()
+	{
+		// Five cells in columns of three: the second column holds two.
+		Fresh(("list", ".: RectTransform(sizeDelta=300 350), LoopHorizontalScrollRect\ncontent: RectTransform, GridLayoutGroup(constraint=FixedRowCount; constraintCount=3)\n"),
+			("cell", ".: RectTransform, ScrollTestCell\n"));
+		var list = XTools.Clone("list").GetComponent<LoopHorizontalScrollRect>();
+		list.prefabSource.prefabName = "cell";
+		list.totalCount = 5;
+		Engine.Step(Dt);
+		list.RefillCells();
+		Engine.Step(Dt);
+		int[] Cells() => list.content.Cast<Transform>().Select(t => t.GetComponent<ScrollTestCell>().idx).OrderBy(i => i).ToArray();
+		Assert.Equal(new[] { 0, 1, 2, 3, 4 }, Cells());
+
+		// A fast scroll leaves the view wholly right of the content.
+		list.content.anchoredPosition -= new Vector2(1000, 0);
+		Engine.Step(Dt);
+		Assert.Equal(new[] { 0, 1, 2, 3, 4 }, Cells());
+	}
 }

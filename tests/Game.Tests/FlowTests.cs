@@ -52,5 +52,32 @@ public class FlowTests
 		Object.Destroy(dialog.gameObject);
 		Step(0.1f);
 		Assert.False(XDialogMgr.Instance.isAnyDialogOn());
+
+		// Closed while still opening, with or without its animation: its input block goes with it.
+		foreach (bool anim in new[] { true, false })
+		{
+			var early = new GameObject("dialog").AddComponent<XDialog>();
+			early.need_open_anim = anim;
+			Engine.Step(1f / 30f);
+			Object.Destroy(early.gameObject);
+			Step(1);
+			Assert.Empty(Object.FindObjectsOfType<XLoadingUiAlpha>());
+			Assert.False(XDialogMgr.Instance.isAnyDialogOn());
+		}
+	}
+
+	[Fact]
+	public void TheEnterCutSceneFadesItsOwnImage()
+	{
+		NewEngine();
+		bool done = false;
+		XCutSceneUi.Open(XCutSceneUi.enter, null, () => done = true);
+		Step(0.5f);
+		var view = Object.FindObjectOfType<CutSceneUi>();
+		Assert.True(view.enter_img.gameObject.activeInHierarchy);
+		Assert.False(view.out_fade_black_bg.activeSelf);
+		Assert.InRange(view.enter_img.color.a, 0.1f, 0.9f);
+		Step(1);
+		Assert.True(done);
 	}
 }

@@ -104,5 +104,37 @@ public class HudTests
 			Assert.True(view == null);
 			Assert.Equal(1f, Time.timeScale);
 		}
+
+		// Yes closes the prompt: its countdown never calls no.
+		bool yes = false, no2 = false;
+		XReviveUi.Open(XReviveUi.car, () => yes = true, () => no2 = true);
+		Engine.Step(1f / 30f);
+		EngineRun.Click("yes_btn");
+		Assert.True(yes);
+		Assert.True(Object.FindObjectOfType<ReviveUi>() == null);
+		Assert.Equal(1f, Time.timeScale);
+		for (int i = 0; i < 21 * 30; i++) Engine.Step(1f / 30f);
+		Assert.False(no2);
+	}
+
+	[Fact]
+	public void LevelUpEffectFollowsThePlayerAndTheJoystickStopsAtTheEnd()
+	{
+		EngineRun.NewEngine();
+		UnityEngine.SceneManagement.SceneManager.LoadScene("Boot");
+		EngineRun.Step(5);
+		XMainFightUi.instance.AddProperty(0, 300);
+		Engine.Step(1f / 30f);
+		foreach (var j in Object.FindObjectsOfType<ETCJoystick>()) j.axisX.axisValue = 1;
+		EngineRun.Step(0.5f);
+		foreach (var j in Object.FindObjectsOfType<ETCJoystick>()) j.axisX.axisValue = 0;
+		Vector3 player = XGame.instance.playerObj.transform.position;
+		Vector3 eff = Engine.AllObjects().First(o => o.activeInHierarchy && o.name.StartsWith("jiwo_lvup")).transform.position;
+		Assert.Equal(player.x, eff.x, 2);
+		Assert.True(XMainFightUi.instance.fightJoystick().enabled);
+
+		XGame.instance.Over(false);
+		Engine.Step(1f / 30f);
+		Assert.False(XMainFightUi.instance.fightJoystick().enabled);
 	}
 }

@@ -111,6 +111,10 @@ namespace UnityEngine.UI
                     offset = Mathf.FloorToInt((float)(currentTotalCount - itemTypeStart) / contentConstraintCount);
                 }
                 itemTypeStart += offset * contentConstraintCount;
+                if (totalCount >= 0)
+                {
+                    itemTypeStart = Mathf.Max(itemTypeStart, 0);
+                }
                 itemTypeEnd = itemTypeStart;
                 float addedSize = offset * (dist + contentSpacing);
                 content.anchoredPosition += new Vector2(addedSize + (reverseDirection ? 0 : size), 0);
