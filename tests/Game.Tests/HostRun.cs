@@ -44,6 +44,7 @@ static class EngineRun
 	{
 		Engine.Reset();
 		Engine.dataPath = dataDir ?? HostRun.NewDataDir();
+		XSave.instance.GetKeyAndValueS().Clear(); // the save's cache lives as long as the process
 	}
 
 	public static void Step(float seconds, float step = 1f / 30f)
