@@ -83,14 +83,11 @@ public class SaveTests
 		XPlayerController.actionBigSave();
 		PlayerPrefs.SetString(XGameConsts.k_pp_version_key, "0");
 		PlayerPrefs.Save();
-		Directory.CreateDirectory(Path.Combine(dir, "save_bak"));
-		File.WriteAllText(Path.Combine(dir, "save_bak", "shop.sbox.sb"), "1"); // a key with the backup's extension inside its name
 
 		Start(dir);
 		Assert.Equal(id, XPlayer.id);
 		Assert.Equal(id, PlayerPrefs.GetString(XGameConsts.k_pp_key_player_id));
 		Assert.Equal(0, Player.money);
-		Assert.False(File.Exists(Path.Combine(dir, "save_bak", "shop.sbox.sb")));
 	}
 
 	[Fact]

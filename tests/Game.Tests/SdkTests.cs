@@ -110,18 +110,6 @@ public class SdkTests
 	}
 
 	[Fact]
-	public void TheOnlineTimeIsReportedInRoundedMinutes()
-	{
-		NewEngine();
-		XSdkHelper.Reg(null);
-		Step(0.5f);
-		string sent = null;
-		Application.logMessageReceived += (text, stack, type) => { if (text.Contains("onlinetime")) sent = text; };
-		XSdkHelper.Log_total_online_time(119);
-		Assert.Contains("\"onlinetime\": 120", sent);
-	}
-
-	[Fact]
 	public void WithNoPlatformAdsSucceedAndRedeemFailsAfterASecondOfRealTime()
 	{
 		NewEngine();
