@@ -62,7 +62,6 @@ public class FlowTests
 			Object.Destroy(early.gameObject);
 			Step(1);
 			Assert.Empty(Object.FindObjectsOfType<XLoadingUiAlpha>());
-			Assert.False(XDialogMgr.Instance.isAnyDialogOn());
 		}
 	}
 

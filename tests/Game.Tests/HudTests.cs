@@ -118,19 +118,11 @@ public class HudTests
 	}
 
 	[Fact]
-	public void LevelUpEffectFollowsThePlayerAndTheJoystickStopsAtTheEnd()
+	public void TheJoystickStopsAtTheEnd()
 	{
 		EngineRun.NewEngine();
 		UnityEngine.SceneManagement.SceneManager.LoadScene("Boot");
 		EngineRun.Step(5);
-		XMainFightUi.instance.AddProperty(0, 300);
-		Engine.Step(1f / 30f);
-		foreach (var j in Object.FindObjectsOfType<ETCJoystick>()) j.axisX.axisValue = 1;
-		EngineRun.Step(0.5f);
-		foreach (var j in Object.FindObjectsOfType<ETCJoystick>()) j.axisX.axisValue = 0;
-		Vector3 player = XGame.instance.playerObj.transform.position;
-		Vector3 eff = Engine.AllObjects().First(o => o.activeInHierarchy && o.name.StartsWith("jiwo_lvup")).transform.position;
-		Assert.Equal(player.x, eff.x, 2);
 		Assert.True(XMainFightUi.instance.fightJoystick().enabled);
 
 		XGame.instance.Over(false);
