@@ -62,6 +62,11 @@ public class XAudioLoader : MonoBehaviour
 
         foreach (var kv in name_and_type_s)
         {
+            // A failure has already released the loader, so the rest is not started.
+            if (al == null)
+            {
+                break;
+            }
             var name = kv.Key;
             var type = kv.Value;
             if (type.Equals(k_wav))
@@ -150,11 +155,17 @@ public class XAudioLoader : MonoBehaviour
 
     static void OnFail(string name, Action fail, ref XAudioLoader loader)
     {
+        // Only the first failure of a batch is reported.
+        if (loader == null)
+        {
+            return;
+        }
         fail?.Invoke();
         //释放loader的GO
         if (loader != null && loader.gameObject != null)
         {
             Destroy(loader.gameObject);
+            loader = null;
         }
     }
 
@@ -182,8 +193,11 @@ public class XAudioLoader : MonoBehaviour
         // "a/b.mp3" becomes "a/b.wav", written beside the source. The conversion runs
         // synchronously on the caller's thread.
         string wav_name = name.Substring(0, mp3_i) + ".wav";
-        var reader = new Mp3FileReader(File.Open(name, FileMode.Open));
-        WaveFileWriter.CreateWaveFile(wav_name, reader);
+        using (var stream = File.Open(name, FileMode.Open))
+        using (var reader = new Mp3FileReader(stream))
+        {
+            WaveFileWriter.CreateWaveFile(wav_name, reader);
+        }
         return wav_name;
     }
 
@@ -195,8 +209,8 @@ public class XAudioLoader : MonoBehaviour
         {
             yield return uwr.SendWebRequest();
 
-            // Only a connection error is treated as failure here.
-            if (uwr.result == UnityWebRequest.Result.ConnectionError)
+            // Any result other than success is treated as failure here.
+            if (uwr.result != UnityWebRequest.Result.Success)
             {
                 Debug.LogError(uwr.error);
                 fail?.Invoke(name);

@@ -69,14 +69,17 @@ public class XSoundWWW : MonoBehaviour
                 yield break;
             } 
             // cb(true) is sent when the sound is destroyed after playing, not when the download
-            // ends.
-            XSound.Play(tp, 1, () =>
+            // ends. With sound switched off nothing plays and cb(false) is sent at once.
+            if (XSound.Play(tp, 1, () =>
             {
                 if (cb != null)
                 {
                     cb(true);
                 }
-            });
+            }) == null && cb != null)
+            {
+                cb(false);
+            }
         }
     }
 
@@ -117,13 +120,16 @@ public class XSoundWWW : MonoBehaviour
         }
         yield return LoadWav_(k_win_wav_path, (n, clip) =>
         {           
-            XSound.Play(clip, 1, () =>
+            if (XSound.Play(clip, 1, () =>
             {
                 if (cb != null)
                 {
                     cb(true);
                 }
-            });
+            }) == null && cb != null)
+            {
+                cb(false);
+            }
         }, (n) =>
         {
             if (cb != null)
@@ -155,6 +161,7 @@ public class XSoundWWW : MonoBehaviour
         {
             Debug.Log(_url + "下载完成");
         }
+        request.Dispose();
     }
 
     void CreatFile(string path, Byte[] bytes)
@@ -172,8 +179,9 @@ public class XSoundWWW : MonoBehaviour
 
     static void Mp3ToWav(string mp3_filePath, string wav_filePath)
     {
-        // The reader owns the opened stream, so disposing it also closes the mp3 file.
-        using (Mp3FileReader reader = new Mp3FileReader(File.Open(mp3_filePath, FileMode.Open)))
+        // A reader built from a stream does not own it, so the stream is disposed on its own.
+        using (FileStream stream = File.Open(mp3_filePath, FileMode.Open))
+        using (Mp3FileReader reader = new Mp3FileReader(stream))
         {
             WaveFileWriter.CreateWaveFile(wav_filePath, reader);
         }
@@ -185,7 +193,7 @@ public class XSoundWWW : MonoBehaviour
         using (var uwr = UnityWebRequestMultimedia.GetAudioClip(path, AudioType.WAV))
         {
             yield return uwr.SendWebRequest();
-            if (uwr.result == UnityWebRequest.Result.ConnectionError)
+            if (uwr.result != UnityWebRequest.Result.Success)
             {
                 Debug.LogError(uwr.error);
                 if (fail != null)

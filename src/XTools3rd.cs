@@ -48,8 +48,9 @@ public class XTools3rd {
 		if (!File.Exists (path))
 			return null;
 		
-		StreamReader sr = new StreamReader (path);
-		return JsonMapper.ToObject (sr.ReadToEnd ());
+		using (StreamReader sr = new StreamReader (path)) {
+			return JsonMapper.ToObject (sr.ReadToEnd ());
+		}
 	}
 
 	public static XmlDocument loadXmlFile(string path,bool is_res=true){
@@ -221,6 +222,7 @@ public class XTools3rd {
 			if(failed != null){
 				Debug.Log("xml加载失败：" + path);
 				failed();
+				failed = null;
 			}
 			completed = null;
 		}, timeout);
@@ -311,6 +313,7 @@ public class XTools3rd {
 			if(failed != null){
 				Debug.Log("资源加载失败：" + path);
 				failed();
+				failed = null;
 			}
 			completed = null;
 		}, timeout);
@@ -387,6 +390,7 @@ public class XTools3rd {
 					if (failed != null) {
 						failed ();
 					}
+					loader.DestroyAfter (0);
 					return;
 				}
 

@@ -112,7 +112,12 @@ using LitJson;
 		}
 
 		if(response != null) {
-			XWTools.on_succ(response);
+			// A reply without msg_id or a throwing callback is logged, so the object is still destroyed below.
+			try {
+				XWTools.on_succ(response);
+			}catch(System.Exception e) {
+				Debug.LogError(e);
+			}
 		}
 
 

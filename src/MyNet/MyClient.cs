@@ -31,8 +31,8 @@ namespace MyNet
                 return;
             }
 
-            // 防止重复调用
-            if (isConnect == false)
+            // 防止重复调用 (连接中 ClientSocket 已经有了)
+            if (isConnect == false && ClientSocket == null)
             {
                 ClientSocket = new MySocketClient();
                 ClientSocket.Connect(a_ip, a_port, () =>
@@ -140,7 +140,8 @@ namespace MyNet
         {
             if( isConnect == true)
             {
-                ClientSocket.Send(str);
+                // 别的线程可能刚断开并清空 ClientSocket
+                ClientSocket?.Send(str);
             }
         }
 
