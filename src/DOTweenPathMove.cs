@@ -254,7 +254,7 @@ public class DOTweenPathMove : MonoBehaviour
             // The completion handler is cleared before killing so a killed ramp never fires its
             // callback.
             pathStartStopTween.onComplete = null;
-            DOTween.Kill(pathStartStopTween.id);
+            pathStartStopTween.Kill();
             pathStartStopTween = null;
         }
     }
@@ -292,7 +292,7 @@ public class DOTweenPathMove : MonoBehaviour
 
         if (pathStartStopTween != null)
         {
-            DOTween.Kill(pathStartStopTween.id);
+            pathStartStopTween.Kill();
             pathStartStopTween = null;
         }
 
@@ -300,11 +300,16 @@ public class DOTweenPathMove : MonoBehaviour
         {
             if (path.GetTween() != null)
             {
-                DOTween.Kill(path.GetTween().id);
+                path.GetTween().Kill();
             }
 
             if(parent != null)
             {
+                // A child target is handed back to its old parent before the path objects go.
+                if (isSetChild && transNeedPath != null)
+                {
+                    transNeedPath.SetParent(parent.transform.parent, true);
+                }
                 Destroy(parent);
             }
             else
@@ -379,8 +384,12 @@ public class DOTweenPathMove : MonoBehaviour
         }
 
         var move_direction = pos - lastPos;
-        // Flattened so the facing only yaws; a standstill gives a zero vector to LookRotation.
+        // Flattened so the facing only yaws; a standstill keeps the last facing.
         move_direction.y = 0;
+        if (move_direction == Vector3.zero)
+        {
+            return;
+        }
 
         transNeedPath.rotation = Quaternion.LookRotation(move_direction);
         lastPos = pos;

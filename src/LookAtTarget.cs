@@ -48,9 +48,8 @@ public class LookAtTarget : MonoBehaviour
         }
         var pos = target.position - transform.position;
         pos.y = 0;
-        // Tolerance is one frame's turn at the target frame rate, e.g. 360 at 60 fps gives 6
-        // degrees.
-        ret = Vector3.Angle(transform.forward, pos) < rot_speed / Application.targetFrameRate;
+        // Tolerance is one frame's turn, e.g. 360 at 60 fps gives 6 degrees.
+        ret = Vector3.Angle(transform.forward, pos) < rot_speed * Time.deltaTime;
 
         return ret;
     }

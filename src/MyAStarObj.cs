@@ -184,7 +184,7 @@ public class MyAStarObj : MonoBehaviour
                 }
                 else
                 {
-                    transform.Translate(transform.forward * ai.maxSpeed * dt);
+                    transform.Translate(transform.forward * ai.maxSpeed * dt, Space.World);
                 }
             }
         }

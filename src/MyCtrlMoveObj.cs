@@ -46,10 +46,11 @@ public class MyCtrlMoveObj : MonoBehaviour {
 		if (ctrlToward == false) {
 			return;
 		}
-		// The target is flattened to y = 0 before the angle is measured.
-		dir.y = 0;
-		float rotAngle = Vector3.Angle (transform.forward, dir);
-		float rotFactor = Vector3.Cross(transform.forward, dir).y >= 0 ? 1F : -1F;
+		// A copy of the target is flattened to y = 0 before the angle is measured; dir keeps its height.
+		Vector3 to = dir;
+		to.y = 0;
+		float rotAngle = Vector3.Angle (transform.forward, to);
+		float rotFactor = Vector3.Cross(transform.forward, to).y >= 0 ? 1F : -1F;
 		rotAngle = Mathf.Min (rot_to_dir_speed * Time.deltaTime, Mathf.Abs (rotAngle));
 		transform.Rotate(transform.up, rotAngle * rotFactor, Space.World);
 	}

@@ -152,8 +152,8 @@ public class SWS_SplineMove : MonoBehaviour
             return;
         CancelPathStartStopTween();
         // Ramps path speed from its current value up to the stored target speed over startup_time;
-        // zero makes it immediate.
-        pathStartStopTween = DOTween.To(() => path.speed, x => SetSpeed(x), speed, startup_time);
+        // zero makes it immediate. The stored target speed itself is left as it is.
+        pathStartStopTween = DOTween.To(() => path.speed, x => path.ChangeSpeed(x), speed, startup_time);
         pathStartStopTween.onComplete = delegate ()
         {
             CancelPathStartStopTween();
@@ -188,10 +188,9 @@ public class SWS_SplineMove : MonoBehaviour
         }
         else
         {
-            // Brakes by tweening speed to 0, then pauses; because SetSpeed writes this.speed, the
-            // stored target speed ends at 0, so StartPathMove ramps to 0 unless SetSpeed is called
-            // first.
-            pathStartStopTween = DOTween.To(() => path.speed, x => SetSpeed(x), 0f, brake_time);
+            // Brakes by tweening the path's speed to 0, then pauses; the stored target speed is
+            // kept, so StartPathMove ramps back up to it.
+            pathStartStopTween = DOTween.To(() => path.speed, x => path.ChangeSpeed(x), 0f, brake_time);
             pathStartStopTween.onComplete = delegate ()
             {
                 onMove = false;
@@ -213,7 +212,7 @@ public class SWS_SplineMove : MonoBehaviour
             // The completion handler is cleared before the kill so a cancelled ramp never runs its
             // callback.
             pathStartStopTween.onComplete = null;
-            DOTween.Kill(pathStartStopTween.id);
+            pathStartStopTween.Kill();
             pathStartStopTween = null;
         }
     }
@@ -247,6 +246,7 @@ public class SWS_SplineMove : MonoBehaviour
         {
             path.movementEnd.RemoveAllListeners();
             path.Stop();
+            GameObject.Destroy(path);
         }
         // Destroy is deferred to the end of the frame, so the fields below are still written.
         GameObject.Destroy(this.gameObject);
@@ -304,9 +304,11 @@ public class SWS_SplineMove : MonoBehaviour
         }
 
         Vector3 v3Dir = pos - lastPos;
-        // Turning is kept on the horizontal plane; a mover that has not moved this frame gives a
-        // zero direction.
+        // Turning is kept on the horizontal plane; a mover that has not moved this frame keeps
+        // its facing.
         v3Dir.y = 0f;
+        if (v3Dir == Vector3.zero)
+            return;
         Quaternion rotation = Quaternion.LookRotation(v3Dir);
         // The slerp factor is ahead_speed * speed * deltaTime, e.g. 1 * 2 * 0.02 = 0.04 of the way
         // per frame; values of 1 or more snap.

@@ -166,9 +166,8 @@ public class XCameraControl : MonoBehaviour
         // ignored until the next press.
         if (XTouch.GetMouseButton() && (!lastMousePos.Equals(Vector2.negativeInfinity)))
         {
-            // Integer division: adapt is 1 only for widths between 541 and 1080, and wider screens
-            // fall back to 1.
-            float adapt = (1080 / Screen.width);
+            // Drags are scaled to a 1080-wide screen, e.g. 1.5 on a 720-wide one.
+            float adapt = (1080f / Screen.width);
             if (adapt <= 0)
             {
                 adapt = 1.0f;

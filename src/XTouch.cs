@@ -325,7 +325,7 @@ public class XTouch
 		if ( IsPointerOverGameObject() )
 			return false;
 		bool b1 = Input.GetMouseButton( 0 );
-		bool b2 = Input.touchCount >= 1 && Input.GetTouch( 0 ).phase == TouchPhase.Moved;
+		bool b2 = Input.touchCount >= 1 && ( Input.GetTouch( 0 ).phase == TouchPhase.Moved || Input.GetTouch( 0 ).phase == TouchPhase.Stationary );
 		return b1 || b2;
 	}
 

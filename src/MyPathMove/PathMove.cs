@@ -97,7 +97,8 @@ namespace MyPathMove
                         d = 0;
                     }
                 }
-                curDistance = distance;
+                // A negative distance walks nothing, so the walked distance is kept at 0.
+                curDistance = Mathf.Max(distance, 0);
             }
             Vector3 v;
             if (lineItem < linePointList.Count)

@@ -71,6 +71,66 @@ public class ComponentTests
 	}
 
 	[Fact]
+	public void PathMoverRampsEndWhenCancelledAndKeepTheTargetSpeedFacingAndChild()
+	{
+		Fresh(("dtpath", ".: DOTweenPath(duration=2)\nw1 @ 4 0 0\n"),
+			("sws", ".: PathManager\nw0 @ 0 0 0\nw1 @ 6 0 0\nw2 @ 12 0 0\n"));
+
+		// DOTweenPathMove: a start ramp cut short by a pause no longer drives the restarted path's time scale.
+		var pm = DOTweenPathMove.Create(new GameObject("target").transform, "dtpath", Vector3.zero, Quaternion.identity);
+		pm.StartPathMove(1f, 2f);
+		Step(0.2f);
+		pm.PausePathMove();
+		pm.StartPathMove();
+		Step(0.5f);
+		Assert.Equal(1f, pm.MyPathTween.timeScale);
+
+		// A child target outlives the path that carried it.
+		var child = new GameObject("child");
+		DOTweenPathMove.CreateOnce(child.transform, "dtpath", Vector3.zero, Quaternion.identity, true).StartPathMove();
+		Step(2.5f);
+		Assert.True(child != null);
+		Assert.Equal(new Vector3(4, 0, 0), child.transform.position);
+
+		// SWS_SplineMove: a restart after a brake ramps back to the speed it had, a brake ends a start ramp
+		// still running, and a mover standing at its path's end keeps facing the way it walked.
+		var mover = new GameObject("mover");
+		var sm = SWS_SplineMove.Create(mover.transform, "sws", Vector3.zero, Quaternion.identity, null, 3f, true);
+		sm.StartPathMove();
+		Step(1f);
+		sm.PausePathMove(0.3f);
+		Step(0.5f);
+		float x = mover.transform.position.x;
+		sm.StartPathMove(0.3f);
+		Step(0.5f);
+		Assert.Equal(3f, sm.MyPath.speed);
+		Assert.True(mover.transform.position.x > x + 0.5f);
+		sm.PausePathMove(0.3f);
+		Step(0.5f);
+		sm.StartPathMove(1f);
+		Step(0.2f);
+		sm.PausePathMove(0.3f);
+		Step(1f);
+		Assert.Equal(0f, sm.MyPath.speed);
+		sm.StartPathMove();
+		Step(5f);
+		Assert.Equal(new Vector3(12, 0, 0), mover.transform.position);
+		Assert.Equal(90f, mover.transform.eulerAngles.y, 0);
+	}
+
+	[Fact]
+	public void LookAtTargetFacesItsTargetWithNoFrameRateSet()
+	{
+		Fresh();
+		Application.targetFrameRate = -1;
+		var look = new GameObject("looker").AddComponent<LookAtTarget>();
+		look.target = new GameObject("aim").transform;
+		look.target.position = new Vector3(5, 0, 5);
+		Step(0.5f);
+		Assert.True(look.IsLookAt());
+	}
+
+	[Fact]
 	public void CameraControlPansInsideItsBoundsAndMovesToAPoint()
 	{
 		Fresh();
@@ -94,6 +154,10 @@ public class ComponentTests
 				Engine.Step(Dt);
 			}
 		Assert.Equal(new Vector3(25, 20, 97), cam.transform.position);
+		// A finger held without moving counts as held.
+		Engine.SetTouches(new Touch { position = Vector2.zero, phase = TouchPhase.Stationary });
+		Engine.Step(Dt);
+		Assert.True(XTouch.GetMouseButton());
 
 		// MoveToPos keeps the height and ends over the ground point, offset as the camera looks at it.
 		cc.MoveToPos(1f, new Vector3(10, 0, 30));

@@ -71,6 +71,21 @@ public class HudTests
 	}
 
 	[Fact]
+	public void TheJoystickKeepsAPlayerStandingAboveTheGroundLevel()
+	{
+		EngineRun.NewEngine();
+		UnityEngine.SceneManagement.SceneManager.LoadScene("Boot");
+		EngineRun.Step(5);
+		Transform player = XGame.instance.playerObj.transform;
+		player.position += Vector3.up;
+		foreach (var j in Object.FindObjectsOfType<ETCJoystick>()) j.axisX.axisValue = 1;
+		EngineRun.Step(0.5f);
+		Assert.Equal(1f, player.position.y, 3);
+		Assert.Equal(90f, player.eulerAngles.y, 1);
+		Assert.Equal(0f, player.eulerAngles.x, 1);
+	}
+
+	[Fact]
 	public void FightMoneyIsSpentAllOrNothing()
 	{
 		Engine.Reset();
