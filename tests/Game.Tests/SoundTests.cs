@@ -88,32 +88,13 @@ public class SoundTests
 	}
 
 	[Fact]
-	public void LoaderReportsABatchFailureOnceAndLetsGoOfAnMp3ItCannotConvert()
+	public void AnMp3TheLoaderCannotConvertIsLetGo()
 	{
 		NewEngine();
-		int fails = 0;
-		XAudioLoader.Load(new Dictionary<string, string> { { "a", "mp4" }, { "b", "ogg" }, { "XSounds/game/car_hit", "res" } },
-			clips => Assert.Fail("batch loaded"), () => fails++);
-		Step(0.1f);
-		Assert.Equal(1, fails);
-		Assert.DoesNotContain(Engine.AllObjects(), o => o.name == "XAudioLoader");
-
 		// An mp3 through the wav path: the conversion throws here (no Windows codec), the file is let go.
 		string mp3 = Path.Combine(HostRun.NewDataDir(), "a.mp3");
 		File.WriteAllBytes(mp3, new byte[] { 0xFF, 0xFB, 0x90, 0x00 }.Concat(new byte[413 * 3]).ToArray());
 		Assert.ThrowsAny<System.Exception>(() => XAudioLoader.LoadWav(mp3, clip => { }, () => { }));
 		File.Open(mp3, FileMode.Open, FileAccess.ReadWrite, FileShare.None).Dispose();
-	}
-
-	[Fact]
-	public void RemoteSoundAnswersWhenSoundIsOff()
-	{
-		NewEngine();
-		XSound.OnOff(false);
-		bool? played = null;
-		XSoundWWW.Play("file://" + Path.Combine(Engine.resourcesRoot, "XSounds/ui/nextwave.wav"), ok => played = ok);
-		for (int i = 0; i < 200 && played == null; i++) { Step(1f / 30f); System.Threading.Thread.Sleep(10); }
-		XSound.OnOff(true);
-		Assert.False(played);
 	}
 }

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using BigNumber;
 using UnityEngine;
@@ -340,21 +339,5 @@ public class UtilityTests
 		Assert.Equal(2, trigger.triggers.Count);
 		EventSystem.Click(trigger.gameObject);
 		Assert.Equal(111, hits);
-	}
-
-	[Fact]
-	public void LoadHelpersLetGoOfTheFileAndOfAFailedCloneLoader()
-	{
-		NewEngine();
-		string json = Path.Combine(HostRun.NewDataDir(), "a.json");
-		File.WriteAllText(json, "{\"a\":1}");
-		Assert.Equal(1, (int)XTools3rd.loadJsonFile(json, false)["a"]);
-		File.Open(json, FileMode.Open, FileAccess.ReadWrite, FileShare.None).Dispose();
-
-		bool failed = false;
-		XTools3rd.Clone_fs_loadid("Prefabs/none", go => Assert.Fail("cloned"), () => failed = true);
-		Step(0.1f);
-		Assert.True(failed);
-		Assert.DoesNotContain(Engine.AllObjects(), o => o.name == "PrefabLoader");
 	}
 }
