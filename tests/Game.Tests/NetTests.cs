@@ -164,6 +164,11 @@ public class NetTests
 			Assert.StartsWith("/applog/index.php/order/err?game=&err=", upload);
 			Assert.Contains("onPostIOError : user/info", upload);
 			Assert.Contains("pid = " + XPlayer.id + " ", upload);
+			// A second error is uploaded alone, without the first report again.
+			UnityEngine.Debug.LogError("second fault");
+			Assert.True(StepUntil(() => uploads.Count == 2, 5));
+			Assert.Contains("second fault", uploads.Last());
+			Assert.DoesNotContain("onPostIOError", uploads.Last());
 		}
 		finally { Environment.SetEnvironmentVariable("AIRLOG_HOST", null); }
 	}
