@@ -7,10 +7,8 @@ public class SaveTests
 	// Opens the save as the launcher does, on a data folder, as a fresh start of the game would.
 	static bool Start(string dir)
 	{
-		Engine.Reset();
-		Engine.dataPath = dir;
+		EngineRun.NewEngine(dir);
 		XStaticMgr.instance.Init();
-		XSave.instance.GetKeyAndValueS().Clear();
 		XDataMgr.instance.Clear();
 		XSave.instance.Init();
 		XPlayer.InitUuid();
@@ -58,14 +56,12 @@ public class SaveTests
 	public void AStoreItsLoaderRejectsLendsNoValueToTheFallback()
 	{
 		string dir = HostRun.NewDataDir();
-		Engine.Reset();
-		Engine.dataPath = dir;
+		EngineRun.NewEngine(dir);
 		Directory.CreateDirectory(Path.Combine(dir, "save_bak"));
 		File.WriteAllText(Path.Combine(dir, "save_bak", "k.sb"), "good");
 		File.WriteAllText(Path.Combine(dir, "save_bak", "xsave_dt.sb"), "1");
 		PlayerPrefs.SetString("k", "bad");
 		PlayerPrefs.SetString("xsave_dt", "2"); // PlayerPrefs is the newer store and is tried first
-		XSave.instance.GetKeyAndValueS().Clear();
 		XSave.instance.Init();
 		bool created = false;
 		Assert.True(XSave.instance.LoadAndCreate(() => XSave.instance.GetString("k") == "good" ? 0 : 1, () => created = true, () => { }));
