@@ -92,19 +92,18 @@ public class XMapFinder
         {
             expectS = game.lanLuHuS;
         }
-        List<XFightObject> dada = isGood ? game.goodManS : game.badManS;
+        List<XFightObject> manS = isGood ? game.goodManS : game.badManS;
 
-        var att_1 = findBaseObjectInAry(myCollider, from, distance, dada, expectS);
+        var att_1 = findBaseObjectInAry(myCollider, from, distance, manS, expectS);
         if (att_1 != null)
         {
             return att_1;
         }
         if (isGood)
         {
-            List<XPlayerObject> dada_1 = new List<XPlayerObject>();
-            dada_1.Add(game.playerObj);
-            var ary2 = dada_1;
-            var att_2 = findBaseObjectInAry(myCollider, from, distance, ary2, expectS);
+            List<XPlayerObject> playerS = new List<XPlayerObject>();
+            playerS.Add(game.playerObj);
+            var att_2 = findBaseObjectInAry(myCollider, from, distance, playerS, expectS);
             if (att_2 != null)
             {
                 return att_2;
@@ -258,17 +257,17 @@ public class XMapFinder
     /// </summary>
     public static List<XFightObject> GetNearPersonS(bool isGood, Vector3 from, float radius)
     {
-        List<XFightObject> listSourc = new List<XFightObject>(isGood ? XGame.instance.goodManS : XGame.instance.badManS);
+        List<XFightObject> listSource = new List<XFightObject>(isGood ? XGame.instance.goodManS : XGame.instance.badManS);
 
-        List<XFightObject> résultat = new List<XFightObject>();
-        foreach (XFightObject item in listSourc)
+        List<XFightObject> result = new List<XFightObject>();
+        foreach (XFightObject item in listSource)
         {
             if (Vector3.Distance(item.transform.position, from) < radius)
             {
-                résultat.Add(item);
+                result.Add(item);
             }
         }
-        return résultat;
+        return result;
     }
 
     /// <summary>
@@ -281,7 +280,7 @@ public class XMapFinder
 
         List<XBuildObject> yuanShi = game.buildS ;
 
-        List<XBuildObject> réultat = new List<XBuildObject>();
+        List<XBuildObject> result = new List<XBuildObject>();
 
         foreach (var item in yuanShi)
         {
@@ -295,11 +294,11 @@ public class XMapFinder
                 continue;
             }
 
-            réultat.Add(item);
+            result.Add(item);
         }
 
 
-        return réultat;
+        return result;
     }
 
     /// <summary>
@@ -309,9 +308,9 @@ public class XMapFinder
     public static XBaseObject GetNearestEnemy(Vector3 from, float radius) // 找到最近的敌人
     {
         XBaseObject target = null;
-        List<XBaseObject> listSourc = new List<XBaseObject>( XGame.instance.badManS);
-        float dddDd = float.MaxValue;
-        foreach (XBaseObject item in listSourc)
+        List<XBaseObject> listSource = new List<XBaseObject>( XGame.instance.badManS);
+        float nearestDistance = float.MaxValue;
+        foreach (XBaseObject item in listSource)
         {
              if ( item == null
                  || item.IsDead()
@@ -331,9 +330,9 @@ public class XMapFinder
             }
 
             // 检查最近
-            if( dddDd > distan)
+            if( nearestDistance > distan)
             {
-                dddDd = distan;
+                nearestDistance = distan;
                 target = item;
             }
 
