@@ -61,7 +61,7 @@ public class XGame : MonoBehaviour
     /// <summary>
     /// 事件开始以后--花了多少时间
     /// </summary>
-    private float flowerTime = 0;
+    private float spentTime = 0;
     /// <summary>
     /// 彩蛋--
     /// </summary>
@@ -596,7 +596,7 @@ public class XGame : MonoBehaviour
 
 
         // 时间
-        if (this.flowerTime >= 2.5f)
+        if (this.spentTime >= 2.5f)
         {
             return false;
         }
@@ -617,11 +617,11 @@ public class XGame : MonoBehaviour
 
         if (d1 <= 2f)
         {
-            this.flowerTime = this.flowerTime + Time.deltaTime;
+            this.spentTime = this.spentTime + Time.deltaTime;
         }
         else if (d2 <= 2f)
         {
-            this.flowerTime = this.flowerTime + Time.deltaTime;
+            this.spentTime = this.spentTime + Time.deltaTime;
         }
 
         if (lastPos != vv)
@@ -630,10 +630,10 @@ public class XGame : MonoBehaviour
         }
         else
         {
-            this.flowerTime = 0;
+            this.spentTime = 0;
         }
 
-        if (this.flowerTime >= 2.5f)
+        if (this.spentTime >= 2.5f)
         {
             isCaidan = true;
         }
