@@ -12,7 +12,7 @@ public class XFightObject : XBaseObject
     XFightObjectAI ai;
     bool isRunIng;
 
-    float defalutX;
+    float defaultX;
 
     [HideInInspector]
     public SWS_SplineMove path;
@@ -46,7 +46,7 @@ public class XFightObject : XBaseObject
         // Speed is pushed before the spline is built so the A* mover and the path start at the
         // same move speed.
         ret.myAStar.SetRunSpeed(ret.sdata_move_speed);
-        ret.defalutX = x;
+        ret.defaultX = x;
         ret.transform.localRotation = rot_world;
         // The spline is built now from the spawn point and facing, but movement only begins once
         // StartPathMove is called.
