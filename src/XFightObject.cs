@@ -140,7 +140,7 @@ public class XFightObject : XBaseObject
         base.MyOnDead();
         // Removal from the game comes first, then the pending path callback is cleared so stopping
         // the path cannot fire it on a dead unit.
-        XGame.instance?.RemoveFightObjet(this);
+        XGame.instance?.RemoveFightObject(this);
         pathMoved = null;
         PausePathMove(true);
 

@@ -49,7 +49,7 @@ public partial class XFightObjectAI {
 	void OnTargetToEnd(){
 		isTargetToEnd = false;
 		isOut = true;
-		game.RemoveFightObjet (person);
+		game.RemoveFightObject (person);
 		person.anim_CrossFade ("steal", 0.1f, 1f);
 		MonoBehaviourExtensions.Later (this, delegate() {
 			XCarObject car = XGame.instance.baseCar;

@@ -368,7 +368,7 @@ public class XGame : MonoBehaviour
             ary.Add(man);
         }
     }
-    public void RemoveFightObjet(XFightObject man)
+    public void RemoveFightObject(XFightObject man)
     {
         List<XFightObject> ary = man.isGood ? this.goodManS : this.badManS;
         if (ary.Contains(man))
