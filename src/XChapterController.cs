@@ -116,7 +116,7 @@ public class XChapterController {
 		}
 
 		// Set to OVER first; it stays OVER only on the last stage of the last chapter, which
-		// acitonIsFinalFinal checks for.
+		// actionIsFinalFinal checks for.
 		my.stage_state = XPlayerChapter.STATE.OVER;
 
 		if (stage_final.isFinal) {
@@ -268,7 +268,7 @@ public class XChapterController {
 		return data;
 	}
 
-	public static dataFinal acitonIsFinalFinal () {
+	public static dataFinal actionIsFinalFinal () {
 		var data = new dataFinal ();
 		data.ret = -1;
 
@@ -371,7 +371,7 @@ public class XChapterController {
 	/// <summary>
 	/// Claims one chapter reward per call, oldest first.
 	/// </summary>
-	public static int acitonShowNextChapterReward () {
+	public static int actionShowNextChapterReward () {
 		var data = XDataMgr.instance.GetPlayerChapter ();
 		if (data == null) {
 			return -1;
@@ -391,7 +391,7 @@ public class XChapterController {
 		return 0;
 	}
 
-	public static int acitonJumpToStage (int chapter, int stage) {
+	public static int actionJumpToStage (int chapter, int stage) {
 		var data = XDataMgr.instance.GetPlayerChapter ();
 		if (data == null) {
 			return -1;

@@ -197,7 +197,7 @@ public class XImGM
             return "失败 : 玩家章节数据不存在";
         }
 
-        int ret = XChapterController.acitonJumpToStage(chapter, stage);
+        int ret = XChapterController.actionJumpToStage(chapter, stage);
         if (ret != 0)
         {
             return "失败 : 输入的关卡不存在或低于当前关卡";

@@ -92,22 +92,22 @@ public class SaveTests
 		string dir = HostRun.NewDataDir();
 		Start(dir);
 		var pc = XDataMgr.instance.GetPlayerChapter();
-		Assert.Equal(-1, XChapterController.acitonJumpToStage(1, 1));
-		Assert.Equal(-1, XChapterController.acitonJumpToStage(1, 99));
+		Assert.Equal(-1, XChapterController.actionJumpToStage(1, 1));
+		Assert.Equal(-1, XChapterController.actionJumpToStage(1, 99));
 		var stages = XStaticMgr.instance.GetStageTables(1);
 		foreach (var stage in stages)
 		{
 			for (int section = 1; section <= stage.section_num; section++)
 			{
 				Assert.Equal((1, stage.stage, section, XPlayerChapter.STATE.STAY), (pc.chapter, pc.stage, pc.section, pc.stage_state));
-				Assert.False(XChapterController.acitonIsFinalFinal().isFinal);
+				Assert.False(XChapterController.actionIsFinalFinal().isFinal);
 				Assert.Equal(0, XChapterController.actionPassSection());
 			}
 		}
 		// The last section of the last stage of the last chapter: both stay over, on the last stage.
 		Assert.Equal((1, stages.Count, 1), (pc.chapter, pc.stage, pc.section));
 		Assert.Equal((XPlayerChapter.STATE.OVER, XPlayerChapter.STATE.OVER), (pc.chapter_state, pc.stage_state));
-		Assert.True(XChapterController.acitonIsFinalFinal().isFinal);
+		Assert.True(XChapterController.actionIsFinalFinal().isFinal);
 
 		Assert.Equal("金钱,money,1,100|经验,exp,1,50", XChapterController.actionStageReward(1, 1, 3));
 		Assert.Equal((50L, 100L), (Player.exp, Player.money));
