@@ -20,7 +20,7 @@ public class XMainGame : MonoBehaviour
 	}
 
 	private FPSCounter FPS = null;
-	private bool isshwo_fps = false;
+	private bool isshow_fps = false;
 
 	[HideInInspector]
 	public bool isGM = false;
@@ -43,13 +43,13 @@ public class XMainGame : MonoBehaviour
 		if (FPS == null) {
 			if (FindObjectOfType<FPSCounter> ()) {
 				FPS = FindObjectOfType<FPSCounter> ();
-				FPS.showFPS = isshwo_fps;
+				FPS.showFPS = isshow_fps;
 			}
 		}
 	}
 
-	public void Begin(bool isshwo_fps, bool isGM, bool is_enable_sdk) {
-		this.isshwo_fps = isshwo_fps;
+	public void Begin(bool isshow_fps, bool isGM, bool is_enable_sdk) {
+		this.isshow_fps = isshow_fps;
 		this.isGM = isGM;
 		this.is_enable_sdk = is_enable_sdk;
 		
