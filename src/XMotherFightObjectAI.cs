@@ -32,7 +32,7 @@ public class XMotherFightObjectAI : MonoBehaviour {
 		if (isBirth == false) {
 			return;
 		}
-		UpdateCheckFhHua ();
+		UpdateCheckFuHua ();
 	}
 
 	bool readyIng;
@@ -43,7 +43,7 @@ public class XMotherFightObjectAI : MonoBehaviour {
 	/// A dead young puts the nest in ready state and starts the loop sound; an empty slot starts a
 	/// hatch once the nest is ready.
 	/// </summary>
-	void UpdateCheckFhHua(){
+	void UpdateCheckFuHua(){
 		if (fuhuaIng == false) {
 			bool mNull = FindNullLittle() >= 0;
 			if (FindDeadLittle() == true && readyIng == false) {
