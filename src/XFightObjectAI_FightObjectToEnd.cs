@@ -51,7 +51,7 @@ public partial class XFightObjectAI {
 		isOut = true;
 		game.RemoveFightObject (person);
 		person.anim_CrossFade ("steal", 0.1f, 1f);
-		MonoBehaviourExtensions.Later (this, delegate() {
+		this.Later (delegate() {
 			XCarObject car = XGame.instance.baseCar;
 			if(car != null){
 				car.SimDecHp(1);

@@ -17,7 +17,7 @@ public class XMotherFightObjectAI : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		// Starts ready after 1.167 s, so the first update already hatches into any empty slot.
-		MonoBehaviourExtensions.Later (this, delegate() {
+		this.Later (delegate() {
 			isBirth = true;
 			readyIng = true;
 		}, 1.167f);
@@ -99,7 +99,7 @@ public class XMotherFightObjectAI : MonoBehaviour {
 			GameObject.Destroy (bieSound);
 		}
 
-		MonoBehaviourExtensions.Later (this, delegate() {
+		this.Later (delegate() {
 			for (int i = 0; i < person.littleS.Count; i++) {
 				XLittleFightObject lit = person.littleS [i];
 				int fi = i;
@@ -110,13 +110,13 @@ public class XMotherFightObjectAI : MonoBehaviour {
 				}
 			}
 			// State is reset one tick later, so the hatch does not restart on the same frame.
-			MonoBehaviourExtensions.Later (this, delegate() {
+			this.Later (delegate() {
 				readyIng = false;
 				fuhuaIng = false;
 			}, 0.01f);
 
 		}, 0.833f);
-		MonoBehaviourExtensions.Later (this, delegate() {
+		this.Later (delegate() {
 			XSound.PlaySpatial("XSounds/game/egg_over", transform.position);
 		}, 0.333f);
 	}
