@@ -43,7 +43,7 @@ public class HP : MonoBehaviour
     {
         if (transform == null) return;
         // A max of 0 yields NaN or infinity for the fill amount.
-        float num = (float)cur / (float)max;
+        float num = (float)cur / max;
         hp.fillAmount = num;
         // The bar is shown only while damaged; at or above max it is hidden. E.g. 30/100 shows at
         // 0.3 fill, 100/100 hides.

@@ -31,7 +31,7 @@ public class XBuildObject : XBaseObject
     protected static XBuildObject Create<T>(string sid, float x, float z, float angle) where T:XBuildObject 
     {
         // Buildings start at level 0, meaning not yet hatched, and always count as friendly.
-        XBuildObject obj = (XBuildObject)base_Create<T>(sid,true, x, z, 0);
+        XBuildObject obj = base_Create<T>(sid,true, x, z, 0);
         if (obj == null) { return null; }
 
         obj.transform.localEulerAngles = new Vector3(0, angle, 0);

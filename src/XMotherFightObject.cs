@@ -12,8 +12,8 @@ public class XMotherFightObject : XFightObject
         // No path resource is given, so the spline is built from an empty resource name.
         var ret = Create<XMotherFightObject>("", "bs3", true, x, z, rot_world, lv);
         if(ret == null) { return null; }
-        (ret as XMotherFightObject).motherAi = (ret as XMotherFightObject).gameObject.AddComponent<XMotherFightObjectAI>();
-        return ret as XMotherFightObject;
+        (ret as XMotherFightObject).motherAi = ret.gameObject.AddComponent<XMotherFightObjectAI>();
+        return ret;
     }
     protected override void MyAwake()
     {
