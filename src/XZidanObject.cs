@@ -97,7 +97,7 @@ public class XZidanObject : MonoBehaviour {
 			//播放音效
 			XSoundSLimit.instance.PlaySpatial (sdata.hit_sound,transform.position);
 			//射中穿透对象。
-			if (aita.sdata.type.Equals (1) && sdata.type.Equals ("穿透") && chuantouHit == null) {
+			if (aita.sdata.type.Equals ((int)XFightObjectType.HERO) && sdata.type.Equals ("穿透") && chuantouHit == null) {
 				//chuantouHit应用于穿透计算
 				chuantouHit = aita;
 				float deltaPer = 0.5f;
