@@ -98,14 +98,14 @@ public class XLiuDanLineZiDanObject : MonoBehaviour {
 	void PaoWu(Vector3 from,Vector3 to){
 		Vector3 v = to - from;
 		v.y = 0;
-		float heightDelta = v.magnitude;
-		float t = heightDelta / sdata.bullet_flying_speed;
+		float flatDis = v.magnitude;
+		float t = flatDis / sdata.bullet_flying_speed;
 		if (fromObj != null) {
 			//施放距离
 			float dis = fromObj.sdata.attack_distance;
 			// Gravity shrinks by 7.5% per unit the shot travels beyond attack range, flattening
 			// long arcs; shorter shots get stronger gravity.
-			g *= Mathf.Pow (0.925f,heightDelta - dis);
+			g *= Mathf.Pow (0.925f,flatDis - dis);
 		}
 		if (t > 0) {
 			// Solves y(t)=0 for the launch speed: from y=2, g=300, t=0.5 gives (37.5-2)/0.5 = 71.
