@@ -49,7 +49,7 @@ public class XLineRenderer : MonoBehaviour
         var ms = watch.ms;
         var parent = transform.parent;
         var pos_next = XTools.GetLocalPositionInContainer(obj, parent);
-        bool bNoclip = true;
+        bool addPoint = true;
         if (lr.positionCount > 0)
         {
             var pos_end = lr.GetPosition(lr.positionCount - 1);
@@ -57,10 +57,10 @@ public class XLineRenderer : MonoBehaviour
             pos_end.z = pos_next.z;
             if (pos_end.Equals(pos_next))
             {
-                bNoclip = false;
+                addPoint = false;
             }
         }
-        if(bNoclip)
+        if(addPoint)
         {
             // With a single point, that point is moved to the current position before the second
             // point is appended.
