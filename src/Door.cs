@@ -28,8 +28,8 @@ public class Door : MonoBehaviour {
 	void Update () {
 		// Opens while any enemy is within 1.2 units of the door point and closes otherwise,
 		// checked every frame.
-		XBaseObject bayi = XMapFinder.GetNearestEnemy(myTrnas.position,1.2f);
-		OpenOrClose (bayi != null);
+		XBaseObject enemy = XMapFinder.GetNearestEnemy(myTrnas.position,1.2f);
+		OpenOrClose (enemy != null);
 	}
 
 	void OpenOrClose(bool open)
