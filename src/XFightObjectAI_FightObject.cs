@@ -116,7 +116,7 @@ public partial class XFightObjectAI {
 			return;
 		}
 		// Kept so the game can be told which target was released after the field is cleared.
-		XBaseObject oo = shootObject;
+		XBaseObject oldShootObject = shootObject;
 		isShootObject = false;
 		isShootJiHuo = false;
 		shootObject = null;
@@ -127,7 +127,7 @@ public partial class XFightObjectAI {
 			person.EnableNavMeshCut (false);
 		}
 		if (person.isGood == false) {
-			game.RemoveLanLuHu (oo);
+			game.RemoveLanLuHu (oldShootObject);
 		}
 	}
 }
