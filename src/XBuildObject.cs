@@ -98,12 +98,12 @@ public class XBuildObject : XBaseObject
             List<SBingZhongTable> sbings = XStaticMgr.instance.GetAllBingZhong("bs");
             if (sbings.Count == 0) { return false; }
             // A random bs-type soldier is chosen unless zuobi_soldier_id forces one.
-            string bigzz_id = sbings[XShaiZi.Range(0, sbings.Count)].id;
+            string soldier_id = sbings[XShaiZi.Range(0, sbings.Count)].id;
             if (!string.IsNullOrEmpty(zuobi_soldier_id))
             {//强制指定
-                bigzz_id = zuobi_soldier_id;
+                soldier_id = zuobi_soldier_id;
             }
-            CreateSoldier(bigzz_id, 1);
+            CreateSoldier(soldier_id, 1);
             mn.dan.SetActive(false);//不再呈现出可以孵化的状态
         }
         else
