@@ -138,7 +138,7 @@ public class XBaseObject : MonoForChild
             // A preset hp is clamped to the maximum. Damage-state effects are refreshed right away
             // because the unit may start below a threshold.
             hp = Mathf.Min(defaultHp, curTotalHp);
-            RefeshHpState();
+            RefreshHpState();
         }
         else {
             hp = curTotalHp;
@@ -283,7 +283,7 @@ public class XBaseObject : MonoForChild
         {
             hp -= atk;
         }
-        RefeshHpState();
+        RefreshHpState();
         if (hp < 0) { hp = 0; }
         // These units are kept at 1 hp under the given conditions, so they cannot die then.
         if (hp==0 && sdata.id.Equals("bc1") && XTurnOn.instance.IsOn("局内引导")) {
@@ -317,7 +317,7 @@ public class XBaseObject : MonoForChild
     /// Each threshold is a percentage of max hp. For example, state_hp_0 = 50 with max 300 shows
     /// effect 0 at hp 150 or below. The effect is hidden again after healing above the threshold.
     /// </summary>
-    void RefeshHpState() {
+    void RefreshHpState() {
         if (sdata!=null) {
             int hp_max = TotalHp;
             int hp_0 = (int)(sdata.state_hp_0 / 100f * hp_max);
@@ -375,7 +375,7 @@ public class XBaseObject : MonoForChild
             hp = hp_max;
         }
         ShowAddLife(isshow_life);
-        RefeshHpState();
+        RefreshHpState();
     }
     public void AddHpPer(float v, bool isshow_life) {
         // Rounds up, so any positive fraction heals at least 1. For example, 0.1 of 95 heals 10.
