@@ -11,7 +11,7 @@ public class XPlayerObject : XBaseObject
     bool isAnimUpperRuning;
     bool isAnimUpperIdle;
     bool isAnimUpperShoot;
-    bool isanimUpperLookat;
+    bool isAnimUpperLookAt;
 
     XSound move_sound;
     XSound plan_sound;
@@ -120,7 +120,7 @@ public class XPlayerObject : XBaseObject
     }
     public void AnimUpperLookAt()
     {
-        if (isanimUpperLookat) { return; }
+        if (isAnimUpperLookAt) { return; }
         // Coming out of shoot, "lookat2" is set at once on both upper body and weapon; from other
         // states "lookat" blends in.
         if (isAnimUpperShoot)
@@ -140,14 +140,14 @@ public class XPlayerObject : XBaseObject
         isAnimUpperRuning = false;
         isAnimUpperIdle = false;
         isAnimUpperShoot = false;
-        isanimUpperLookat = true;
+        isAnimUpperLookAt = true;
     }
     public void AnimUpperShoot()
     {
         if (isAnimUpperShoot) { return; }
         // Coming from lookat, shoot restarts at time 0 on layer 0 so the shot lines up with the
         // aim.
-        if (isanimUpperLookat)
+        if (isAnimUpperLookAt)
         {
             anim_Play("shoot", 1, atkSpeedPer(), 0, 0f);
             anim_Play("shoot", 2, atkSpeedPer(), 0, 0f);
@@ -162,7 +162,7 @@ public class XPlayerObject : XBaseObject
         isAnimUpperRuning = false;
         isAnimUpperIdle = false;
         isAnimUpperShoot = true;
-        isanimUpperLookat = false;
+        isAnimUpperLookAt = false;
     }
     public void AnimUpperIdle()
     {
@@ -172,7 +172,7 @@ public class XPlayerObject : XBaseObject
         isAnimUpperRuning = false;
         isAnimUpperIdle = true;
         isAnimUpperShoot = false;
-        isanimUpperLookat = false;
+        isAnimUpperLookAt = false;
 
         PlayPlanSound(null);
     }
@@ -185,7 +185,7 @@ public class XPlayerObject : XBaseObject
         isAnimUpperRuning = true;
         isAnimUpperIdle = false;
         isAnimUpperShoot = false;
-        isanimUpperLookat = false;
+        isAnimUpperLookAt = false;
 
         PlayPlanSound(null);
 
