@@ -123,8 +123,7 @@ public class XFightObject : XBaseObject
             // state differs from whether any ammo is left.
             if (mn.zidan_s[0].enabled != v)
             {
-                var zs = mn.zidan_s;
-                foreach (var z in zs)
+                foreach (var z in mn.zidan_s)
                 {
                     z.enabled = v;
                 }
