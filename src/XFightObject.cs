@@ -12,7 +12,7 @@ public class XFightObject : XBaseObject
     XFightObjectAI ai;
     bool isRunIng;
 
-    float defalutX;
+    float defaultX;
 
     [HideInInspector]
     public SWS_SplineMove path;
@@ -46,7 +46,7 @@ public class XFightObject : XBaseObject
         // Speed is pushed before the spline is built so the A* mover and the path start at the
         // same move speed.
         ret.myAStar.SetRunSpeed(ret.sdata_move_speed);
-        ret.defalutX = x;
+        ret.defaultX = x;
         ret.transform.localRotation = rot_world;
         // The spline is built now from the spawn point and facing, but movement only begins once
         // StartPathMove is called.
@@ -123,8 +123,7 @@ public class XFightObject : XBaseObject
             // state differs from whether any ammo is left.
             if (mn.zidan_s[0].enabled != v)
             {
-                var zs = mn.zidan_s;
-                foreach (var z in zs)
+                foreach (var z in mn.zidan_s)
                 {
                     z.enabled = v;
                 }
@@ -140,7 +139,7 @@ public class XFightObject : XBaseObject
         base.MyOnDead();
         // Removal from the game comes first, then the pending path callback is cleared so stopping
         // the path cannot fire it on a dead unit.
-        XGame.instance?.RemoveFightObjet(this);
+        XGame.instance?.RemoveFightObject(this);
         pathMoved = null;
         PausePathMove(true);
 

@@ -17,7 +17,7 @@ public class XMotherFightObjectAI : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		// Starts ready after 1.167 s, so the first update already hatches into any empty slot.
-		MonoBehaviourExtensions.Later (this, delegate() {
+		this.Later (delegate() {
 			isBirth = true;
 			readyIng = true;
 		}, 1.167f);
@@ -32,7 +32,7 @@ public class XMotherFightObjectAI : MonoBehaviour {
 		if (isBirth == false) {
 			return;
 		}
-		UpdateCheckFhHua ();
+		UpdateCheckFuHua ();
 	}
 
 	bool readyIng;
@@ -43,7 +43,7 @@ public class XMotherFightObjectAI : MonoBehaviour {
 	/// A dead young puts the nest in ready state and starts the loop sound; an empty slot starts a
 	/// hatch once the nest is ready.
 	/// </summary>
-	void UpdateCheckFhHua(){
+	void UpdateCheckFuHua(){
 		if (fuhuaIng == false) {
 			bool mNull = FindNullLittle() >= 0;
 			if (FindDeadLittle() == true && readyIng == false) {
@@ -99,7 +99,7 @@ public class XMotherFightObjectAI : MonoBehaviour {
 			GameObject.Destroy (bieSound);
 		}
 
-		MonoBehaviourExtensions.Later (this, delegate() {
+		this.Later (delegate() {
 			for (int i = 0; i < person.littleS.Count; i++) {
 				XLittleFightObject lit = person.littleS [i];
 				int fi = i;
@@ -110,13 +110,13 @@ public class XMotherFightObjectAI : MonoBehaviour {
 				}
 			}
 			// State is reset one tick later, so the hatch does not restart on the same frame.
-			MonoBehaviourExtensions.Later (this, delegate() {
+			this.Later (delegate() {
 				readyIng = false;
 				fuhuaIng = false;
 			}, 0.01f);
 
 		}, 0.833f);
-		MonoBehaviourExtensions.Later (this, delegate() {
+		this.Later (delegate() {
 			XSound.PlaySpatial("XSounds/game/egg_over", transform.position);
 		}, 0.333f);
 	}
