@@ -38,7 +38,7 @@ public class XAdUiBottomDemo : MonoBehaviour
 
         this.SetFit();
         this.ShowBGImage();
-        Button button_1 = this.ShowButon();
+        Button button_1 = this.ShowButton();
         this.GuangGaoText(button_1.transform);
 
     }
@@ -76,7 +76,7 @@ public class XAdUiBottomDemo : MonoBehaviour
         this.textTrans = rt.transform;
     }
 
-    private Button ShowButon()
+    private Button ShowButton()
     {
         GameObject go1 = new GameObject("closeBtn");
         go1.transform.SetParent(this.textTrans, false);

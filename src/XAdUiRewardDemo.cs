@@ -51,7 +51,7 @@ public class XAdUiRewardDemo : MonoBehaviour
         ShowBGImage();
         ShowGuanGaoText();
         TimerText();
-        ShowButon();
+        ShowButton();
         PopupImg();
     }
     void SetFit()
@@ -117,7 +117,7 @@ public class XAdUiRewardDemo : MonoBehaviour
         jiliText.fontStyle = FontStyle.Bold;
     }
 
-    private void ShowButon()
+    private void ShowButton()
     {
         // The close button is transparent and sits over the timer text in the top-right corner. It
         // is never disabled, so tapping it before the countdown ends opens the give-up popup.

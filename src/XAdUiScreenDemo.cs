@@ -42,7 +42,7 @@ public class XAdUiScreenDemo : MonoBehaviour
         ShowBGImage();
         ShowGuanGaoText();
         TimerText();
-        ShowButon();
+        ShowButton();
     }
     void SetFit()
     {
@@ -104,7 +104,7 @@ public class XAdUiScreenDemo : MonoBehaviour
         jiliText.fontStyle = FontStyle.Bold;
     }
 
-    private void ShowButon()
+    private void ShowButton()
     {
         GameObject backBtnObj = new GameObject("closeBtn");
         backBtnObj.transform.SetParent(textTrans, false);
