@@ -10,7 +10,7 @@ using UnityEngine.UI;
 public class XAdUiBottomDemo : MonoBehaviour
 {
     private Transform textTrans;
-    private float hight = 180;
+    private float height = 180;
     private const float k_screen_width = 1080f;
     private Text guanggaoText;
 
@@ -81,7 +81,7 @@ public class XAdUiBottomDemo : MonoBehaviour
         GameObject go1 = new GameObject("closeBtn");
         go1.transform.SetParent(this.textTrans, false);
         RectTransform rt1 = go1.AddComponent<RectTransform>();
-        rt1.sizeDelta = new Vector2(k_screen_width, this.hight); ;
+        rt1.sizeDelta = new Vector2(k_screen_width, this.height); ;
         // The pivot and anchor sit at bottom centre, so the banner sits on the bottom edge of the
         // safe area.
         rt1.pivot = new Vector2(0.5f, 0);
@@ -110,7 +110,7 @@ public class XAdUiBottomDemo : MonoBehaviour
         GameObject go_1 = new GameObject("timer_text");
         go_1.transform.SetParent(baba, false);
         RectTransform rt1_1 = go_1.AddComponent<RectTransform>();
-        rt1_1.sizeDelta = new Vector2(k_screen_width, this.hight); ;
+        rt1_1.sizeDelta = new Vector2(k_screen_width, this.height); ;
         rt1_1.pivot = new Vector2(0.5f, 0);
         rt1_1.anchorMin = new Vector2(0.5f, 0);
         rt1_1.anchorMax = new Vector2(0.5f, 0);
