@@ -280,8 +280,7 @@ public class XAdUiRewardDemo : MonoBehaviour
         // localPosition is set before the anchors and pivot. With both anchors at one corner, (20,
         // 20) insets the element from that corner.
         rectT1.localPosition = localPos;
-        Vector2 pivotpos1 = poivtpos;
-        rectT1.pivot = pivotpos1;
+        rectT1.pivot = poivtpos;
         rectT1.anchorMin = anchorMin;
         rectT1.anchorMax = anchorMax;
         Text mark1 = textObj1.AddComponent<Text>();
