@@ -270,17 +270,17 @@ public class XAdUiRewardDemo : MonoBehaviour
         // Giving up always reports false, whatever time is left.
         closeCb?.Invoke(false);
     }
-    void CreateText(string name, Transform popupTrans, Vector2 sizeDelta, Vector2 poivtpos, Vector2 anchorMin, Vector2 anchorMax,
+    void CreateText(string name, Transform parent, Vector2 sizeDelta, Vector2 pivotpos, Vector2 anchorMin, Vector2 anchorMax,
         string text, int fontSize, TextAnchor alignment, Color color, bool raycastTarget, FontStyle fontStyle, Vector2 localPos)
     {
         GameObject textObj1 = new GameObject(name);
-        textObj1.transform.SetParent(popupTrans, false);
+        textObj1.transform.SetParent(parent, false);
         RectTransform rectT1 = textObj1.AddComponent<RectTransform>();
         rectT1.sizeDelta = sizeDelta;
         // localPosition is set before the anchors and pivot. With both anchors at one corner, (20,
         // 20) insets the element from that corner.
         rectT1.localPosition = localPos;
-        rectT1.pivot = poivtpos;
+        rectT1.pivot = pivotpos;
         rectT1.anchorMin = anchorMin;
         rectT1.anchorMax = anchorMax;
         Text mark1 = textObj1.AddComponent<Text>();
@@ -296,11 +296,11 @@ public class XAdUiRewardDemo : MonoBehaviour
         }
         mark1.fontStyle = fontStyle;
     }
-    Button CreateButton(string name, Transform textTrans, Vector2 sizeDelta, Vector2 pivotpos, Vector2 anchorMin, Vector2 anchorMax,
-        Action CloseCb, Color color, Vector2 localpos)
+    Button CreateButton(string name, Transform parent, Vector2 sizeDelta, Vector2 pivotpos, Vector2 anchorMin, Vector2 anchorMax,
+        Action clickCb, Color color, Vector2 localpos)
     {
         GameObject backBtnObj = new GameObject(name);
-        backBtnObj.transform.SetParent(textTrans, false);
+        backBtnObj.transform.SetParent(parent, false);
         RectTransform rectTD = backBtnObj.AddComponent<RectTransform>();
         rectTD.sizeDelta = sizeDelta;
         rectTD.localPosition = localpos;
@@ -309,7 +309,7 @@ public class XAdUiRewardDemo : MonoBehaviour
         rectTD.anchorMax = anchorMax;
         // Every call overwrites the closeBtn field with the newest button.
         closeBtn = backBtnObj.AddComponent<Button>();// 添加Button组件
-        closeBtn.onClick.AddListener(() => { CloseCb?.Invoke(); });
+        closeBtn.onClick.AddListener(() => { clickCb?.Invoke(); });
         Image img = backBtnObj.AddComponent<Image>();
         img.color = color;
         return closeBtn;
