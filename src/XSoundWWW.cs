@@ -150,7 +150,7 @@ public class XSoundWWW : MonoBehaviour
         if (request.responseCode == 200 && request.isDone)
         {
             Byte[] bytes = request.downloadHandler.data;
-            CreatFile(friendPath, bytes);
+            CreateFile(friendPath, bytes);
         }
 
         if (request.result == UnityWebRequest.Result.ConnectionError || request.result == UnityWebRequest.Result.ProtocolError)
@@ -164,7 +164,7 @@ public class XSoundWWW : MonoBehaviour
         request.Dispose();
     }
 
-    void CreatFile(string path, Byte[] bytes)
+    void CreateFile(string path, Byte[] bytes)
     {
         FileInfo file = new FileInfo(path);
         if (file.Exists)
