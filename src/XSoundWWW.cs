@@ -139,7 +139,7 @@ public class XSoundWWW : MonoBehaviour
         });
     }
    
-    IEnumerator DownFile(string _url, string friendPath)
+    IEnumerator DownFile(string _url, string filePath)
     {
         UnityWebRequest request = UnityWebRequest.Get(_url);
         request.downloadHandler = new DownloadHandlerBuffer();
@@ -150,7 +150,7 @@ public class XSoundWWW : MonoBehaviour
         if (request.responseCode == 200 && request.isDone)
         {
             Byte[] bytes = request.downloadHandler.data;
-            CreateFile(friendPath, bytes);
+            CreateFile(filePath, bytes);
         }
 
         if (request.result == UnityWebRequest.Result.ConnectionError || request.result == UnityWebRequest.Result.ProtocolError)
