@@ -46,7 +46,7 @@ public  class XSdk : MonoBehaviour
         T l_cp = l_go.GetComponent<T>();
         if (l_cp == null)
         {
-            l_cp = l_go.AddComponent<T>() as T;
+            l_cp = l_go.AddComponent<T>();
         }
         return l_cp;
     }
@@ -79,7 +79,7 @@ public  class XSdk : MonoBehaviour
             return;
         }
         var t = gameObject.AddComponent<T>();
-        this.platform = t as XSdkPlatformBase;
+        this.platform = t;
     }
 
     #region    初始化

@@ -46,7 +46,7 @@ using LitJson;
 
 		using (UnityWebRequest webRequest = UnityWebRequest.Post(url, form)){
 			// Buffered so downloadHandler.text can be read on both the error and success paths.
-			webRequest.downloadHandler = (DownloadHandler)new DownloadHandlerBuffer();
+			webRequest.downloadHandler = new DownloadHandlerBuffer();
 	        foreach (KeyValuePair<string, string> headerPair in requestHeader){
 	            webRequest.SetRequestHeader(headerPair.Key, headerPair.Value);
 	        }
