@@ -172,17 +172,17 @@ namespace MyNet
         // Update调用把消息得到
         public void MainThreadUpdate()
         {
-            Action a, b, c;
-            Action<string> d;
-            List<string> e = new List<string>();
+            Action succ, failed, disconnect;
+            Action<string> msgCb;
+            List<string> msgStrS = new List<string>();
 
             lock (locker)
             {
-                a = mainThreadSucc;
-                b = mainThreadFailed;
-                c = mainThreadDisconnect;
-                d = mainThreadMsgCb;
-                e.AddRange(mainThreadMsgStr);
+                succ = mainThreadSucc;
+                failed = mainThreadFailed;
+                disconnect = mainThreadDisconnect;
+                msgCb = mainThreadMsgCb;
+                msgStrS.AddRange(mainThreadMsgStr);
 
                 mainThreadSucc = null;
                 mainThreadFailed = null;
@@ -191,26 +191,26 @@ namespace MyNet
                 mainThreadMsgStr.Clear();
             }
 
-            if (a != null)
+            if (succ != null)
             {
-                a.Invoke();
+                succ.Invoke();
             }
 
-            if (b != null)
+            if (failed != null)
             {
-                b.Invoke();
+                failed.Invoke();
             }
 
-            if (c != null)
+            if (disconnect != null)
             {
-                c.Invoke();
+                disconnect.Invoke();
             }
 
-            foreach (var it in e)
+            foreach (var it in msgStrS)
             {
-                if (d != null)
+                if (msgCb != null)
                 {
-                    d.Invoke(it);
+                    msgCb.Invoke(it);
                 }
             }
         }
