@@ -291,7 +291,7 @@ public class XStrDict<T, U>
         var strings = str.Split(separator_big[0]);
 
         List<String> keys = new List<string>();
-        List<String> cups = new List<string>();
+        List<String> values = new List<string>();
         for (int i = 0; i < strings.Length; i++)
         {
             String s = strings[i];
@@ -301,15 +301,15 @@ public class XStrDict<T, U>
             if (ss.Length == 2)
             {
                 keys.Add(ss[0]);
-                cups.Add(ss[1]);
+                values.Add(ss[1]);
             }
         }
 
         // The pairs are regathered into column form so both formats share ReadKv's parsing and
         // type conversion.
         var strKeys = String.Join(separator, keys.ToArray());
-        var strCups = String.Join(separator, cups.ToArray());
-        ReadKv(strKeys, strCups);
+        var strValues = String.Join(separator, values.ToArray());
+        ReadKv(strKeys, strValues);
 
         return;
     }
