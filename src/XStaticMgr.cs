@@ -188,10 +188,9 @@ public class XStaticMgr
             if (chapterT == null) return lis;
             for (int i = 1; i <= chapterT.stage_num; i++)
             {
-                int tempI = i;
                 // A stage missing from the table is added as a null entry, so the list length
                 // always equals stage_num.
-                lis.Add(GetStageTable(chapter, tempI));
+                lis.Add(GetStageTable(chapter, i));
             }
         }
 
@@ -226,9 +225,8 @@ public class XStaticMgr
             if (stageT == null) return lis;
             for (int i = 1; i <= stageT.section_num; i++)
             {
-                int tempI = i;
                 // A missing section adds a null entry rather than being skipped.
-                lis.Add(GetSectionTable(chapter, stage, tempI));
+                lis.Add(GetSectionTable(chapter, stage, i));
             }
         }
         return lis;
