@@ -94,7 +94,7 @@ public class XSdkPlatformZiJie : XSdkPlatformBase
 		LGSDKCore.AppLogService.Android_registerAbConfigGetListener(OnAbConfigValueChanged);
 		LGSDKCore.AppLogService.Android_RegisterOaIdListener(OnOaIdCallback);
 		InitAccountSys();
-		LGSDKCore.Init(InitSuccess, InitFaild);
+		LGSDKCore.Init(InitSuccess, InitFailed);
 	}
 
 
@@ -114,12 +114,12 @@ public class XSdkPlatformZiJie : XSdkPlatformBase
 		waitInitSucc = true;
 	}
 	
-	protected void InitFaild(int errorCode, string errorMessage)
+	protected void InitFailed(int errorCode, string errorMessage)
 	{
 		ByteDance.Union.Log.D($"Init Fail errCode = {errorCode}, errMessage = {errorMessage}");
 		Debug.Log($"sdk初始失败后重试初始化");
 		XLater.Do(() => {
-			LGSDKCore.Init(InitSuccess, InitFaild);
+			LGSDKCore.Init(InitSuccess, InitFailed);
 		}, 1);
 	}
 
