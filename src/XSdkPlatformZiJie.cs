@@ -627,7 +627,7 @@ public class XSdkPlatformZiJie : XSdkPlatformBase
     //仅支持单例模式，banner中包含其它区域，单独放一个区域，不做滚动如果平台无法支持banner动态创建销毁，需要提前创建banner和ad组件
     public override void GuangGaoBannerShow()
     {
-        needShowBannerdAd = true;
+        needShowBannerAd = true;
         if (_mediationBannerAd != null)
         {
             ShowBannerAd();
@@ -644,7 +644,7 @@ public class XSdkPlatformZiJie : XSdkPlatformBase
     {
         //关闭广告
         ReleaseBannerAdObject();
-        needShowBannerdAd = false;
+        needShowBannerAd = false;
     }
 
     public void LoadBannerAd()
@@ -685,7 +685,7 @@ public class XSdkPlatformZiJie : XSdkPlatformBase
             string      mes  = "OnBannerError-- code : " + code + "--message : " + message;
             PrintD(TAG_banner, mes);
             ReleaseBannerAdObject();
-            if (needShowBannerdAd)
+            if (needShowBannerAd)
             {
                 LoadBannerAd();
             }
@@ -701,7 +701,7 @@ public class XSdkPlatformZiJie : XSdkPlatformBase
             RegisterBannerAdInteractionListener();//模版必须监听
             
 
-			if (needShowBannerdAd)
+			if (needShowBannerAd)
             {
 				ShowBannerAd();
             }
@@ -752,7 +752,7 @@ public class XSdkPlatformZiJie : XSdkPlatformBase
         PrintD(TAG_banner, "onDidClosed-" + ios_dislikeID + "-" + ios_dislikeName);
 
         ReleaseBannerAdObject();
-        needShowBannerdAd = false;
+        needShowBannerAd = false;
     }
     
     public void ReleaseBannerAdObject()
@@ -818,7 +818,7 @@ public class XSdkPlatformZiJie : XSdkPlatformBase
 	private LGAbsBannerAd          _mediationBannerAd = null;
 	private bool                   isLoadingBannerAd = false;
 	//是否需要显示bannder
-	private bool                   needShowBannerdAd = false;
+	private bool                   needShowBannerAd = false;
 	#endregion
 
 
