@@ -616,7 +616,7 @@ public class XSdkPlatformZiJie : XSdkPlatformBase
 	
 		}
 		#region 留存激励视频
-			private const string TAG_tow = "-RewardVideoAd_Two-";
+			private const string TAG_two = "-RewardVideoAd_Two-";
 			private LGAbsRewardVideoAd _lgAbsRewardVideoAd_two = null;
 			private Coroutine AdRewardTimeout_two = null;
 			public  bool IsOnRewardVerify_two = false;
