@@ -416,17 +416,17 @@ public class XSdkHelper
     /// </summary>
     public static void GuangGaoFullScreen(System.Action close_cb = null, System.Action load_fail_cb = null)
     {
-        var s = XLoadingUiSmall.Open();
+        var loadui = XLoadingUiSmall.Open();
         XSdk.instance.GuangGaoFullScreen(() =>
         {
             Debug.Log("XSdkHelper.FSGuangGaoClose");
-            s.Close();
+            loadui.Close();
             close_cb?.Invoke();
         }
         , () =>
         {
             Debug.Log("XSdkHelper.FSGuangGaoLoadFail");
-            s.Close();
+            loadui.Close();
             XTips.Tip("广告视频加载失败");
             load_fail_cb?.Invoke();
         }
