@@ -132,7 +132,7 @@ public class XSdkPlatformZiJie : XSdkPlatformBase
 		var allConfigJson = Json.Serialize(allConfig);
 		Debug.Log("allConfigJson --- " + allConfigJson);
 		Debug.Log(string.Format("iOSAbTestFinishCallBack--- abTestEnable : {0} \n allConfig : {1}" , abTestEnabled, allConfig));
-		string abConfig    = LGSDKCore.AppLogService.GetAbConfig(XSdkHelper.ABtest_key, XSdkHelper.ABtest_use_config);
+		string abConfig    = LGSDKCore.AppLogService.GetAbConfig("zhijianABciliu", "use_config");
 		Debug.Log("AbConfig:" + abConfig);
 		if (!XSdkHelper.Force_AB)
 		{
@@ -149,7 +149,7 @@ public class XSdkPlatformZiJie : XSdkPlatformBase
 		}
 		Debug.Log("abConfig --- " + abConfig);
 		Debug.Log(string.Format("AndroidAbTestFinishCallBack--- changed : {0} \n abConfig : {1}" , changed, abConfig));
-		string a_abConfig = LGSDKCore.AppLogService.GetAbConfig(XSdkHelper.ABtest_key, XSdkHelper.ABtest_use_config);
+		string a_abConfig = LGSDKCore.AppLogService.GetAbConfig("zhijianABciliu", "use_config");
 		Debug.Log("AbConfig:" + a_abConfig);
 		if (!XSdkHelper.Force_AB)
 		{
