@@ -75,7 +75,7 @@ public class TarMove : MonoBehaviour
     {
         if(null != rotTweener)
         {
-            TweenExtensions.Kill(rotTweener);
+            rotTweener.Kill();
             rotTweener = null;
         }
     }
@@ -86,7 +86,7 @@ public class TarMove : MonoBehaviour
         Quaternion qua = Quaternion.LookRotation(target - transform.position);
         // Local rotation is tweened to a world-space look rotation; these match only when the
         // parent has no rotation.
-        rotTweener = ShortcutExtensions.DOLocalRotateQuaternion(transform, qua, rotToAheadTime);
+        rotTweener = transform.DOLocalRotateQuaternion(qua, rotToAheadTime);
     }
 
     /// <summary>
@@ -256,7 +256,7 @@ public class XTweenCurveMoveToTarget : MonoBehaviour
         if(null != tweener)
         {
             tweener.onComplete = null;
-            TweenExtensions.Kill(tweener);
+            tweener.Kill();
             tweener = null;
         }
     }
