@@ -288,10 +288,10 @@ public class XTouch
 		if ( IsPointerOverGameObject() )
 			return false;
 
-		bool b1 = Input.GetMouseButtonDown( 0 );
+		bool byMouse = Input.GetMouseButtonDown( 0 );
 		// Only the first touch is looked at.
-		bool b2 = Input.touchCount >= 1 && Input.GetTouch( 0 ).phase == TouchPhase.Began;
-		return b1 || b2;
+		bool byTouch = Input.touchCount >= 1 && Input.GetTouch( 0 ).phase == TouchPhase.Began;
+		return byMouse || byTouch;
 	}
 
 	public static bool GetMouseButtonAny()
@@ -301,9 +301,9 @@ public class XTouch
 		if ( isBan )
 			return false;
 
-		bool b1 = Input.GetMouseButtonDown( 0 );
-		bool b2 = Input.touchCount >= 1 && Input.GetTouch( 0 ).phase == TouchPhase.Began;
-		return b1 || b2;
+		bool byMouse = Input.GetMouseButtonDown( 0 );
+		bool byTouch = Input.touchCount >= 1 && Input.GetTouch( 0 ).phase == TouchPhase.Began;
+		return byMouse || byTouch;
 	}
 
 	/// <summary>
@@ -313,9 +313,9 @@ public class XTouch
 	{
 		if ( GetIsBan() )
 			return false;
-		bool b1 = Input.GetMouseButtonUp( 0 );
-		bool b2 = Input.touchCount >= 1 && Input.GetTouch( 0 ).phase == TouchPhase.Ended;
-		return b1 || b2;
+		bool byMouse = Input.GetMouseButtonUp( 0 );
+		bool byTouch = Input.touchCount >= 1 && Input.GetTouch( 0 ).phase == TouchPhase.Ended;
+		return byMouse || byTouch;
 	}
 
 	public static bool GetMouseButton()
@@ -324,9 +324,9 @@ public class XTouch
 			return false;
 		if ( IsPointerOverGameObject() )
 			return false;
-		bool b1 = Input.GetMouseButton( 0 );
-		bool b2 = Input.touchCount >= 1 && ( Input.GetTouch( 0 ).phase == TouchPhase.Moved || Input.GetTouch( 0 ).phase == TouchPhase.Stationary );
-		return b1 || b2;
+		bool byMouse = Input.GetMouseButton( 0 );
+		bool byTouch = Input.touchCount >= 1 && ( Input.GetTouch( 0 ).phase == TouchPhase.Moved || Input.GetTouch( 0 ).phase == TouchPhase.Stationary );
+		return byMouse || byTouch;
 	}
 
 	public static Vector3 GetMousePosition()
