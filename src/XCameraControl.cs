@@ -117,14 +117,14 @@ public class XCameraControl : MonoBehaviour
     private Vector3 end_dir;
     private float end_speed;
     private float move_dt;
-    float tiemr;
+    float timer;
     void Update()
     {
         if (isEnd)
         {
-            tiemr += Time.deltaTime;
+            timer += Time.deltaTime;
             transform.Translate(end_dir.normalized * Time.deltaTime * end_speed, Space.World);
-            if (tiemr >= move_dt)
+            if (timer >= move_dt)
             {
                 EndOver();
             }
@@ -140,7 +140,7 @@ public class XCameraControl : MonoBehaviour
         {
             return;
         }
-        tiemr = 0;
+        timer = 0;
         isEnd = false;
         isStop = false;
     }
