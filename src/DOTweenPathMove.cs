@@ -44,9 +44,9 @@ public class DOTweenPathMove : MonoBehaviour
             return null;
         }
 
-        DG.Tweening.DOTweenPath tq = go.GetComponent<DG.Tweening.DOTweenPath>();
+        DG.Tweening.DOTweenPath tpath = go.GetComponent<DG.Tweening.DOTweenPath>();
 
-        if (tq == null)
+        if (tpath == null)
         {
             Debug.Log("path_res has no DOTweenPath path_res:" + path_res);
             UnityEngine.Object.Destroy(go);
@@ -74,7 +74,7 @@ public class DOTweenPathMove : MonoBehaviour
 
         DOTweenPathMove pathMove = go.AddComponent<DOTweenPathMove>();
 
-        pathMove.SetMoveOnPath(trans_need_path, tq, isSetChild, onPathCompleteCB, runSpeedPer);
+        pathMove.SetMoveOnPath(trans_need_path, tpath, isSetChild, onPathCompleteCB, runSpeedPer);
         pathMove.parent = parent;
         pathMove.setAhead = setAhead;
 
