@@ -43,10 +43,10 @@ public class XIPointCom : MonoBehaviour {
         }
     }
 
-    void OnPointerDown(PointerEventData PointerEventData) {
+    void OnPointerDown(PointerEventData eventData) {
         isclick = true;
     }
-    void OnPointerUp(PointerEventData PointerEventData) {
+    void OnPointerUp(PointerEventData eventData) {
         // After a long press isclick is already false, so release does nothing.
         if (isclick) {
             isclick = false;
