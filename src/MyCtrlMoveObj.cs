@@ -15,8 +15,8 @@ public class MyCtrlMoveObj : MonoBehaviour {
 			isMoving = false;
 			return false;
 		}
-		XFightJoystick fttk = XMainFightUi.instance.fightJoystick();
-		isMoving = fttk != null && fttk.IsMoving();
+		XFightJoystick joystick = XMainFightUi.instance.fightJoystick();
+		isMoving = joystick != null && joystick.IsMoving();
 		return isMoving;
 	}
 	Vector3 dir;
@@ -87,9 +87,9 @@ public class MyCtrlMoveObj : MonoBehaviour {
 		if (IsETCMove () == false) {
 			return;
 		}
-		XFightJoystick fpad = XMainFightUi.instance.fightJoystick();
-		float x = fpad.ETCJoystick.axisX.axisValue;
-		float z = fpad.ETCJoystick.axisY.axisValue;
+		XFightJoystick joystick = XMainFightUi.instance.fightJoystick();
+		float x = joystick.ETCJoystick.axisX.axisValue;
+		float z = joystick.ETCJoystick.axisY.axisValue;
 		// dir is a world point one axis step from the player, e.g. axes (1, 0) at x = 3 give x =
 		// 4.
 		if (z != 0 || x != 0) {
