@@ -56,25 +56,25 @@ public class XOrthogonalCam : MonoBehaviour
 
     }
 
-    Tween iT;
+    Tween sizeTween;
     public void DOOrthoSize(float v, float t, Action cb = null)
     {
         DOKill();
         // SetUpdate(true) runs the tween on unscaled time, so it still plays while paused.
-        iT = DOTween.To(() => this.cur_size, s => this.cur_size = s, v, t).SetEase(Ease.Linear).SetUpdate(true);
-        iT.onComplete += ()=> 
+        sizeTween = DOTween.To(() => this.cur_size, s => this.cur_size = s, v, t).SetEase(Ease.Linear).SetUpdate(true);
+        sizeTween.onComplete += ()=> 
         {
-            iT = null;
+            sizeTween = null;
             cb?.Invoke();
         };
     }
 
     public void DOKill()
     {
-        if(iT != null)
+        if(sizeTween != null)
         {
-            iT.Kill();
-            iT = null;
+            sizeTween.Kill();
+            sizeTween = null;
         }
     }
 }
