@@ -36,8 +36,8 @@ public class XCameraShake
         IShake();
         is_shake = true;
 
-        Vector3 a = new Vector3(value, value, value);
-        cam.DOShakeRotation(shake_dt, a, 10, 90, true).OnComplete(() =>
+        Vector3 strength = new Vector3(value, value, value);
+        cam.DOShakeRotation(shake_dt, strength, 10, 90, true).OnComplete(() =>
         {
             cam.eulerAngles = Vector3.zero;
             is_shake = false;
