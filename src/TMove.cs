@@ -51,10 +51,10 @@ public class TarMove : MonoBehaviour
     {
         if (!onMove)
             return;
-        Vector3 orgForword = transform.forward;
+        Vector3 orgForward = transform.forward;
         // Translation uses the current forward, not the target direction, so the object can pass
         // beside the target.
-        transform.Translate(orgForword * moveSpeed * Time.deltaTime, Space.World);
+        transform.Translate(orgForward * moveSpeed * Time.deltaTime, Space.World);
         CheckMoveEnd();
     }
 
