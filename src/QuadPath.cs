@@ -94,10 +94,10 @@ public class QuadPath : MonoBehaviour
     void DrawQuad(GameObject go, Vector3 startPos, Vector3 endPos, float width)
     {
         float pathWidth = 1;
-        float hight = Vector3.Distance(startPos, endPos);
+        float segmentLength = Vector3.Distance(startPos, endPos);
         Transform goTrans = go.transform;
         // x is segment length, y is the line width, z is fixed at one.
-        goTrans.localScale = new Vector3(hight, width, pathWidth);
+        goTrans.localScale = new Vector3(segmentLength, width, pathWidth);
         Vector2 dir = (endPos - startPos).normalized;
         Vector2 centerPos = (endPos + startPos) / 2;
         float angle = Mathf.Acos(Vector3.Dot(Vector3.left, dir.normalized)) * Mathf.Rad2Deg;
