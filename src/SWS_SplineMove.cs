@@ -225,7 +225,7 @@ public class SWS_SplineMove : MonoBehaviour
     {
         if (path == null)
             return;
-        System.Action actElse = new System.Action(() =>
+        System.Action stopAfterBrake = new System.Action(() =>
         {
             path.Stop();
             onMove = false;
@@ -235,7 +235,7 @@ public class SWS_SplineMove : MonoBehaviour
                 onStopOver();
             }
         });
-        PausePathMove(stop_time, actElse);
+        PausePathMove(stop_time, stopAfterBrake);
     }
 
     void DestroyPath()
