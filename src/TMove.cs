@@ -51,10 +51,10 @@ public class TarMove : MonoBehaviour
     {
         if (!onMove)
             return;
-        Vector3 orgForword = transform.forward;
+        Vector3 orgForward = transform.forward;
         // Translation uses the current forward, not the target direction, so the object can pass
         // beside the target.
-        transform.Translate(orgForword * moveSpeed * Time.deltaTime, Space.World);
+        transform.Translate(orgForward * moveSpeed * Time.deltaTime, Space.World);
         CheckMoveEnd();
     }
 
@@ -75,7 +75,7 @@ public class TarMove : MonoBehaviour
     {
         if(null != rotTweener)
         {
-            TweenExtensions.Kill(rotTweener);
+            rotTweener.Kill();
             rotTweener = null;
         }
     }
@@ -86,7 +86,7 @@ public class TarMove : MonoBehaviour
         Quaternion qua = Quaternion.LookRotation(target - transform.position);
         // Local rotation is tweened to a world-space look rotation; these match only when the
         // parent has no rotation.
-        rotTweener = ShortcutExtensions.DOLocalRotateQuaternion(transform, qua, rotToAheadTime);
+        rotTweener = transform.DOLocalRotateQuaternion(qua, rotToAheadTime);
     }
 
     /// <summary>
@@ -256,7 +256,7 @@ public class XTweenCurveMoveToTarget : MonoBehaviour
         if(null != tweener)
         {
             tweener.onComplete = null;
-            TweenExtensions.Kill(tweener);
+            tweener.Kill();
             tweener = null;
         }
     }
