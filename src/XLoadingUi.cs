@@ -9,14 +9,14 @@ using XUIFW;
 public class XLoadingUi : MonoBehaviour, IXUIEventHandler
 {
     LoadingUi ui;
-    float laod_dt = 1f;
-    float laod_full_dt = 10f;
-    float laod_over_dt = 0.5f;
+    float load_dt = 1f;
+    float load_full_dt = 10f;
+    float load_over_dt = 0.5f;
 
-    float laod_min_v = 0.66f;
-    float laod_max_v = 0.99f;
+    float load_min_v = 0.66f;
+    float load_max_v = 0.99f;
 
-    float laod_full = 1f;
+    float load_full = 1f;
 
     bool isclose;
     System.Action load_cb;
@@ -51,8 +51,8 @@ public class XLoadingUi : MonoBehaviour, IXUIEventHandler
 
     }
     void ShowSlider() {
-        ui.slider.DOFillAmount(laod_min_v, laod_dt).SetEase(Ease.InOutSine).OnComplete(() => {
-            ui.slider.DOFillAmount(laod_max_v, laod_full_dt).SetEase(Ease.InOutSine);
+        ui.slider.DOFillAmount(load_min_v, load_dt).SetEase(Ease.InOutSine).OnComplete(() => {
+            ui.slider.DOFillAmount(load_max_v, load_full_dt).SetEase(Ease.InOutSine);
         });
     }
 
@@ -67,7 +67,7 @@ public class XLoadingUi : MonoBehaviour, IXUIEventHandler
     }
 
     void Update() {
-        RefrshSlider();
+        RefreshSlider();
     }
 
     /// <summary>
@@ -84,7 +84,7 @@ public class XLoadingUi : MonoBehaviour, IXUIEventHandler
         Destroy(gameObject);
     }
 
-    void RefrshSlider()
+    void RefreshSlider()
     {
         int ui_p = (int)(ui.slider.fillAmount * 100);
         XTools.SetText(ui.slider_text, ui_p.ToString() + "%");
@@ -93,7 +93,7 @@ public class XLoadingUi : MonoBehaviour, IXUIEventHandler
         {
             // Killing the running tween first stops it fighting the final fill to 1.
             ui.slider.DOKill(false);
-            ui.slider.DOFillAmount(laod_full, laod_over_dt).SetEase(Ease.InOutSine).OnComplete(() => {
+            ui.slider.DOFillAmount(load_full, load_over_dt).SetEase(Ease.InOutSine).OnComplete(() => {
                 // load_cb runs 0.2s after the bar reaches 100%, so the full bar is visible
                 // briefly.
                 XLater.Do(() => { if (load_cb != null) { load_cb.Invoke(); } }, 0.2f, false);
