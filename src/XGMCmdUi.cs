@@ -40,11 +40,11 @@ public class XGMCmdUi : MonoBehaviour
     {
         scroll = ui.cmd_content.GetComponent<RectTransform>();
         
-        uievevt = ui.history_close_btn.GetComponent<GmCmdUiEvent>();
-        uisliderevevt = ui.history_slider_close_btn.GetComponent<GmCmdUiEvent>();
+        uievent = ui.history_close_btn.GetComponent<GmCmdUiEvent>();
+        uisliderevent = ui.history_slider_close_btn.GetComponent<GmCmdUiEvent>();
 
-        uievevt.InputDown(CloseHistoryBox);
-        uisliderevevt.InputDown(CloseHistoryBox);
+        uievent.InputDown(CloseHistoryBox);
+        uisliderevent.InputDown(CloseHistoryBox);
 
         ui.drop_down_btn.onClick.AddListener(ShowHistoryBox);
         ui.send_btn.onClick.AddListener(SendCmd);
@@ -289,8 +289,8 @@ public class XGMCmdUi : MonoBehaviour
     }
 
     public delegate string  CmdDel(string[] arg);
-    GmCmdUiEvent uievevt;//历史文件的事件按键检测
-    GmCmdUiEvent uisliderevevt;//历史滑竿的事件按鍵检测
+    GmCmdUiEvent uievent;//历史文件的事件按键检测
+    GmCmdUiEvent uisliderevent;//历史滑竿的事件按鍵检测
     RectTransform scroll;
     Text cur_cmd_text;
     string symbol_str = ">";
