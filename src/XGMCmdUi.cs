@@ -130,13 +130,13 @@ public class XGMCmdUi : MonoBehaviour
         SaveHistroy(str);
 
         // A null callback yields a null result, which still prints an empty result line.
-        var relust = cmd_cb?.Invoke(str.Split(' '));
+        var result = cmd_cb?.Invoke(str.Split(' '));
 
         // The result line is printed after 0.1 s and a fresh prompt shortly after that, so the
         // prompt always sits below the output.
         XLater.Do(() => 
         {
-            var result = CreateCmdPre(relust);
+            CreateCmdPre(result);
             XLater.Do(()=> 
             {
                 cur_cmd_text = CreateCmdPre(symbol_str);
