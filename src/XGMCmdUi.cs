@@ -214,8 +214,7 @@ public class XGMCmdUi : MonoBehaviour
             for (int k = histroy_list.Count - 1; k >= 0; k--)
             {
                 var histroy_str = histroy_list[k];
-                GameObject go = null;
-                go = XTools.Clone(ui.histroy_pre);
+                GameObject go = XTools.Clone(ui.histroy_pre);
                 go.transform.SetParent(ui.histroy_content);
                 go.AddComponent<XHistoryPreUi>().SetInfo(histroy_str, ()=> 
                 {
