@@ -88,7 +88,7 @@ public class XImGM
         {
             if (arg.Length == 3)
             {
-                return OnCmdGeGeGe(arg[1], arg[2]);
+                return OnCmdSetTowerSoldier(arg[1], arg[2]);
             }
             else
             {
@@ -212,7 +212,7 @@ public class XImGM
         return "成功 : 跳转到 " + value + " 关卡";
     }
 
-    private static string OnCmdGeGeGe(string value, string value2)
+    private static string OnCmdSetTowerSoldier(string value, string value2)
     {
         int index;
         string id;
