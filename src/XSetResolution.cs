@@ -88,10 +88,10 @@ public class XSetResolution : MonoBehaviour
 
     private void Update()
     {
-        UdpateCheck();
+        UpdateCheck();
     }
 
-    void UdpateCheck()
+    void UpdateCheck()
     {
         if (onCheck == false) return;
         float t = Time.realtimeSinceStartup;
