@@ -10,13 +10,13 @@ public class XTextSetResolution : MonoBehaviour
     public float scale = 4f;
     private Text text;
     private RectTransform rt;
-    private Outline outter;
+    private Outline outline;
 
     void Awake()
     {
         text = GetComponent<Text>();
         rt = GetComponent<RectTransform>();
-        outter = GetComponent<Outline>();
+        outline = GetComponent<Outline>();
     }
 
     void Start()
@@ -30,6 +30,6 @@ public class XTextSetResolution : MonoBehaviour
         transform.localScale /= scale;
         rt.sizeDelta *= scale;
         // The outline grows with the text so it looks unchanged after shrinking.
-        if (outter != null ) outter.effectDistance *= scale;
+        if (outline != null ) outline.effectDistance *= scale;
     }
 }
