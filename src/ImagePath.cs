@@ -96,12 +96,12 @@ public class ImagePath : MonoBehaviour
         }
     }
 
-    void DrawImage(GameObject go, Vector2 startPos, Vector2 endPos, float hight, Color color)
+    void DrawImage(GameObject go, Vector2 startPos, Vector2 endPos, float height, Color color)
     {
         var length = Vector2.Distance(startPos, endPos);
         RectTransform lineRectTransform = go.GetComponent<RectTransform>();
         // 定义UI image 的宽高
-        lineRectTransform.sizeDelta = new Vector2(length, hight);
+        lineRectTransform.sizeDelta = new Vector2(length, height);
         // 定义UI image 的颜色
         go.GetComponent<UnityEngine.UI.Image>().color = color;
 
