@@ -271,9 +271,9 @@ public class XMainFightUi : MonoBehaviour
     /// <summary>
     /// 预警界面显示和关闭
     /// </summary>
-    private void ShowNextWaveYuJing(bool ishow) {
-        if (ui.nextWaveDesc.activeSelf != ishow) {
-            ui.nextWaveDesc.SetActive(ishow);
+    private void ShowNextWaveYuJing(bool isshow) {
+        if (ui.nextWaveDesc.activeSelf != isshow) {
+            ui.nextWaveDesc.SetActive(isshow);
         }
     }
 
@@ -304,14 +304,14 @@ public class XMainFightUi : MonoBehaviour
     /// <param name="money"></param>
     /// <returns></returns>
     public int DrawMoney(int money) {
-        int rete = -1;
+        int ret = -1;
         // Spending is all or nothing. If money is short, it returns -1 and the balance is
         // untouched.
         if (fightMoney >= money) {
             fightMoney -= money;
-            rete = 0;
+            ret = 0;
         }
-        return rete;
+        return ret;
     }
 
     /// <summary>
