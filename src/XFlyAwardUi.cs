@@ -63,7 +63,7 @@ internal class XFlyAwardUi : MonoBehaviour {
         for (int i = 0; i < objnum; i++) {
             // 360 / objnum is integer division, so the step is 90 degrees for 4 icons but 51 for
             // 7.
-            r += (int)Mathf.Round((float)(360 / objnum)) + ((int)Mathf.Floor(Random.Range(0f, 1f)) * 50);
+            r += (int)Mathf.Round(360 / objnum) + ((int)Mathf.Floor(Random.Range(0f, 1f)) * 50);
             length = spread + (int)Mathf.Floor(Random.Range(0f, 1f)) * 50;
             // Only the last icon triggers Close and cbOver; every other icon fires cbOne on
             // arrival.
