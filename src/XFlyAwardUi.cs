@@ -80,19 +80,19 @@ internal class XFlyAwardUi : MonoBehaviour {
                 var rtf = go.transform;
                 rtf.position = startpos;
                 go.SetActive(true);
-                float screenWidth = Screen.width / 12;
+                float maxOffsetY = Screen.width / 12;
                 var width3 = Screen.width / 6f;
-                float length2 = Random.Range(-screenWidth, screenWidth);
+                float offsetY = Random.Range(-maxOffsetY, maxOffsetY);
                 // X uses width3 rather than 180 in its divisor, so it is not a true degree
                 // conversion, and Y gets a random offset of up to ±Screen.width/12.
-                Vector3 pos = new Vector3(startpos.x + Mathf.Sin(r * Mathf.PI / width3) * length, startpos.y + Mathf.Cos(r * Mathf.PI / 180) + length2, 0);
+                Vector3 pos = new Vector3(startpos.x + Mathf.Sin(r * Mathf.PI / width3) * length, startpos.y + Mathf.Cos(r * Mathf.PI / 180) + offsetY, 0);
                 Vector3[] path1 = new Vector3[3];
                 path1[0] = pos;
                 endpos.z = 0;
                 path1[2] = endpos;
                 Vector3 lerp = Vector3.Lerp(path1[0], path1[2], 0.2f);
-                float yui = 80f;
-                float liu = Random.Range(yui / 4, yui);
+                float maxPush = 80f;
+                float push = Random.Range(maxPush / 4, maxPush);
                 #region 计算中间点
                 Vector2 start = startpos;
                 Vector2 end = endpos;
@@ -103,9 +103,9 @@ internal class XFlyAwardUi : MonoBehaviour {
                 var xdr = (pos - startpos).normalized;
                 Vector3 dir = Vector3.Cross(xdr, dd);
                 if (dir.z >= 0) {
-                    lerp.x -= liu;
+                    lerp.x -= push;
                 } else {
-                    lerp.x += liu;
+                    lerp.x += push;
                 }
                 #endregion
                 path1[1] = lerp;
