@@ -33,7 +33,6 @@ public class XUiScale : MonoBehaviour {
 	private Dictionary<Transform, float> orgis = new Dictionary<Transform, float>();
 
 	void Start () {
-		var tmp = ScreenWidth;
 	}
 
 	// Update is called once per frame
