@@ -30,7 +30,7 @@ class XTips
         {
             item.sortingOrder--;
         }
-        bool bh = Screen.width < Screen.height;
+        bool isPortrait = Screen.width < Screen.height;
         var go = new GameObject();
         go.name = "XTips";
         // Lets a tip outlive a scene load.
@@ -41,12 +41,12 @@ class XTips
         var s = go.AddComponent<CanvasScaler>();
         s.uiScaleMode = CanvasScaler.ScaleMode.ScaleWithScreenSize;
         s.referenceResolution = new Vector2(k_screen_width, k_screen_width);
-        s.matchWidthOrHeight = bh ? 0 : 1;
+        s.matchWidthOrHeight = isPortrait ? 0 : 1;
         c_s.Add(c);
 
         float y = k_y;
         float y_up = k_y_up;
-        if (!bh)
+        if (!isPortrait)
         {
             // .5625 is k_screen_width / k_screen_height. Example: 360 becomes 202.5 in landscape.
             y *= .5625f;
