@@ -40,11 +40,11 @@ public class XGMCmdUi : MonoBehaviour
     {
         scroll = ui.cmd_content.GetComponent<RectTransform>();
         
-        uievevt = ui.history_close_btn.GetComponent<GmCmdUiEvent>();
-        uisliderevevt = ui.history_slider_close_btn.GetComponent<GmCmdUiEvent>();
+        uievent = ui.history_close_btn.GetComponent<GmCmdUiEvent>();
+        uisliderevent = ui.history_slider_close_btn.GetComponent<GmCmdUiEvent>();
 
-        uievevt.InputDown(CloseHistoryBox);
-        uisliderevevt.InputDown(CloseHistoryBox);
+        uievent.InputDown(CloseHistoryBox);
+        uisliderevent.InputDown(CloseHistoryBox);
 
         ui.drop_down_btn.onClick.AddListener(ShowHistoryBox);
         ui.send_btn.onClick.AddListener(SendCmd);
@@ -130,13 +130,13 @@ public class XGMCmdUi : MonoBehaviour
         SaveHistroy(str);
 
         // A null callback yields a null result, which still prints an empty result line.
-        var relust = cmd_cb?.Invoke(str.Split(' '));
+        var result = cmd_cb?.Invoke(str.Split(' '));
 
         // The result line is printed after 0.1 s and a fresh prompt shortly after that, so the
         // prompt always sits below the output.
         XLater.Do(() => 
         {
-            var result = CreateCmdPre(relust);
+            CreateCmdPre(result);
             XLater.Do(()=> 
             {
                 cur_cmd_text = CreateCmdPre(symbol_str);
@@ -214,8 +214,7 @@ public class XGMCmdUi : MonoBehaviour
             for (int k = histroy_list.Count - 1; k >= 0; k--)
             {
                 var histroy_str = histroy_list[k];
-                GameObject go = null;
-                go = XTools.Clone(ui.histroy_pre);
+                GameObject go = XTools.Clone(ui.histroy_pre);
                 go.transform.SetParent(ui.histroy_content);
                 go.AddComponent<XHistoryPreUi>().SetInfo(histroy_str, ()=> 
                 {
@@ -289,8 +288,8 @@ public class XGMCmdUi : MonoBehaviour
     }
 
     public delegate string  CmdDel(string[] arg);
-    GmCmdUiEvent uievevt;//历史文件的事件按键检测
-    GmCmdUiEvent uisliderevevt;//历史滑竿的事件按鍵检测
+    GmCmdUiEvent uievent;//历史文件的事件按键检测
+    GmCmdUiEvent uisliderevent;//历史滑竿的事件按鍵检测
     RectTransform scroll;
     Text cur_cmd_text;
     string symbol_str = ">";
