@@ -6,7 +6,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using static EngineRun;
 
-// The library parts the game calls everywhere, through their public calls (job 17).
+// The library parts the game calls everywhere, through their public calls.
 public class UtilityTests
 {
 	public class Probe : MonoBehaviour { public int a; public string b { get; set; } }
