@@ -30,9 +30,9 @@ public static class ComponentExtensions
             return default(T);
         }
 
-        var propertieInfos = type.GetProperties(flags);
+        var propertyInfos = type.GetProperties(flags);
 
-        foreach (var propertyInfo in propertieInfos)
+        foreach (var propertyInfo in propertyInfos)
         {
             if (!propertyInfo.CanWrite)
             {
