@@ -309,10 +309,10 @@ namespace BigNumber
 				}
 			}
 
-			IntMultiplyBigNumber1024 rBigBum = new IntMultiplyBigNumber1024( iInt_40, iPow_40);
-			rBigBum.SetXiaoShu(left.isXiaoShu);
+			IntMultiplyBigNumber1024 rBigNum = new IntMultiplyBigNumber1024( iInt_40, iPow_40);
+			rBigNum.SetXiaoShu(left.isXiaoShu);
 
-			return rBigBum;
+			return rBigNum;
 		}
 
 		public static IntMultiplyBigNumber1024 operator +( IntMultiplyBigNumber1024 left, int right_iPow)
