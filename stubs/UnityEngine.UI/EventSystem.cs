@@ -70,7 +70,7 @@ namespace UnityEngine.EventSystems
         public EventSystem() { systems.Add(this); }
 
         // m_Live: an object in the world, not a prefab's template.
-        static bool OnActive(EventSystem s) { return s != null && s.gameObject.m_Live && s.gameObject.activeInHierarchy; }
+        static bool IsOnActiveObject(EventSystem s) { return s != null && s.gameObject.m_Live && s.gameObject.activeInHierarchy; }
 
         // The first enabled EventSystem on an active object, as Unity's list of enabled systems.
         public static EventSystem current
@@ -78,7 +78,7 @@ namespace UnityEngine.EventSystems
             get
             {
                 systems.RemoveAll(s => s == null);
-                foreach (var s in systems) if (OnActive(s) && s.enabled) return s;
+                foreach (var s in systems) if (IsOnActiveObject(s) && s.enabled) return s;
                 return null;
             }
         }
@@ -135,7 +135,7 @@ namespace UnityEngine.EventSystems
         {
             if (go == null || !go.activeInHierarchy) return false;
             var system = current;
-            if (system == null && systems.Exists(OnActive)) return false;
+            if (system == null && systems.Exists(IsOnActiveObject)) return false;
             var data = new PointerEventData(system) { position = RectTransformUtility.ScreenPoint(go.transform) };
             // A press away from the selected object deselects it (an InputField loses focus);
             // Selectable.OnPointerDown selects the pressed one.
