@@ -103,14 +103,14 @@ public class XMainGame : MonoBehaviour
 			XCutSceneUi cut = null;
 			// cut is captured by the lambdas and then reassigned, so each Close acts on whichever
 			// cut-scene is current when it fires.
-			cut = XCutSceneUi.Open(2, null, () => {
+			cut = XCutSceneUi.Open(XCutSceneUi.out_fade_black, null, () => {
 				XSceneLoader.Load(scene, () => {
 					func();
 					if (cut != null) {
 						cut.Close();
 					}
 
-					cut = XCutSceneUi.Open(0, null,  () => {
+					cut = XCutSceneUi.Open(XCutSceneUi.enter, null,  () => {
 						if (cut != null) cut.Close();
 					} );
 
