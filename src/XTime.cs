@@ -4,7 +4,7 @@ using UnityEngine;
 
 public class XTime
 {
-	public const int one_miniute = 60;
+	public const int one_minute = 60;
 	public const int one_hour = 3600;
 	public const int one_day = 86400;
 
@@ -22,10 +22,10 @@ public class XTime
 	public static string SecFormat( int sec )
 	{
 		int h = sec / one_hour;
-		int s = sec % one_miniute;
+		int s = sec % one_minute;
 		// Minutes are what is left after taking off the hours and seconds. For example, 3725 gives
 		// h=1, m=2, s=5.
-		int m = ( sec - s - ( h * one_hour ) ) / one_miniute;
+		int m = ( sec - s - ( h * one_hour ) ) / one_minute;
 		var str = "";
 		// The hours part is added only when there is at least one whole hour.
 		if ( h > 0 )
@@ -71,8 +71,8 @@ public class XTime
 	public static string secondToHMSAndToString( decimal second, bool onlyMin = false )
 	{
 		decimal h = Math.Floor( second / ( one_hour ) );
-		decimal m = Math.Floor( ( second % ( one_hour ) ) / one_miniute );
-		decimal s = Math.Floor( ( second % ( one_miniute ) ) );
+		decimal m = Math.Floor( ( second % ( one_hour ) ) / one_minute );
+		decimal s = Math.Floor( ( second % ( one_minute ) ) );
 		string sStr;
 		// With onlyMin the hours are dropped and the minutes are not carried: 3725 gives "02:05".
 		if ( onlyMin )
