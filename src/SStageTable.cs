@@ -9,7 +9,7 @@ public class SStageTable : ITableLoad
         id = byteBuffer.ReadString(16);
         chapter = byteBuffer.ReadInt();
         stage = byteBuffer.ReadInt();
-        // GetScetionTables uses section_num to build section keys 1..section_num.
+        // GetSectionTables uses section_num to build section keys 1..section_num.
         section_num = byteBuffer.ReadInt();
         road_res = byteBuffer.ReadString(128);
         paths_res = byteBuffer.ReadString(512);

@@ -54,7 +54,7 @@ public class SattributeTable : ITableLoad
         kangxing_zidan = byteBuffer.ReadInt();
         kangxing_baozha = byteBuffer.ReadInt();
         kangxing_chuantou = byteBuffer.ReadInt();
-        // Key used by GetSattributeTabl.
+        // Key used by GetSattributeTable.
         return id;
     }
 

@@ -64,7 +64,7 @@ public class XBaseObject : MonoForChild
     /// </summary>
     protected static T base_Create<T>(string sid, bool isGood, float x, float z, int lv) where T : XBaseObject
     {
-        SattributeTable sdata = XStaticMgr.instance.GetSattributeTabl(sid);
+        SattributeTable sdata = XStaticMgr.instance.GetSattributeTable(sid);
         if (sdata == null) { return default(T); }
         GameObject obj = XTools.Clone(sdata.res);
         if (obj == null) { return default(T); }

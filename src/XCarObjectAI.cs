@@ -8,7 +8,7 @@ public class XCarObjectAI : MonoBehaviour {
 	void Awake(){
 		car = GetComponent<XCarObject> ();
 		// The attribute table is looked up once per component, at Awake.
-		tab = XStaticMgr.instance.GetSattributeTabl ("bc1");
+		tab = XStaticMgr.instance.GetSattributeTable ("bc1");
 	}
 
 	// Use this for initialization

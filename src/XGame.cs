@@ -470,7 +470,7 @@ public class XGame : MonoBehaviour
         XUpdate.GameSpeed(0.9f);
 
         string key = isAtkWin ? "bb1" : "bc1";
-        SattributeTable table = XStaticMgr.instance.GetSattributeTabl(key);
+        SattributeTable table = XStaticMgr.instance.GetSattributeTable(key);
         XLater.Do(() =>
         {
             XUpdate.GameSpeed(1f);

@@ -78,7 +78,7 @@ public class XStaticMgr
         return info;
     }
 
-    public SattributeTable GetSattributeTabl(string id)
+    public SattributeTable GetSattributeTable(string id)
     {
         return sattributeTable.FindRecord(id);
     }
@@ -207,7 +207,7 @@ public class XStaticMgr
     /// <summary>
     /// Same two modes as GetStageTables: full scan or sections 1..section_num from the stage row.
     /// </summary>
-    public List<SSectionTable> GetScetionTables(int chapter, int stage, bool byStatic = false)
+    public List<SSectionTable> GetSectionTables(int chapter, int stage, bool byStatic = false)
     {
         List<SSectionTable> lis = new List<SSectionTable>();
 

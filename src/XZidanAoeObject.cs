@@ -19,7 +19,7 @@ public class XZidanAoeObject : MonoBehaviour {
 		com.fromObjId = fromObjId;
 		com.fromObjType = -1;
 		// fromObj is kept only when fromObjId has an attribute row; otherwise it stays null.
-		SattributeTable fromObjT = XStaticMgr.instance.GetSattributeTabl(fromObjId);
+		SattributeTable fromObjT = XStaticMgr.instance.GetSattributeTable(fromObjId);
 		if (fromObjT != null) {
 			com.fromObjType = fromObjT.type;
 			com.fromObj = fromObj;

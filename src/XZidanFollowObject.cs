@@ -66,7 +66,7 @@ public class XZidanFollowObject : MonoBehaviour {
 		isFlyIng = false;
 		this.fromObjId = fromObjId;
 		this.fromObjType = -1;
-		SattributeTable fromObjT = XStaticMgr.instance.GetSattributeTabl(fromObjId);
+		SattributeTable fromObjT = XStaticMgr.instance.GetSattributeTable(fromObjId);
 		if (fromObjT != null) {
 			this.fromObjType = fromObjT.type;
 		}

@@ -74,7 +74,7 @@ public class XZidanObject : MonoBehaviour {
 		chuantouHit = null;
 		this.fromObjId = fromObjId;
 		this.fromObjType = -1;
-		SattributeTable fromObjT = XStaticMgr.instance.GetSattributeTabl(fromObjId);
+		SattributeTable fromObjT = XStaticMgr.instance.GetSattributeTable(fromObjId);
 		if (fromObjT != null) {
 			this.fromObjType = fromObjT.type;
 		}

@@ -13,7 +13,7 @@ public class TableTests
 		Assert.Equal(stages.Count, mgr.GetStageTables(1, true).Count);
 		foreach (var stage in stages)
 		{
-			var sections = mgr.GetScetionTables(1, stage.stage);
+			var sections = mgr.GetSectionTables(1, stage.stage);
 			Assert.True(sections.Count >= 2);
 			foreach (var section in sections)
 			{
@@ -21,15 +21,15 @@ public class TableTests
 				foreach (string group in section.wave.Split('|'))
 				{
 					string[] f = group.Split(',');
-					Assert.NotNull(mgr.GetSattributeTabl(f[0]));
+					Assert.NotNull(mgr.GetSattributeTable(f[0]));
 					Assert.NotNull(mgr.GetSBingZhonglvTable(f[0], int.Parse(f[1])));
 				}
 			}
 		}
 		foreach (string unit in new[] { "p1", "p1_caidan", "b1", "bc1", "bb1", "s4" })
-			Assert.NotNull(mgr.GetSattributeTabl(unit));
+			Assert.NotNull(mgr.GetSattributeTable(unit));
 		Assert.Contains(mgr.GetAllBingZhong("bs"), b => b.id == "bs3");
-		Assert.NotNull(mgr.GetZiDan(mgr.GetSattributeTabl("p1").zidan_id));
+		Assert.NotNull(mgr.GetZiDan(mgr.GetSattributeTable("p1").zidan_id));
 		Assert.NotNull(mgr.GetJianZhuLv(mgr.GetAllJianZhu()[0].id, 1));
 		Assert.NotNull(mgr.GetJianZhu("b1"));
 		Assert.NotNull(mgr.GetSbingzhongTable("bs1"));
