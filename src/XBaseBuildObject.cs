@@ -72,7 +72,7 @@ public class XBaseBuildObject : XBaseObject
 
         float time = 0.9f;
         float move_time = 0.9f;
-        XGameCameraShake.ShowPosShack(XGame.instance.mn.camshake, Camera.main, gameObject, time, move_time);
+        XGameCameraShake.ShowPosShake(XGame.instance.mn.camshake, Camera.main, gameObject, time, move_time);
         // The explosion is capped at default_dead_time, so debris never outlives the object that
         // Destroy removes after that delay.
         if (mn.modelBoom != null && mn.modelBoom.after_destroy_time > sdata.default_dead_time) {

@@ -8,7 +8,7 @@ using DG.Tweening;
 public class XCameraShake
 {
     static bool is_shake = false;
-    public static void ShowPosShack(Transform shake_cam, Camera cam, GameObject looktarget, float shake_dt = 1.0f, float value = 5, Action cb = null)
+    public static void ShowPosShake(Transform shake_cam, Camera cam, GameObject looktarget, float shake_dt = 1.0f, float value = 5, Action cb = null)
     {
         // Position shake is skipped when the target isn't inside the view and clip range.
         if (!IsCameraVisible(cam, looktarget))
@@ -31,7 +31,7 @@ public class XCameraShake
 
     }
 
-    public static void ShowRotShack(Transform cam, float shake_dt = 1.0f, float value = 5, Action cb = null)
+    public static void ShowRotShake(Transform cam, float shake_dt = 1.0f, float value = 5, Action cb = null)
     {
         IShake();
         is_shake = true;

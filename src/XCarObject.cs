@@ -66,7 +66,7 @@ public class XCarObject : XBaseObject
         float time = 0.5f;
         float move_time = 0.7f;
         // Shorter and weaker shake than a base explosion.
-        XGameCameraShake.ShowPosShack(XGame.instance.mn.camshake, Camera.main, gameObject, time, move_time);
+        XGameCameraShake.ShowPosShake(XGame.instance.mn.camshake, Camera.main, gameObject, time, move_time);
         if (mn.modelBoom != null && mn.modelBoom.after_destroy_time > sdata.default_dead_time)
         {
             mn.modelBoom.after_destroy_time = sdata.default_dead_time;

@@ -6,13 +6,13 @@ using UnityEngine;
 /// </summary>
 public class XGameCameraShake
 {
-    public static void ShowPosShack(Transform shake_cam, Camera cam, GameObject looktarget, float shake_dt = 1.0f, float value = 5, Action cb = null)
+    public static void ShowPosShake(Transform shake_cam, Camera cam, GameObject looktarget, float shake_dt = 1.0f, float value = 5, Action cb = null)
     {
-        XCameraShake.ShowPosShack(shake_cam, cam, looktarget, shake_dt, value, cb);
+        XCameraShake.ShowPosShake(shake_cam, cam, looktarget, shake_dt, value, cb);
     }
 
-    public static void ShowRotShack(Transform cam, float shake_dt = 1.0f, float value = 5, Action cb = null)
+    public static void ShowRotShake(Transform cam, float shake_dt = 1.0f, float value = 5, Action cb = null)
     {
-        XCameraShake.ShowRotShack(cam, shake_dt, value, cb);
+        XCameraShake.ShowRotShake(cam, shake_dt, value, cb);
     }
 }
