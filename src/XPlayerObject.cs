@@ -7,8 +7,8 @@ public class XPlayerObject : XBaseObject
     MyCtrlMoveObj moveCtrl;
     XPlayerObjectAI ai;
 
-    bool isAnimLowerRuning;
-    bool isAnimUpperRuning;
+    bool isAnimLowerRunning;
+    bool isAnimUpperRunning;
     bool isAnimUpperIdle;
     bool isAnimUpperShoot;
     bool isAnimUpperLookAt;
@@ -95,20 +95,20 @@ public class XPlayerObject : XBaseObject
     {
         if (moveCtrl.isMoving)
         {
-            if (!isAnimLowerRuning)
+            if (!isAnimLowerRunning)
             {
                 AnimLowerRun();
             }
             // While ai.IsLockTar is set the upper body stays on its aim or shoot animation; only
             // the legs follow movement.
-            if (!ai.IsLockTar && !isAnimUpperRuning)
+            if (!ai.IsLockTar && !isAnimUpperRunning)
             {
                 AnimUpperRun();
             }
         }
         else
         {
-            if (isAnimLowerRuning)
+            if (isAnimLowerRunning)
             {
                 AnimLowerIdle();
             }
@@ -137,7 +137,7 @@ public class XPlayerObject : XBaseObject
 
             PlayPlanSound("XSounds/game/attack_chicken_plan");
         }
-        isAnimUpperRuning = false;
+        isAnimUpperRunning = false;
         isAnimUpperIdle = false;
         isAnimUpperShoot = false;
         isAnimUpperLookAt = true;
@@ -159,7 +159,7 @@ public class XPlayerObject : XBaseObject
         }
 
         PlayPlanSound("XSounds/game/attack_chicken_plan2");
-        isAnimUpperRuning = false;
+        isAnimUpperRunning = false;
         isAnimUpperIdle = false;
         isAnimUpperShoot = true;
         isAnimUpperLookAt = false;
@@ -169,7 +169,7 @@ public class XPlayerObject : XBaseObject
         if (isAnimUpperIdle) { return; }
         anim_CrossFade("idle", 1, 0.1f, 1f);
         anim_CrossFade("idle", 2, 0.1f, 1f);
-        isAnimUpperRuning = false;
+        isAnimUpperRunning = false;
         isAnimUpperIdle = true;
         isAnimUpperShoot = false;
         isAnimUpperLookAt = false;
@@ -182,7 +182,7 @@ public class XPlayerObject : XBaseObject
         // The weapon animator has no run pose, so it stays idle while the upper body runs at
         // matching speed.
         anim_CrossFade("idle", 2, 0.1f, runSpeedPer());
-        isAnimUpperRuning = true;
+        isAnimUpperRunning = true;
         isAnimUpperIdle = false;
         isAnimUpperShoot = false;
         isAnimUpperLookAt = false;
@@ -194,14 +194,14 @@ public class XPlayerObject : XBaseObject
     {
         PlayMoveSound(true);
         anim_CrossFade("run", 0, 0.1f, runSpeedPer());
-        isAnimLowerRuning = true;
+        isAnimLowerRunning = true;
     }
     public void AnimLowerIdle()
     {
-        if (!isAnimLowerRuning) { return; }
+        if (!isAnimLowerRunning) { return; }
         PlayMoveSound(false);
         anim_CrossFade("idle", 0, 0.1f, 1f);
-        isAnimLowerRuning = false;
+        isAnimLowerRunning = false;
     }
     /// <summary>
     /// pos picks the animator: 0 lower body, 1 upper body, 2 weapon; other values or a missing
