@@ -25,18 +25,18 @@ public class XMapFinder
     {
         List<XFightObject> ary_1 = isGood ? game.goodManS : game.badManS;
 
-        XFightObject baseObj_lastest = XMapFinder.GetBaseObjectByColliderInAry(aCollider, ary_1);
-        if (baseObj_lastest != null)
+        XFightObject man = XMapFinder.GetBaseObjectByColliderInAry(aCollider, ary_1);
+        if (man != null)
         {
-            return baseObj_lastest;
+            return man;
         }
 
         if (isGood)
         {
-            XPlayerObject baseObj_lastest_1 = game.playerObj;
-            if (baseObj_lastest_1 != null && baseObj_lastest_1.myCollider == aCollider)
+            XPlayerObject player = game.playerObj;
+            if (player != null && player.myCollider == aCollider)
             {
-                return baseObj_lastest_1;
+                return player;
             }
         }
 
